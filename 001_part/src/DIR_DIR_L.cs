@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+
+/// <summary>dir_dir list</summary>
+public class dir_dir_l
+{
+	/// <summary>Z</summary>
+	private z_l z_n;
+
+	/// <summary>open sw</summary>
+	private int sw;
+
+	/// <summary>number</summary>
+	private int cnt;
+
+	/// <summary>direcotry count</summary>
+	private int dir;
+
+	/// <summary>dir name</summary>
+	private string[] dir_sx;
+
+	/// <summary>dir name</summary>
+	public string dir_s = string.Empty;
+
+	/// <summary>constructor</summary>
+	public dir_dir_l(z_l z_ni)
+	{
+		z_n = z_ni;
+	}
+
+	/// <summary>next file</summary>
+	public bool next_b()
+	{
+		// sw
+		if (sw == 0 || cnt >= dir_sx.Length)
+		{
+			close_v();
+			return false;
+		}
+
+		dir_s = dir_sx[cnt].Substring(dir);
+		cnt = cnt + 1;
+		return true;
+	}
+
+	/// <summary>open</summary>
+	public bool open_b(string dir_si)
+	{
+		close_v();
+
+		// ディレクトリ終端の[/]||[\]を保証
+		if ((dir_si.Length == 0) || (z_n.DIR_S[0] != dir_si[dir_si.Length - 1]))
+		{
+			dir_si = dir_si + z_n.DIR_S;
+		}
+
+		// ディレクトリ数
+		dir = dir_si.Length;
+
+		// 一覧を作成
+		try
+		{
+			dir_sx = Directory.GetDirectories(dir_si, "*");
+		}
+		catch (Exception e1)
+		{
+			z_n.err_s = "DIR_DIR{" + dir_si + "} is not right(" + e1.Message + ")";
+			return false;
+		}
+		sw = 1;
+		return true;
+	}
+
+	/// <summary>close</summary>
+	public void close_v()
+	{
+		// sw
+		if (sw != 0)
+		{
+			cnt = 0;
+			sw = 0;
+			dir = 0;
+			dir_sx.Initialize();
+			dir_s = string.Empty;
+		}
+	}
+}
