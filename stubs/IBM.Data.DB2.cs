@@ -1,0 +1,1 @@
+namespace IBM.Data.DB2 { }
