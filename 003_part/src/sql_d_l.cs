@@ -2,6 +2,7 @@ using System; // Console, Exception, Convert
 using System.Collections; // ArrayList
 using System.Data; // CommandType, IDbConnection, IDbTransaction, IDbCommand, IDataReader
 using FirebirdSql.Data.FirebirdClient; // FbConnection, FbException
+using System.Linq; // ElementAt
 
 //############################################################################
 //##  Firebird??
@@ -257,9 +258,9 @@ public class sql_d_l {
   z_n.db_error_s = "D-?";
   z_n.db_i_error_s = "ERROR";
   for( i = 0; i < e_ti.Errors.Count; i ++ ) {
-   z_n.err_s += ( 0 == e_ti.Errors[i].LineNumber ) ? "" : "(" + e_ti.Errors[i].LineNumber + ")";
-   z_n.err_s += e_ti.Errors[i].Message;
-   if( 0 > e_ti.Errors[i].Number ) z_n.db_error_s = db_s + e_ti.Errors[i].Number.ToString();
+   z_n.err_s += ( 0 == e_ti.Errors.ElementAt(i).LineNumber ) ? "" : "(" + e_ti.Errors.ElementAt(i).LineNumber + ")";
+   z_n.err_s += e_ti.Errors.ElementAt(i).Message;
+   if( 0 > e_ti.Errors.ElementAt(i).Number ) z_n.db_error_s = db_s + e_ti.Errors.ElementAt(i).Number.ToString();
   }
   if( "D-?" == z_n.db_error_s ) {
    if( -1 != z_n.err_s.IndexOf( " already exists" ) ) z_n.db_i_error_s = "EXIST";

@@ -226,7 +226,7 @@ public class sql_l_l {
 	private int						sw = 0;
 	private int						OFF = 0, ON = 1, TRANSACTION = 2;
 	private string					user_id_s = "", db_s = "";
-	private string[]				dbtype_sx = new string[]{ "timestamp", "timestamp with time zone", "timestamptz", "date"};
+	private string[]				dbtype_sx = new string[]{ "DATETIME", "TIMESTAMP", "DATE"};
 	public sql_l_l(z_l z_ni) {
 		z_n = z_ni; 
 		write_n = new write_l(z_n);
@@ -350,7 +350,7 @@ public class sql_l_l {
 						if (true == DataReader_n.IsDBNull(column)) up_s = "";
 						else if (-1 != Array.IndexOf(dbtype_sx, DataReader_n.GetDataTypeName(column))) {
 							up_s = z_n.datetime_s(DataReader_n.GetDateTime(column), 0);
-							if ("date" == DataReader_n.GetDataTypeName(column)) up_s = up_s.Substring(0, 8);
+							if ("DATE" == DataReader_n.GetDataTypeName(column)) up_s = up_s.Substring(0, 8);
 						}
 						else {
 							up_s = DataReader_n.GetValue(column).ToString().TrimEnd();
