@@ -185,8 +185,8 @@ public class sql_x_l {
 			z_n.db_error_s = db_s + e_ti.Errors[0].NativeError.ToString();
 			state_s = e_ti.Errors[0].SQLState;
 		}
-		if (true == z_n.equal_b(state_s, "42S01", "42P07")) z_n.db_i_error_s = "EXIST";
-		else if (true == z_n.equal_b(state_s, "42S02", "42P01")) z_n.db_i_error_s = "NOT_EXIST";
+		if (true == z_n.equal_b(state_s, "42S01", "42S11", "42P07", "42710")) z_n.db_i_error_s = "EXIST";
+		else if (true == z_n.equal_b(state_s, "42S02", "42S12", "42P01", "42704")) z_n.db_i_error_s = "NOT_EXIST";
 		else if (true == z_n.equal_b(state_s, "23000", "23505")) z_n.db_i_error_s = "DUPLICATE_KEY";
 	}
 	//TRANSACTION

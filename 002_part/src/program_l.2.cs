@@ -620,7 +620,7 @@ public partial class program_l {
 		if (1 >= form_max) {
 			page_now = record_start_cnt;
 		} else {
-			page_now = (record_start_cnt / form_max) + 1;
+			page_now = ((record_start_cnt - 1) / form_max) + 1;
 		}
 		line_now = record_start_cnt - (form_max * (page_now - 1));
 		

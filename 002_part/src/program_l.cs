@@ -1513,7 +1513,7 @@ line_end: ;
         z_n.err_s = "mark[" + sx[0][i] + "] error";
         goto abort;
     filler_error: ;
-        z_n.err_s = "filler[" + sx[1].Trim() + "] not numeric or < 1";
+        z_n.err_s = "filler[" + sx[2].Trim() + "] not numeric or < 1";
 abort:
     if ("" == program_index_s) {
         z_n.err2_s = "";
