@@ -177,7 +177,15 @@ public class sc_l : Form
 	public static int Main(string[] arg_sxi)
 	{
 		if (version_l.version_b(System.IO.Path.GetFileNameWithoutExtension(Application.ExecutablePath).ToUpper(), arg_sxi)) return 0;
-		Application.Run(new sc_l(new z_l()));
+		z_l z_n = new z_l();
+		sc_l sc_n = new sc_l(z_n);
+
+		if (!z_n.start_b(arg_sxi))
+		{
+			MessageBox.Show(z_n.err_s, sc_n.Text);
+			return 1;
+		}
+		Application.Run(sc_n);
 		return 0;
 	}
 }

@@ -820,10 +820,10 @@ public partial class z_l
 	{
 		return "U" == OS_S ? process("/bin/sh", "-c " + arg_set_s(s_si), true) : process("cmd.exe", "/c " + s_si, true);
 	}
-	/// <summary>process_i():このﾌﾟﾛｸﾞﾗﾑを別の業務で("exe 業務 REAL|TEST 引数..."、Uはmonoで) 0:正常 5:誤り</summary>
+	/// <summary>process_i():このﾌﾟﾛｸﾞﾗﾑを別の業務で("exe 設定ﾌｧｲﾙ 業務 REAL|TEST 引数..."、Uはmonoで) 0:正常 5:誤り</summary>
 	public int process_i(string job_si, string arg_si, string real_test_si)
 	{
-		string exe_s = exe_path_s + DIR_S + exe_name_s, s = job_si + " " + real_test_si + ("" == arg_si ? "" : " " + arg_si);
+		string exe_s = exe_path_s + DIR_S + exe_name_s, s = arg_set_s(exe_option_s) + " " + job_si + " " + real_test_si + ("" == arg_si ? "" : " " + arg_si);
 
 		return "U" == OS_S ? process("mono", arg_set_s(exe_s) + " " + s, false) : process(exe_s, s, false);
 	}

@@ -1,0 +1,1 @@
+EN	localhost	ZZ	P			Sample system	ACAE63B1C7454E74	0EDEC44622570AC7		
