@@ -1163,7 +1163,7 @@ public partial class program_l {
         dot_name_s = z_n.dot_string_s(w_data_n.name_s);
         if (dot_name_s.Length > 3 && dot_name_s.StartsWith(job_permission_s)) {
             i = dot_name_s.IndexOf('_');
-            if (dot_name_s.Length > 5 && dot_name_s.StartsWith(job_permission_s + z_n.part_s)) {
+            if (dot_name_s.Length > 5 && string.Empty != z_n.part_s && dot_name_s.StartsWith(job_permission_s + z_n.part_s)) {
                 if (6 == i) {
                     i = 7;
                 } else {
