@@ -27,7 +27,7 @@ public class start_tests
 		Assert.Equal(new[] { "EN", "localhost", "ZZ", "P", "P", "ABCD010101", "REAL", "Customer input", "P", "ABCD", "P1" },
 			new[] { z_n.lang_s, z_n.server_name_s, z_n.system_s, z_n.db_soft_s, z_n.db_s, z_n.job_s, z_n.test_s, z_n.job_name_s, z_n.menu_security_s, z_n.menu_permission_s, z_n.parameter_sx[0] });
 		Assert.Equal(' ', z_n.program_c);
-		Assert.Equal(18, z_n.program_a_max);
+		Assert.Equal(21, z_n.program_a_max);
 		Assert.Equal("0", z_n.program_a[0]);
 		Assert.StartsWith("PROGRAM=OUTPUT", (string)z_n.program_a[2]);
 		Assert.Equal("OUTPUT", z_n.program_n.program_s);
