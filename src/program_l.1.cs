@@ -10,6 +10,8 @@ public partial class program_l
 	public int caret_line = -1, caret_column;
 	/// <summary>click_line,click_column:ﾏｳｽの画面位置(Keys.LButtonの時sc_lが入れる)</summary>
 	public int click_line, click_column;
+	/// <summary>carry_n:次のﾌﾟﾛｸﾞﾗﾑへ飛んだ区分の後の続き(戻った時program_jump_bが実行)</summary>
+	private Action carry_n;
 
 	/// <summary>main_v():ｷｰ1つ  char_bi:true=key_kiは入力文字((Keys)文字)  sw_ii:0 利用者 1 内部(scroll_y_vが_STARTを離す)</summary>
 	/// <remarks>keyboard_start_cnt -1(begin_set_b,begin_data_v,fetch_bの後)は未配置:最初の項目へ置き、Enterなら画面の終わり(SETは検索、DATAは書込)</remarks>
@@ -68,6 +70,8 @@ public partial class program_l
 		case Keys.Down:
 			if ("START" == now_kind_s)
 				record_v(record_cnt + (Keys.Up == k ? -1 : 1));
+			else if (now_n == z_n.listbox_n.data_n && 0 < z_n.listbox_n.data_a.Count)
+				listbox_v(Keys.Up == k ? -1 : 1);
 			else
 				move_v(Keys.Up == k ? -1 : 1);
 			break;
@@ -145,6 +149,9 @@ public partial class program_l
 			field_v(now_cnt);
 			return;
 		}
+		// BEGINが入れた値も出す(SET、NOTのDATA)
+		if ("SET" == now_kind_s || "NOT" == program_s)
+			display_list_v();
 		if ("SET" == now_kind_s)
 		{
 			n = 0 == set_start ? 0 : input_i(set_a, "SET", Math.Max(now_cnt, 1), 1);
@@ -172,8 +179,6 @@ public partial class program_l
 	/// <summary>enter_v():Enter(項目の区分を実行して次へ、SETの終わりは検索、件の終わりは書込)</summary>
 	private void enter_v()
 	{
-		int n;
-
 		if ("PASSWORD" == now_kind_s)
 		{
 			if (PERSON == now_cnt)
@@ -190,15 +195,23 @@ public partial class program_l
 			}
 			return;
 		}
-		if (0 != now_n.set_i(now_n.data_s, z_n))
+		if (0 != now_n.set_i(now_n.data_s, z_n) || !check_b(now_n))
 		{
 			error_v();
 			return;
 		}
 		z_n.sw_exit = 0;
 		z_n.set_s = "SET" == now_kind_s ? "S" : "";
-		if (!section_b(section_n.section()))
+		if (!section_b(section_n.section(), enter_next_v))
 			return;
+		enter_next_v();
+	}
+
+	/// <summary>enter_next_v():Enterの区分の後(_STARTの命令、次の項目、SETの終わりは検索、件の終わりは書込)</summary>
+	private void enter_next_v()
+	{
+		int n;
+
 		if ("START" == now_kind_s)
 		{
 			// 命令なしは次の件、入力項目がなければ件の終わり
@@ -246,6 +259,9 @@ public partial class program_l
 			now_kind_s = START == now_cnt && start_b() ? "START" : "DATA";
 		caret_cnt = now_n.data_s.Length;
 		display_msg_v(2);
+		// CHECK2の項目は一覧を案内に出す(↑↓で選ぶ)
+		if ("" != now_n.check2_s && input_b(now_n, now_kind_s) && listbox_b(now_n) && 0 < z_n.listbox_n.data_a.Count)
+			display_msg_v(listbox_s());
 		display_v(2);
 	}
 
@@ -279,8 +295,14 @@ public partial class program_l
 	private void sql_v()
 	{
 		z_n.sw_exit = 0;
-		if (!section_b(run_sql_b() ? 0 : 1))
+		if (!section_b(run_sql_b() ? 0 : 1, sql_next_v))
 			return;
+		sql_next_v();
+	}
+
+	/// <summary>sql_next_v():検索の後(頁、一覧の最初の件へ)</summary>
+	private void sql_next_v()
+	{
 		display_page_v();
 		if (!record_b())
 			display_v(2);
@@ -306,8 +328,16 @@ public partial class program_l
 			msg_a[record_cnt] = sw_msg;
 			display_v(0 <= sw_msg ? ((string)z_n.lang_a[sw_msg]).Substring(1) : "", line + ((data_l)data_a[START]).line, 1 + column, 10, 'L');
 		}
-		if (!section_b(r))
+		if (!section_b(r, record_next_v))
 			return;
+		record_next_v();
+	}
+
+	/// <summary>record_next_v():書込の後(NOTは最初の入力項目、他は次の件)</summary>
+	private void record_next_v()
+	{
+		int r;
+
 		if ("NOT" == program_s)
 		{
 			data_save_v("DATA");
@@ -448,11 +478,13 @@ public partial class program_l
 			&& click_line == y && x <= click_column && click_column < x + data_ni.length0;
 	}
 
-	/// <summary>section_b():区分の後(ﾌﾟﾛｸﾞﾗﾑの切替、誤り、EXIT{}の飛び先exit_cnt) true:続ける</summary>
-	private bool section_b(int rc_ii)
+	/// <summary>section_b():区分の後(ﾌﾟﾛｸﾞﾗﾑの切替、誤り、EXIT{}の飛び先exit_cnt) true:続ける  carry_ni:次のﾌﾟﾛｸﾞﾗﾑから戻った時の続き</summary>
+	private bool section_b(int rc_ii, Action carry_ni = null)
 	{
+		carry_n = carry_ni;
 		if (program_jump_b())
 			return false;
+		carry_n = null;
 		// exit_bが見付けられない時now_nはnull
 		now_n = (data_l)now_a[now_cnt];
 		display_list_v();
@@ -518,7 +550,14 @@ public partial class program_l
 		if (b)
 			z_n.sc_n.resize_v(1);
 		if (back_b && null != z_n.program_n.now_n)
+		{
 			z_n.program_n.display_list_v();
+			// 戻ったﾌﾟﾛｸﾞﾗﾑは飛んだ区分の後から続ける
+			Action a = z_n.program_n.carry_n;
+			z_n.program_n.carry_n = null;
+			if (null != a)
+				a();
+		}
 		return b;
 	}
 
@@ -669,6 +708,98 @@ public partial class program_l
 		display_v(sw_ii, now_n, now_kind_s);
 		caret_line = (set_b ? 0 : line) + now_n.line;
 		caret_column = (set_b ? 0 : column) + now_n.column + Math.Min(w, Math.Max(now_n.length0 - 1, 0));
+	}
+
+	/// <summary>check_b():値がCHECK1(","区切りの値)とCHECK2(listbox_b()の一覧)の内か(空は検査しない)、CHECK2は選んだ行の説明をz_n.listbox_n.comment_sに  false:err_s</summary>
+	private bool check_b(data_l data_ni)
+	{
+		string s = data_ni.data_s.TrimEnd(), x = "";
+		int n;
+
+		z_n.listbox_n.comment_s = "";
+		if ("" == s)
+			return true;
+		if ("" != data_ni.check1_s)
+		{
+			z_n.edit_b(ref x, data_ni.check1_s);
+			if (-1 == Array.IndexOf(Array.ConvertAll(x.Split(','), t => t.Trim()), s))
+			{
+				z_n.err_s = "\"" + data_ni.title_s + "\"=\"" + s + "\" is not in CHECK1(" + x + ")";
+				return false;
+			}
+		}
+		if ("" != data_ni.check2_s)
+		{
+			if (!listbox_b(data_ni))
+				return false;
+			if (-1 == (n = z_n.listbox_n.data_a.IndexOf(s)))
+			{
+				z_n.err_s = "\"" + data_ni.title_s + "\"=\"" + s + "\" is not in CHECK2";
+				return false;
+			}
+			z_n.listbox_n.comment_s = (string)z_n.listbox_n.comment_a[n];
+		}
+		return true;
+	}
+
+	/// <summary>listbox_b():項目のCHECK2の一覧をz_n.listbox_nに(SELECT..:辞書のLISTBOX、?_X?は項目の別名で1列目が値2列目が説明  他:","区切りの"値 説明")  false:SQLの誤り</summary>
+	private bool listbox_b(data_l data_ni)
+	{
+		listbox_l l = z_n.listbox_n;
+		ArrayList a = new ArrayList();
+		string s = "";
+		int i, n;
+
+		l.data_n = data_ni;
+		l.cnt = -1;
+		l.data_a.Clear();
+		l.comment_a.Clear();
+		if ("" != data_ni.alias_s)
+			z_n.x_s = z_n.alias_s(data_ni.alias_s);
+		z_n.edit_b(ref s, data_ni.check2_s);
+		if (s.Trim().ToUpper().StartsWith("SELECT "))
+		{
+			if (0 != z_n.sql_n.sql_usr(a, s, z_n.inp_out_s))
+				return false;
+			n = Math.Max(1, z_n.db_column_cnt);
+			for (i = 0; i + n <= a.Count; i += n)
+			{
+				l.data_a.Add(((string)a[i]).TrimEnd());
+				l.comment_a.Add(1 < n ? ((string)a[i + 1]).Trim() : "");
+			}
+			return true;
+		}
+		foreach (string x in s.Split(','))
+		{
+			s = x.Trim();
+			i = s.IndexOf(' ');
+			l.data_a.Add(-1 == i ? s : s.Substring(0, i));
+			l.comment_a.Add(-1 == i ? "" : s.Substring(i + 1).Trim());
+		}
+		return true;
+	}
+
+	/// <summary>listbox_s():一覧の案内("値 説明"を" | "で)</summary>
+	private string listbox_s()
+	{
+		string s = "";
+
+		for (int l = 0; l < z_n.listbox_n.data_a.Count; l++)
+			s += (0 == l ? "" : " | ") + (z_n.listbox_n.data_a[l] + " " + z_n.listbox_n.comment_a[l]).Trim();
+		return s;
+	}
+
+	/// <summary>listbox_v():一覧の前(-1)か次(1)の値を項目へ、説明をcomment_sと案内に</summary>
+	private void listbox_v(int step_ii)
+	{
+		listbox_l l = z_n.listbox_n;
+
+		l.cnt = -1 == l.cnt ? (0 < step_ii ? 0 : l.data_a.Count - 1) : (l.cnt + step_ii + l.data_a.Count) % l.data_a.Count;
+		now_n.data_s = (string)l.data_a[l.cnt];
+		l.comment_s = (string)l.comment_a[l.cnt];
+		caret_cnt = now_n.data_s.Length;
+		display_msg_v((now_n.data_s + " " + l.comment_s).Trim() + " (" + (l.cnt + 1) + "/" + l.data_a.Count + ")");
+		display_v(2);
 	}
 
 	/// <summary>display_page_v():頁(page_s page_now/page_max)を3行の右に</summary>

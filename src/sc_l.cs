@@ -161,15 +161,64 @@ public class sc_l : Form
 		Invalidate();
 	}
 
-	/// <summary>OnFormClosing():残るﾌﾟﾛｸﾞﾗﾑのEND区分(end_b)</summary>
+	/// <summary>OnFormClosing():残るﾌﾟﾛｸﾞﾗﾑのEND区分(end_v)</summary>
 	protected override void OnFormClosing(FormClosingEventArgs e)
+	{
+		end_v();
+		base.OnFormClosing(e);
+	}
+
+	/// <summary>end_v():残るﾌﾟﾛｸﾞﾗﾑのEND区分(end_b)</summary>
+	private void end_v()
 	{
 		while (null != z_n.program_list_n && null != z_n.program_n)
 		{
 			z_n.program_n.end_b();
 			z_n.program_list_n.del_last_v();
 		}
-		base.OnFormClosing(e);
+	}
+
+	/// <summary>OnShown():ｻｰﾊﾞからのSENDを待ち始める(receive_v)</summary>
+	protected override void OnShown(EventArgs e)
+	{
+		base.OnShown(e);
+		new System.Threading.Thread(receive_v) { IsBackground = true }.Start();
+	}
+
+	/// <summary>receive_v():SENDを受けるたび(z_n.receive_*)今の項目でEnter(RECEIVE_BEEPは音)、ﾌﾟﾛｸﾞﾗﾑが変わって切られたら待ち直す、誤りで終り</summary>
+	private void receive_v()
+	{
+		int rc;
+
+		try
+		{
+			while (1 != (rc = z_n.socket_n.receive(z_n)))
+				if (0 == rc)
+					Invoke((MethodInvoker)delegate
+					{
+						if (2 == z_n.sw_beep)
+							z_n.beep_v();
+						if (null != z_n.program_n && "PASSWORD" != z_n.program_n.now_kind_s)
+							key_v(Keys.Enter, false);
+					});
+		}
+		catch (Exception)
+		{
+		}
+	}
+
+	/// <summary>time_job_i():時間業務('T')は画面もLOGINもなし、start_bがBEGIN区分を実行した後END区分で終える 0:正常 1:誤り(標準ｴﾗｰへ)</summary>
+	private int time_job_i()
+	{
+		string s = z_n.SW_OFF == z_n.sw_err ? "" : (z_n.err_s + " " + z_n.err2_s).Trim();
+
+		if (null != z_n.program_n && "PASSWORD" == z_n.program_n.now_kind_s)
+			s = "TIME JOB " + z_n.job_s + " asks LOGIN (ZZZZZZ_SECURITY is not 'X')";
+		end_v();
+		if ("" == s)
+			return 0;
+		Console.Error.WriteLine(s);
+		return 1;
 	}
 
 	/// <summary>Main():起動</summary>
@@ -182,9 +231,14 @@ public class sc_l : Form
 
 		if (!z_n.start_b(arg_sxi))
 		{
-			MessageBox.Show(z_n.err_s, sc_n.Text);
+			if ('T' == z_n.program_c || null != Environment.GetEnvironmentVariable("GATEWAY_INTERFACE"))
+				Console.Error.WriteLine(z_n.err_s);
+			else
+				MessageBox.Show(z_n.err_s, sc_n.Text);
 			return 1;
 		}
+		if ('T' == z_n.program_c)
+			return sc_n.time_job_i();
 		Application.Run(sc_n);
 		return 0;
 	}

@@ -36,14 +36,14 @@ public partial class z_l
 		"COPY_TABLE", "GRANT", "CREATE_OBJECT", "SEND", "SPLIT_CHAR", "SPLIT_FORM", "WRITE1_OPEN", "WRITE2_OPEN", "CREATE_INDEX", "SQL_FILE",
 		"SQL_FILE2", "REVOKE_PERMISSION", "GRANT_PERMISSION", "INSERT_FILE", "PROGRAM", "PROGRAM2", "UPDATE", "REPLACE_ALL", "REPLACE_ALL2", "REPLACE_PART",
 		"REPLACE_PART2", "REPLACE_PART_ADD", "REPLACE_PART_ADD2", "REPLACE_PART_CHANGE", "REPLACE_PART_CHANGE2", "REPLACE_PART_CANCEL", "SMTP", "LINK_SET" };
-	/// <summary>txt_*:lang_aの位置(文の1字目は印、表示は Substring(1)) txt_*_cnt:見出しの表示幅</summary>
+	/// <summary>txt_*:lang_aの位置(文の1字目は印、表示は Substring(1)) txt_*_cnt:見出しの表示幅(txt_person,txt_passwordは全部を表示、その直後が入力欄なので後ろに空白)</summary>
 	public readonly int txt_ok_0 = 0, txt_ok_1 = 1, txt_ok_2 = 2, txt_ok_3 = 3, txt_ng_same = 4, txt_ng_data = 5, txt_ng_find = 6, txt_ng_none = 7,
 		txt_ng_1 = 8, txt_ng_xxxx = 9, txt_xx_1 = 10, txt_run = 11, txt_person = 12, txt_password = 13;
 	public readonly int txt_person_cnt, txt_password_cnt;
 	/// <summary>lang_a:言語の文(txt_*の順)</summary>
 	public ArrayList lang_a = new ArrayList(new string[] {
 		" OK", " Cancelled", " Added", " Changed", " Not changed", " Changed by another", " Already exists", " Not found",
-		" Data is cancelled", " Error", " Cancelled", " Running...", " Person", " Password" });
+		" Data is cancelled", " Error", " Cancelled", " Running...", " Person ", " Password " });
 	/// <summary>Z_NAME_SX:Z_項目</summary>
 	private readonly string[] Z_NAME_SX = { "Z_CANCEL", "Z_CANCEL_PERSON", "Z_CHANGE", "Z_CHANGE_PERSON", "Z_ADD", "Z_ADD_PERSON", "Z_LAST_COMPUTER", "Z_LAST_JOB" };
 	/// <summary>COLOR_S:Brush_n()の色記号(Brush_nxの順) N:普通 L:案内 R:誤り W:入力欄</summary>

@@ -4,7 +4,7 @@ using System.IO;
 /// <summary>Z_L:共通情報ｸﾗｽ(続き)  起動(start_b)</summary>
 public partial class z_l
 {
-	/// <summary>start_b():起動  引数 0:設定ﾌｧｲﾙ(&lt;server&gt;_&lt;system&gt;.I、名前だけはBINから) 1:業務(10字) 2:REAL|TEST 3..:_EXE_PARAMETERn  false:err_s</summary>
+	/// <summary>start_b():起動  引数 0:設定ﾌｧｲﾙ(&lt;server&gt;_&lt;system&gt;.I、設定は.CFG、名前だけはBINから) 1:業務(10字) 2:REAL|TEST 3..:_EXE_PARAMETERn  false:err_s</summary>
 	public bool start_b(string[] arg_sxi)
 	{
 		string s;
@@ -54,6 +54,8 @@ public partial class z_l
 		if (3 <= sql_n.sql_a.Count)
 		{
 			job_name_s = ((string)sql_n.sql_a[0]).Trim();
+			// ﾒﾆｭｰの見出し[title_s]はその行の名前
+			if ('M' == program_c) title_s = job_name_s;
 			menu_security_s = ((string)sql_n.sql_a[1]).Trim();
 			if ("" != ((string)sql_n.sql_a[2]).Trim()) menu_permission_s = ((string)sql_n.sql_a[2]).Trim();
 		}
@@ -67,6 +69,24 @@ public partial class z_l
 		}
 		program_name_a.Add(job_s);
 		program_a_max = program_a.Count;
+		// 'F':設定ﾌｧｲﾙが<server>_<system>.CFG(設定中 sw_setup=1、WRITE_SYSTEMが.Iを書く)  'T':台本の1行目が区分の行"="(fetch_bはBEGINから読む)
+		if (s.ToUpper().EndsWith(".CFG"))
+		{
+			sw_setup = 1;
+			if ('M' != program_c) program_c = 'F';
+		}
+		else if ('M' != program_c && ((string)program_a[2]).Trim().StartsWith("="))
+			program_c = 'T';
+		// Webｻｰﾊﾞ(GATEWAY_INTERFACE)からの'T'はCGI:cgi_info_sはQUERY_STRING、_BEGIN,_JOB,_ENDはその中の業務の前,業務,後
+		if ('T' == program_c && null != Environment.GetEnvironmentVariable("GATEWAY_INTERFACE"))
+		{
+			sw_cgi = 1;
+			cgi_info_s = Environment.GetEnvironmentVariable("QUERY_STRING") ?? "";
+			int i = cgi_info_s.IndexOf(job_s);
+			cgi_info_begin_s = -1 == i ? cgi_info_s : cgi_info_s.Substring(0, i);
+			cgi_info_job_s = -1 == i ? "" : job_s;
+			cgi_info_end_s = -1 == i ? "" : cgi_info_s.Substring(i + job_s.Length);
+		}
 		if (!program_n.read_etc_b()) return false;
 		if (!program_n.fetch_b())
 		{

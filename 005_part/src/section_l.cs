@@ -468,7 +468,7 @@ STOP_1:
 							try {
 								registryKey_n=
 									Microsoft.Win32.Registry.LocalMachine.OpenSubKey(org_s);
-								z_n.registry_s=s1_s=registryKey_n.GetValue(word_s).ToString();
+								z_n.registry_s=s1_s=registryKey_n.GetValue(word_s,"").ToString();
 								if(null==s1_s) z_n.registry_s=s1_s="";
 							} catch(Exception ex1_n) {
 								status_i=z_n.SW_ERROR; out_s=ex1_n.Message;
