@@ -134,7 +134,7 @@ public partial class z_l
 
 	//==================== 台本を読む
 
-	/// <summary>word_b():textのposからdelimsのどれかまでを語(前後の空白は除く)に、区切りをdelim_co、posは区切りの次  sw_ii 1:'…'の中は区切らない  区切りが無ければ残りを語にしてfalse</summary>
+	/// <summary>word_b():textのposからdelimsのどれかまでを語(前後の空白は除く)に、区切りをdelim_co、posは区切りの次  sw_ii 1:'…'の中は区切らない  区切りが無ければ残りを語にしてfalse(残りがあればerr_s)</summary>
 	public bool word_b(ref string word_so, ref int pos_io, ref char delim_co, string text_si, string delims_si, int sw_ii)
 	{
 		int p = Math.Min(pos_io, text_si.Length), i = p;
@@ -150,7 +150,7 @@ public partial class z_l
 		{
 			pos_io = text_si.Length;
 			delim_co = '\0';
-			err_s = "\"" + delims_si + "\" is not found";
+			if ("" != word_so) err_s = "\"" + delims_si + "\" is not found";
 			return false;
 		}
 		delim_co = text_si[i];
