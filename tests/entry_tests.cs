@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static screen_tests;
 
 // The data-entry jobs ABCD010101, ABCD010103..06 of schema/*.sql as the window drives them: z_l.start_b, USER1 logs in,
 // keys go to program_n.main_v as sc_l sends them, the screen is read back from paint_list_n (local PostgreSQL, Xvfb :99).
@@ -57,36 +58,6 @@ public class entry_tests
 		Assert.True(0 == z_n.sql_n.sql_usr(a, "SELECT ABCD_CUSTOMER_CODE,ABCD_CUSTOMER_NAME,ABCD_CUSTOMER_LIMIT,CASE WHEN Z_CANCEL=' ' THEN '' ELSE 'X' END FROM "
 			+ ENTRY + " WHERE " + where_s + " ORDER BY 1", "DBO"), z_n.err_s);
 		return string.Join("|", Array.ConvertAll(a.ToArray(), o => ((string)o).Trim()));
-	}
-	// a string is typed ('\t' Tab, '\n' Enter, '\b' Backspace, '\u001b' Esc), a Keys value is pressed
-	static void keys(z_l z_n, params object[] keys_a)
-	{
-		foreach (object k in keys_a)
-			if (k is Keys)
-				z_n.program_n.main_v((Keys)k, false, 0);
-			else
-				foreach (char c in (string)k)
-					if (-1 != "\t\n\b\u001b".IndexOf(c)) z_n.program_n.main_v('\t' == c ? Keys.Tab : '\n' == c ? Keys.Enter : '\b' == c ? Keys.Back : Keys.Escape, false, 0);
-					else z_n.program_n.main_v((Keys)c, true, 0);
-	}
-	// screen line line_ii as painted: each text at its column, cut to its length
-	static string screen(z_l z_n, int line_ii)
-	{
-		char[] l = new string(' ', 2 * z_n.X_MAX).ToCharArray();
-		foreach (object p in (ArrayList)typeof(paint_list_l).GetField("a", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(z_n.program_n.paint_list_n))
-		{
-			Func<string, object> f = name_s => p.GetType().GetField(name_s).GetValue(p);
-			string s = (string)f("text_s");
-			if (line_ii != (int)f("line")) continue;
-			if (0 < (int)f("length") && s.Length > (int)f("length")) s = s.Substring(0, (int)f("length"));
-			s.CopyTo(0, l, (int)f("column") - 1, s.Length);
-		}
-		return new string(l).TrimEnd();
-	}
-	static string v(z_l z_n, string name_s)
-	{
-		string s = ""; char c = ' ';
-		return z_n.program_n.set_data_b(ref s, ref c, name_s) ? s : "!" + z_n.err_s;
 	}
 	// the first column of each listed row
 	static string codes(z_l z_n)

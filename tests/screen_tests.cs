@@ -24,19 +24,19 @@ public class screen_tests
 		Assert.True(z_n.start_b(new[] { Path.Combine(d, "schema", "localhost_ZZ.I"), job_s, "REAL" }), z_n.err_s);
 		return z_n;
 	}
-	// a string is typed (as main_v((Keys)c, true, 0); '\t' Tab, '\n' Enter, '\b' Backspace), a Keys value is pressed
-	static void keys(z_l z_n, params object[] keys_a)
+	// a string is typed ('\t' Tab, '\n' Enter, '\b' Backspace, '\u001b' Esc), a Keys value is pressed
+	internal static void keys(z_l z_n, params object[] keys_a)
 	{
 		foreach (object k in keys_a)
 			if (k is Keys)
 				z_n.program_n.main_v((Keys)k, false, 0);
 			else
 				foreach (char c in (string)k)
-					if (-1 != "\t\n\b".IndexOf(c)) z_n.program_n.main_v('\t' == c ? Keys.Tab : '\n' == c ? Keys.Enter : Keys.Back, false, 0);
+					if (-1 != "\t\n\b\u001b".IndexOf(c)) z_n.program_n.main_v('\t' == c ? Keys.Tab : '\n' == c ? Keys.Enter : '\b' == c ? Keys.Back : Keys.Escape, false, 0);
 					else z_n.program_n.main_v((Keys)c, true, 0);
 	}
 	// screen line line_ii as painted: each text at its column, cut to its length
-	static string screen(z_l z_n, int line_ii)
+	internal static string screen(z_l z_n, int line_ii)
 	{
 		char[] l = new string(' ', 2 * z_n.X_MAX).ToCharArray();
 		foreach (object p in (ArrayList)typeof(paint_list_l).GetField("a", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(z_n.program_n.paint_list_n))
@@ -50,7 +50,7 @@ public class screen_tests
 		return new string(l).TrimEnd();
 	}
 	static string now_s(z_l z_n) { return ((data_l)z_n.program_n.now_a[z_n.program_n.now_cnt]).name_s; }
-	static string v(z_l z_n, string name_s)
+	internal static string v(z_l z_n, string name_s)
 	{
 		string s = ""; char c = ' ';
 		return z_n.program_n.set_data_b(ref s, ref c, name_s) ? s : "!" + z_n.err_s;
