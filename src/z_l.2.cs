@@ -555,7 +555,7 @@ public partial class z_l
 		DateTime dt = DateTime.MinValue;
 		int n = 0;
 
-		return datetime_b(ref dt, ref n, s_si) ? dt.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture) : "";
+		return datetime_b(ref dt, ref n, s_si) ? datetime_s(dt, 0) : "";
 	}
 
 	//==================== SQL文の部品

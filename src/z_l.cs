@@ -33,7 +33,7 @@ public partial class z_l
 	/// <summary>datetime_s():日時を"yyyyMMddHHmmssfff"に</summary>
 	public string datetime_s(DateTime dt_ti, int sw_ii)
 	{
-		return dt_ti.ToString("yyyyMMddHHmmssfff");
+		return dt_ti.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture);
 	}
 	/// <summary>Encoding_n():文字ｺｰﾄﾞ名("":既定)からEncoding、誤りはnull</summary>
 	public Encoding Encoding_n(string name_si)
