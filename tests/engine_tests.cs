@@ -19,16 +19,22 @@ public class engine_tests : IDisposable
 	}
 	internal static z_l start()
 	{
+		z_l z_n = admin_z(Path.Combine(Path.GetTempPath(), "engt_" + Path.GetRandomFileName()));
+		made_a.Add(z_n);
+		return z_n;
+	}
+	// a z_l for db P with ADMIN (ZZZZ) logged in today, its window made (fetch_b needs it), its files in path_si
+	internal static z_l admin_z(string path_si)
+	{
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY"))) Environment.SetEnvironmentVariable("DISPLAY", ":99");	// .ci/run's Xvfb
 		z_l z_n = new z_l();
 		z_n.db_s = "P"; z_n.db_n.set_b("P", "ZZ", ""); z_n.system_s = "ZZ"; z_n.server_name_s = "localhost";
 		z_n.password_real_s = "ACAE63B1C7454E74"; z_n.password_test_s = "0EDEC44622570AC7"; z_n.lang_system_s = z_n.lang_s = "EN";
 		z_n.job_s = "ZZZZ010101"; z_n.menu_permission_s = z_n.person_permission_s = "ZZZZ";
 		z_n.person_s = z_n.person_security_s = "ADMIN"; z_n.pass_date_s = DateTime.Now.ToString("yyyyMMdd");
-		z_n.path_s = Path.Combine(Path.GetTempPath(), "engt_" + Path.GetRandomFileName());
+		z_n.path_s = path_si;
 		Directory.CreateDirectory(z_n.path_s);
 		new sc_l(z_n);
-		made_a.Add(z_n);
 		return z_n;
 	}
 	internal static bool fetch(z_l z_n, params string[] lines)

@@ -10,18 +10,7 @@ using Xunit;
 // the serial device is not here (its error path is); programs are shell scripts and this program (enterprise.exe).
 public class outside_tests
 {
-	static z_l start()
-	{
-		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY"))) Environment.SetEnvironmentVariable("DISPLAY", ":99");	// .ci/run's Xvfb
-		z_l z_n = new z_l();
-		z_n.db_s = "P"; z_n.db_n.set_b("P", "ZZ", ""); z_n.system_s = "ZZ"; z_n.server_name_s = "localhost";
-		z_n.password_real_s = "ACAE63B1C7454E74"; z_n.password_test_s = "0EDEC44622570AC7"; z_n.lang_system_s = z_n.lang_s = "EN";
-		z_n.job_s = "ZZZZ010101"; z_n.menu_permission_s = z_n.person_permission_s = "ZZZZ";
-		z_n.person_s = z_n.person_security_s = "ADMIN"; z_n.pass_date_s = DateTime.Now.ToString("yyyyMMdd");
-		z_n.path_s = dir_s("outt_");
-		new sc_l(z_n);
-		return z_n;
-	}
+	static z_l start() { return engine_tests.admin_z(dir_s("outt_")); }
 	static string dir_s(string prefix_s) { string d = Path.Combine(Path.GetTempPath(), prefix_s + Path.GetRandomFileName()); Directory.CreateDirectory(d); return d; }
 	static int run(z_l z_n, string script_s)
 	{
