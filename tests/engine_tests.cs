@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
+// Windows Forms under Mono is not safe with forms made on several threads at once: the tests run one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // program_l as the program joins it: z_l for db P with ADMIN (ZZZZ) logged in today, the script in program_a as
 // (index, sequence, text) the way the start reads ZZZZZZ_PROGRAM rows, read_etc_b, fetch_b. The form sc_l needs X.
 [Collection("engine")]
