@@ -149,13 +149,18 @@ public partial class program_l
 			field_v(now_cnt);
 			return;
 		}
+		// 移る項目から描く(esc_vの後now_nはまだ_START)
+		if ("SET" == now_kind_s)
+		{
+			n = 0 == set_start ? 0 : input_i(set_a, "SET", Math.Max(now_cnt, 1), 1);
+			now_n = (data_l)set_a[now_cnt = -1 == n ? input_i(set_a, "SET", 1, 1) : n];
+		}
 		// BEGINが入れた値も出す(SET、NOTのDATA)
 		if ("SET" == now_kind_s || "NOT" == program_s)
 			display_list_v();
 		if ("SET" == now_kind_s)
 		{
-			n = 0 == set_start ? 0 : input_i(set_a, "SET", Math.Max(now_cnt, 1), 1);
-			field_v(-1 == n ? input_i(set_a, "SET", 1, 1) : n);
+			field_v(now_cnt);
 			keyboard_start_cnt = now_cnt;
 			return;
 		}

@@ -185,17 +185,19 @@ public class sc_l : Form
 		new System.Threading.Thread(receive_v) { IsBackground = true }.Start();
 	}
 
-	/// <summary>receive_v():SENDを受けるたび(z_n.receive_*)今の項目でEnter(RECEIVE_BEEPは音)、ﾌﾟﾛｸﾞﾗﾑが変わって切られたら待ち直す、誤りで終り</summary>
+	/// <summary>receive_v():SENDを受けるたび画面のｽﾚｯﾄﾞでz_n.receive_*に入れて今の項目でEnter(RECEIVE_BEEPは音)、ﾌﾟﾛｸﾞﾗﾑが変わって切られたら待ち直す、誤りで終り</summary>
 	private void receive_v()
 	{
 		int rc;
+		string[] x_sx;
 
 		try
 		{
-			while (1 != (rc = z_n.socket_n.receive(z_n)))
+			while (1 != (rc = z_n.socket_n.receive(z_n, out x_sx)))
 				if (0 == rc)
 					Invoke((MethodInvoker)delegate
 					{
+						z_n.socket_n.receive_set_v(z_n, x_sx);
 						if (2 == z_n.sw_beep)
 							z_n.beep_v();
 						if (null != z_n.program_n && "PASSWORD" != z_n.program_n.now_kind_s)
@@ -207,14 +209,15 @@ public class sc_l : Form
 		}
 	}
 
-	/// <summary>time_job_i():時間業務('T')は画面もLOGINもなし、start_bがBEGIN区分を実行した後END区分で終える 0:正常 1:誤り(標準ｴﾗｰへ)</summary>
+	/// <summary>time_job_i():時間業務('T')は画面もLOGINもなし、start_bがBEGIN区分を実行した後END区分で終える(LOGINで止まればENDもなし) 0:正常 1:誤り(標準ｴﾗｰへ)</summary>
 	private int time_job_i()
 	{
 		string s = z_n.SW_OFF == z_n.sw_err ? "" : (z_n.err_s + " " + z_n.err2_s).Trim();
 
 		if (null != z_n.program_n && "PASSWORD" == z_n.program_n.now_kind_s)
 			s = "TIME JOB " + z_n.job_s + " asks LOGIN (ZZZZZZ_SECURITY is not 'X')";
-		end_v();
+		else
+			end_v();
 		if ("" == s)
 			return 0;
 		Console.Error.WriteLine(s);

@@ -41,12 +41,11 @@ public class socket_l
 		return request_i(z_ni, new TcpClient(), z_ni.timeout_sql, null, "SERVER_GET" == cmd_si ? path_s : null, ref s, cmd_si, dir_si, file_si, z_ni.system_s);
 	}
 
-	/// <summary>receive():このｺﾝﾋﾟｭｰﾀへのSENDを待って(時間切れなし)z_ni.receive_*へ 0:受けた 1:誤り 2:receive_cancel()で切られた(画面の裏で待つのでerr_sは変えない)</summary>
-	public int receive(z_l z_ni)
+	/// <summary>receive():このｺﾝﾋﾟｭｰﾀへのSENDを待って(時間切れなし)返事の項目をx_sxoへ(z_ni.receive_*は画面の側がreceive_set_vで) 0:受けた 1:誤り 2:receive_cancel()で切られた(画面の裏で待つのでerr_sは変えない)</summary>
+	public int receive(z_l z_ni, out string[] x_sxo)
 	{
 		TcpClient n = new TcpClient();
 		string s = "", err_s = z_ni.err_s;
-		string[] x_sx;
 		int rc;
 
 		lock (this)
@@ -59,12 +58,19 @@ public class socket_l
 			else
 				receive_n = null;
 		}
+		x_sxo = null;
 		if (0 != rc)
 		{
 			z_ni.err_s = err_s;
 			return rc;
 		}
-		x_sx = (s + "\t\t\t\t\t\t\t").Split('\t');
+		x_sxo = (s + "\t\t\t\t\t\t\t").Split('\t');
+		return 0;
+	}
+
+	/// <summary>receive_set_v():receiveが受けた項目をz_ni.receive_*へ(画面のｽﾚｯﾄﾞで、Enterの前)</summary>
+	public void receive_set_v(z_l z_ni, string[] x_sx)
+	{
 		z_ni.receive_s = x_sx[2];
 		z_ni.receive_lang_s = x_sx[3];
 		z_ni.receive_system_s = x_sx[4];
@@ -72,7 +78,6 @@ public class socket_l
 		z_ni.receive_person_s = x_sx[6];
 		z_ni.receive_computer_name_s = x_sx[7];
 		z_ni.receive_sw_s = x_sx[1];
-		return 0;
 	}
 
 	/// <summary>receive_cancel():待っているRECEIVEの接続を切る</summary>

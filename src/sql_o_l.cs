@@ -1,9 +1,9 @@
 using System;
 using Oracle.DataAccess.Client;
 
-// Oracle (ODP.NET): Data Source=server_name_s[/instance_s], one statement per command, no trailing ";"
+// Oracle (ODP.NET): Data Source=server_name_s/instance_s (empty: db_n.oracle_s, xe or orcl), one statement per command, no trailing ";"
 public class sql_o_l : sql_db_l {
-	public sql_o_l(z_l z_ni) : base(z_ni, "Oracle", new OracleConnection(), new OracleCommand(), "Data Source=" + z_ni.server_name_s + ("" == z_ni.instance_s ? "" : "/" + z_ni.instance_s) + ";") { }
+	public sql_o_l(z_l z_ni) : base(z_ni, "Oracle", new OracleConnection(), new OracleCommand(), "Data Source=" + z_ni.server_name_s + "/" + ("" == z_ni.instance_s ? z_ni.db_n.oracle_s : z_ni.instance_s) + ";") { }
 	protected override string login_s(string user_id_si, string passwd_si) {
 		return "User Id=" + user_id_si + ";Password=" + passwd_si + ";Connection Timeout=" + z_n.timeout_connect + ";";
 	}

@@ -26,15 +26,15 @@ public class engine_section_tests : IDisposable
 			+ "IF{W0A=2,=01}SET{WCC='or'};IF{W0A=1}IF{WCA/'xy'}SET{WCD='and'};IF{W0A=1}IF{WCA%'q'}SET{WCD='no'};IF{WCA!='xyz'}SET{WCD='no'};"
 			+ "SET{W0B=10};IF{W0B<9}SET{WCE='num'};IF{'10'<'9'}SET{WCF='str'};SET{WCG='a'} SET{WCG='b'};"
 			+ "L: SET{WCH$$=$$}; COMPUTE{_COUNTER=_COUNTER+1}; IF{_COUNTER<12}BACK{L}; JUMP{E}; SET{WCI='skipped'}; E:"
-			+ "COMPUTE{W2X=2/3}; COMPUTE_CUT{W2Y=2/3}; COMPUTE{W0C=7+0, W0C*=3}; COMPUTE{WFA=1/4}; COMPUTE{W0D=5-9};"
+			+ "COMPUTE{W2X=2/3}; COMPUTE_CUT{W2Y=2/3}; COMPUTE_CUT{W2Z=7/2}; COMPUTE{W0C=7+0, W0C*=3}; COMPUTE{WFA=1/4}; COMPUTE{W0D=5-9};"
 			+ "SPLIT_CHAR{WS}{a b,'c d',,e}{,};SET{W0S=_SPLIT_COUNT};SPLIT_FORM{WCF}{abc\u3042defghij}{4};SET{W0F=_SPLIT_COUNT};"
 			+ "SET{_DATE='2024/2/29'};SET{WCJ=_DATE};SET{_DATE='2023/2/29'};SET{WCK=_DATE};SET{#ENGT=W0A};SET{WCP='?WCA?-??'};"));
 		Assert.Equal(new[] { "1", "xyz", "eq", "or", "and", null, "str", "a" }, vs(z_n, "W0A", "WCA", "WCB", "WCC", "WCD", "WCE", "WCF", "WCG"));
 		// $$ follows _COUNTER, also when it grows to two digits; JUMP skipped forward
 		Assert.Equal(new[] { "1", "9", "10", "11", null, null }, vs(z_n, "WCH1", "WCH9", "WCH10", "WCH11", "WCH12", "WCI"));
-		// W<n>.. has n decimals, rounded by COMPUTE and cut by COMPUTE_CUT; WF.. is a float
-		// left out: COMPUTE{W0A=1/0} and COMPUTE_CUT{W2Y=7/2} throw (section_l.cs:2245-2246, 2250-2251)
-		Assert.Equal(new[] { "0.67", "0.66", "21", "0.25", "-4" }, vs(z_n, "W2X", "W2Y", "W0C", "WFA", "W0D"));
+		// W<n>.. has n decimals, rounded by COMPUTE and cut by COMPUTE_CUT (a shorter result stays); WF.. is a float
+		// left out: COMPUTE{W0A=1/0} throws (section_l.cs:2245-2246)
+		Assert.Equal(new[] { "0.67", "0.66", "3.5", "21", "0.25", "-4" }, vs(z_n, "W2X", "W2Y", "W2Z", "W0C", "WFA", "W0D"));
 		Assert.Equal(new[] { "a b", "'c d'", "", "e", "4", "abc", "\u3042de", "fghi", "j", "4" }, vs(z_n, "WS1", "WS2", "WS3", "WS4", "W0S", "WCF1", "WCF2", "WCF3", "WCF4", "W0F"));
 		Assert.Equal(new[] { "20240229", "", "1", "xyz-?" }, vs(z_n, "WCJ", "WCK", "#ENGT", "WCP"));
 	}
@@ -131,5 +131,14 @@ public class engine_section_tests : IDisposable
 		}
 		finally { ok(z_n, sql(drop_s + "IF_TABLE_NOT{%T}SET{WCZ='gone'};")); }
 		Assert.Equal("gone", v(z_n, "WCZ"));
+		// SQL_REAL_TEST runs its own statement on REAL, then again on TEST (?_MX_ABCD? names each side's table)
+		string c = "ABCD_CUSTOMER_TABLE WHERE ABCD_CUSTOMER_CODE='ENGT_RT'";
+		try
+		{
+			ok(z_n, sql("SQL{UPDATE ?_MX_ABCD?ABCD_CUSTOMER_TABLE SET Z_LAST_JOB=' ' WHERE 1=0};SQL_REAL_TEST{INSERT INTO ?_MX_ABCD?ABCD_CUSTOMER_TABLE(ABCD_CUSTOMER_CODE) VALUES('ENGT_RT')};"));
+			Assert.Equal(0, z_n.sql_n.sql_dbo_zzzz("SELECT (SELECT COUNT(*) FROM I_ZZ_R_M_ABCD." + c + "),(SELECT COUNT(*) FROM I_ZZ_T_M_ABCD." + c + ")"));
+			Assert.Equal("1|1", string.Join("|", z_n.sql_n.sql_a.ToArray()));
+		}
+		finally { z_n.sql_n.sql_dbo_zzzz("DELETE FROM I_ZZ_R_M_ABCD." + c); z_n.sql_n.sql_dbo_zzzz("DELETE FROM I_ZZ_T_M_ABCD." + c); }
 	}
 }

@@ -13,7 +13,7 @@ using static screen_tests;
 [Collection("entry")]
 public class entry_tests
 {
-	const string CUSTOMER = "I_ZZ_R_M_ABCD.ABCD_CUSTOMER_TABLE", ENTRY = "I_ZZ_R_M_ABCD.ABCD_ENTRY_TABLE";
+	const string CUSTOMER = "I_ZZ_R_M_ABCD.ABCD_CUSTOMER_TABLE", ENTRY = "I_ZZ_R_M_ABCD.ABCD_ENTRY_TABLE", SCRIPT_CUSTOMER = "?_MX_ABCD?ABCD_CUSTOMER_TABLE";
 
 	static z_l start(string job_s, string table_s = null, params string[] line_sxi)
 	{
@@ -26,7 +26,7 @@ public class entry_tests
 		if (null != table_s)
 		{
 			// the job's own script on another table (and lines after its PROGRAM=, "old|new" replaces): a new program reads it again
-			for (int i = 2; i < z_n.program_a.Count; i += 3) z_n.program_a[i] = ((string)z_n.program_a[i]).Replace(CUSTOMER, table_s);
+			for (int i = 2; i < z_n.program_a.Count; i += 3) z_n.program_a[i] = ((string)z_n.program_a[i]).Replace(SCRIPT_CUSTOMER, table_s);
 			foreach (string l in line_sxi)
 				if (l.Contains("|"))
 					for (int i = 2; i < z_n.program_a.Count; i += 3) z_n.program_a[i] = ((string)z_n.program_a[i]).Replace(l.Split('|')[0], l.Split('|')[1]);
@@ -115,6 +115,10 @@ public class entry_tests
 		keys(z_n, "1\n\n\n\n\n", Keys.Up);
 		Assert.StartsWith("Cancelled", screen(z_n, 10));
 		Assert.Equal("E9000001|Epsilon Ltd|100000|X", rows(z_n, "ABCD_CUSTOMER_CODE='E9000001'"));
+		// Esc, Esc: back to the criteria, the person's name stays on line 1
+		keys(z_n, "\u001b\u001b");
+		Assert.Equal("SET", z_n.program_n.now_kind_s);
+		Assert.StartsWith("Sample user", screen(z_n, 1));
 	}
 
 	[Fact]
@@ -156,6 +160,9 @@ public class entry_tests
 		z_n = start("ABCD010104", ENTRY, "ORDER BY 1|ORDER BY 9");
 		keys(z_n, "\n");
 		Assert.Equal(z_n.SW_ABORT, z_n.sw_err);
+		// a failing BEGIN ends it too, its error on the screen
+		z_n = start("ABCD010104", ENTRY, "=ERROR{Begin refuses};", "BEGIN");
+		Assert.Equal(new object[] { z_n.SW_ABORT, "Begin refuses" }, new object[] { z_n.sw_err, screen(z_n, 2).Trim() });
 		z_n = start("ABCD010104", ENTRY, "ORDER BY 1|ORDER BY 9", "CONTROL=ERROR_SQL");
 		keys(z_n, "\nC");
 		Assert.Equal(new object[] { z_n.SW_OFF, "C" }, new object[] { z_n.sw_err, v(z_n, "A.ABCD_CUSTOMER_CODE") });

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Xunit;
 
@@ -80,16 +81,19 @@ public class outside_tests
 			z_n.program_c = ' ';
 			// SEND{nn}{station}{text} reaches the station waiting (as its window does) with the sender's job and computer
 			int rc = -1;
-			Thread t = new Thread(() => rc = y_n.socket_n.receive(y_n));
+			string[] x_sx = null;
+			Thread t = new Thread(() => rc = y_n.socket_n.receive(y_n, out x_sx));
 			t.Start();
 			ok(z_n, run(z_n, "SEND{7}{OUTT_Y}{stock low};"));
 			Assert.True(t.Join(10000));
-			Assert.Equal(0, rc);
+			// the waiting thread hands the fields on; the window's thread sets them when it presses Enter
+			Assert.Equal(new object[] { 0, "" }, new object[] { rc, y_n.receive_sw_s });
+			y_n.socket_n.receive_set_v(y_n, x_sx);
 			ok(y_n, run(y_n, "RECEIVE_BEEP{}; SET{WCA=_RECEIVE_SW+'|'+_RECEIVE+'|'+_RECEIVE_JOB+'|'+_RECEIVE_PERSON+'|'+_RECEIVE_COMPUTER_NAME};"));
 			Assert.Equal("07|stock low|ZZZZ010101|ADMIN|" + z_n.computer_s, v(y_n, "WCA"));
 			Assert.Equal(2, y_n.sw_beep);
 			// a program change cuts the wait
-			t = new Thread(() => rc = y_n.socket_n.receive(y_n));
+			t = new Thread(() => rc = y_n.socket_n.receive(y_n, out x_sx));
 			t.Start();
 			Thread.Sleep(500);
 			y_n.program_list_n.add_last_v();
@@ -202,6 +206,19 @@ public class outside_tests
 			Assert.Equal(new[] { "42703: column \"" + tag_s + "\" does not exist" }, log_sx(z_n, tag_s, false));
 		}
 		finally { log_sx(z_n, tag_s, true); }
+		// a time job whose menu asks a login stops there: neither its BEGIN nor its END runs
+		z_l t_n = new z_l();
+		sc_l sc_n = new sc_l(t_n);
+		Assert.True(t_n.start_b(new[] { settings_s(), "ABCD020101", "REAL" }), t_n.err_s);
+		t_n.menu_security_s = "";
+		t_n.program_a.Clear();
+		t_n.program_a.AddRange(new[] { "0", "00010", "=MESSAGE{" + tag_s + " begin};", "0", "00020", "END", "0", "00030", "=MESSAGE{" + tag_s + " end};" });
+		t_n.program_a_max = t_n.program_a.Count;
+		t_n.program_list_n.del_last_v();
+		t_n.program_list_n.add_last_v();
+		Assert.True(t_n.program_n.read_etc_b() && t_n.program_n.fetch_b(), t_n.err_s);
+		try { Assert.Equal(1, typeof(sc_l).GetMethod("time_job_i", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sc_n, null)); }
+		finally { Assert.Empty(log_sx(z_n, tag_s, true)); }
 	}
 
 	[Fact]

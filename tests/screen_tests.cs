@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -16,12 +17,12 @@ public class screen_tests
 		new sc_l(z_n);
 		return z_n;
 	}
-	static z_l start(string job_s)
+	static z_l start(string job_s, string real_test_s = "REAL", params string[] arg_sxi)
 	{
 		string d = AppDomain.CurrentDomain.BaseDirectory;
 		while (null != d && !File.Exists(Path.Combine(d, "schema", "localhost_ZZ.I"))) d = Path.GetDirectoryName(d);
 		z_l z_n = z_new();
-		Assert.True(z_n.start_b(new[] { Path.Combine(d, "schema", "localhost_ZZ.I"), job_s, "REAL" }), z_n.err_s);
+		Assert.True(z_n.start_b(new[] { Path.Combine(d, "schema", "localhost_ZZ.I"), job_s, real_test_s }.Concat(arg_sxi).ToArray()), z_n.err_s);
 		return z_n;
 	}
 	// a string is typed ('\t' Tab, '\n' Enter, '\b' Backspace, '\u001b' Esc), a Keys value is pressed
@@ -81,6 +82,51 @@ public class screen_tests
 			Assert.Equal("    Person TESTER     Password" + new string(' ', 17) + "1/5", screen(z_n, 2));
 		}
 		finally { reset_v(); }
+	}
+
+	[Fact]
+	public void group_security_lets_sales_in_until_its_end_date_and_samples_run_on_the_test_side()
+	{
+		// USER1 has no SECURITY_J row for ABCD010102: the SALES group's rows (SECURITY_G, SECURITY_G_J) let USER1 in
+		z_l z_n = start("ABCD010102");
+		keys(z_n, "USER1\tuser1-pw\n\n");
+		Assert.Equal(new[] { "SET", "C0000001      Alpha Trading" }, new[] { z_n.program_n.now_kind_s, screen(z_n, 8).Substring(0, 27) });
+		// a group row whose END date is past is shown and keeps the login
+		string g_s = "UPDATE " + z_n.sql_n.m_real_dbo_zzzzzz_s() + "_I_SECURITY_G_TABLE SET ZZZZZZ_END_DATE=";
+		Assert.Equal(0, z_n.sql_n.sql_dbo_zzzz(g_s + "'20200101' WHERE ZZZZZZ_GROUP='SALES'"));
+		try
+		{
+			z_n = start("ABCD010102");
+			keys(z_n, "USER1\tuser1-pw\n");
+			Assert.Equal("PASSWORD", z_n.program_n.now_kind_s);
+			Assert.EndsWith("Group 2020-01-01", screen(z_n, 2));
+		}
+		finally { z_n.sql_n.sql_dbo_zzzz(g_s + "' ' WHERE ZZZZZZ_GROUP='SALES'"); }
+		// on the TEST side a sample reads the TEST side's table (?_MX_ABCD?)
+		z_n = start("ABCD010101", "TEST");
+		keys(z_n, "USER1\tuser1-pw\n\n");
+		Assert.Equal(new object[] { z_n.SW_OFF, "I_ZZ_T_M_ABCD.", "C0000001" }, new object[] { z_n.sw_err, v(z_n, "_MX_ABCD"), screen(z_n, 8).Substring(0, 8) });
+	}
+
+	[Fact]
+	public void password_job_writes_the_new_password_only_when_the_old_one_matches()
+	{
+		// what password_b starts on the fifth wrong password or a passed limit
+		z_l z_n = start("ZZZZ010121", "REAL", "ZZZZZZ_ARG_PERSON=TESTER");
+		string table_s = z_n.sql_n.m_real_dbo_zzzzzz_s() + "_I_SECURITY_TABLE", where_s = " WHERE ZZZZZZ_PERSON='TESTER'";
+		Func<string> row_s = () => { z_n.sql_n.sql_dbo_zzzz("SELECT ZZZZZZ_PASSWORD,ZZZZZZ_ERROR_COUNT,ZZZZZZ_PASSWORD_LIMIT_DATE FROM " + table_s + where_s); return string.Join("|", z_n.sql_n.sql_a.ToArray()).Trim(); };
+		Assert.Equal(0, z_n.sql_n.sql_dbo_zzzz("UPDATE " + table_s + " SET ZZZZZZ_ERROR_COUNT=5,ZZZZZZ_PASSWORD_LIMIT_DATE='20200101'" + where_s));
+		try
+		{
+			Assert.Equal("Person       TESTER", screen(z_n, 4));
+			keys(z_n, "wrong\nnew-pw\nnew-pw\n");
+			Assert.Equal("Old password is wrong", screen(z_n, 2).Trim());
+			keys(z_n, Keys.Home, "\b\b\b\b\btester-pw\n\n2\n");
+			Assert.Equal(new[] { "New passwords differ", "7A60B9E9B31D689C|5|20200101" }, new[] { screen(z_n, 2).Trim(), row_s() });
+			keys(z_n, "\b\n");
+			Assert.Equal(new[] { "Result       Password changed", password_l.pwd_s("TESTER", "", "new-pw") + "|0|" }, new[] { screen(z_n, 8), row_s() });
+		}
+		finally { z_n.sql_n.sql_dbo_zzzz("UPDATE " + table_s + " SET ZZZZZZ_PASSWORD='7A60B9E9B31D689C',ZZZZZZ_ERROR_COUNT=0,ZZZZZZ_PASSWORD_LIMIT_DATE=' '" + where_s); }
 	}
 
 	[Fact]

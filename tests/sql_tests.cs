@@ -104,6 +104,8 @@ public class sql_tests
 		ok(z_n, s.drop_index(t, 1, 1, "DBO"));
 		Assert.Equal(5, s.drop_index(t, 1, 1, "DBO"));	// DROP_INDEX takes a missing index as done
 		Assert.Equal("NOT_EXIST", z_n.db_i_error_s);
+		Assert.Equal(5, s.drop_object(t.Replace("_TABLE", "_VIEW"), "VIEW", "DBO"));	// so does DROP_OBJECT a missing view
+		Assert.Equal("NOT_EXIST", z_n.db_i_error_s);
 		ok(z_n, s.drop_index(t, 0, 1, "DBO"));
 		ok(z_n, s.get_table(t, 1, "DBO"));
 		Assert.Equal(new object[] { "2", "0", "ZZZZ_AMOUNT" }, s.index_a.ToArray());

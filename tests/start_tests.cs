@@ -41,7 +41,7 @@ public class start_tests
 		if (null == Environment.GetEnvironmentVariable("DISPLAY")) Environment.SetEnvironmentVariable("DISPLAY", ":99");
 		z_l z_n = new z_l();
 		new sc_l(z_n);
-		Assert.False(z_n.start_b(new[] { settings_s(), "ABCD010102" }));
+		Assert.False(z_n.start_b(new[] { settings_s(), "ABCD010000" }));	// a menu heading
 		Assert.Contains("is not found", z_n.err_s);
 		Assert.Empty(z_n.program_a);
 	}

@@ -70,7 +70,8 @@ public partial class program_l {
 
 		if (section("BEGIN", BEGIN) != 0) {
 			z_n.sw_err = z_n.SW_ABORT;
-			
+			now_kind_s = "BEGIN";
+			display_msg_v(1);
 			return ;
 		}
 		

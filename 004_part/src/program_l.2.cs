@@ -430,7 +430,7 @@ public partial class program_l
                 }
                 else
                 {
-                    if (0 == z_n.sql_n.sql_dbo_zzzz(
+                    if (0 != z_n.sql_n.sql_dbo_zzzz(
                     "SELECT CASE WHEN ZZZZZZ_BEGIN_DATE>"+z_n.db_n.now8_s+" THEN ZZZZZZ_BEGIN_DATE "
                     +" WHEN ZZZZZZ_END_DATE!=' ' AND ZZZZZZ_END_DATE<"+z_n.db_n.now8_s+" THEN ZZZZZZ_END_DATE"
                     +" ELSE ' ' END,G2.ZZZZZZ_GROUP FROM "+z_n.sql_n.m_real_dbo_zzzzzz_s()+"_I_SECURITY_G_TABLE G2,"

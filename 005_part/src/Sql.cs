@@ -384,7 +384,7 @@ public class sql_l_l {
 		z_n.db_i_error_s = "ERROR";
 		z_n.db_error_s = db_s + e_ti.Number;
 		if (true == z_n.equal_b(z_n.db_error_s, "L1050")) z_n.db_i_error_s = "EXIST";
-		else if (true == z_n.equal_b(z_n.db_error_s, "L1051", "L1305", "L1146", "L1091")) z_n.db_i_error_s = "NOT_EXIST";
+		else if (true == z_n.equal_b(z_n.db_error_s, "L1051", "L1305", "L1146", "L1091", "L4092")) z_n.db_i_error_s = "NOT_EXIST";
 		else if (true == z_n.equal_b(z_n.db_error_s, "L1062")) z_n.db_i_error_s = "DUPLICATE_KEY";
 	}
 	//TRANSACTION

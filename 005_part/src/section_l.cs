@@ -1320,7 +1320,7 @@ STOP_4:
 				z_n.sql_count_123=z_n.db_affected_cnt;
 				if("REAL"==z_n.test_s && "REAL"==z_n.real_test_s) {
 					z_n.real_test_s="TEST";
-					if(!z_n.edit_b(ref opt1_s,z_n.program_n.text_sx[1])) goto MATCH;
+					if(!z_n.edit_b(ref opt1_s,z_n.program_n.opt_org_sx[1])) goto MATCH;
 					num16bit_i=z_n.sql_n.sql_usr(opt1_s,usr_s);
 					z_n.real_test_s="REAL"; goto SQL_FN;
 				}
@@ -2248,7 +2248,7 @@ END:
 					a_s=""+y_o;
 					if(1==compute_cut_ii) if(-1!=(i=a_s.IndexOf('.'))) {
 						if(0<length_i) i+=length_i+1;
-						a_s=a_s.Substring(0,i);
+						a_s=a_s.Substring(0,Math.Min(i,a_s.Length));
 					}
 				}
 				if(0!=w_data_set_b(a_s)) return 5;
