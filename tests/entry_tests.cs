@@ -17,12 +17,7 @@ public class entry_tests
 
 	static z_l start(string job_s, string table_s = null, params string[] line_sxi)
 	{
-		string d = AppDomain.CurrentDomain.BaseDirectory;
-		while (null != d && !File.Exists(Path.Combine(d, "schema", "localhost_ZZ.I"))) d = Path.GetDirectoryName(d);
-		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY"))) Environment.SetEnvironmentVariable("DISPLAY", ":99");
-		z_l z_n = new z_l();
-		new sc_l(z_n);
-		Assert.True(z_n.start_b(new[] { Path.Combine(d, "schema", "localhost_ZZ.I"), job_s, "REAL" }), z_n.err_s);
+		z_l z_n = screen_tests.start(job_s);
 		if (null != table_s)
 		{
 			// the job's own script on another table (and lines after its PROGRAM=, "old|new" replaces): a new program reads it again

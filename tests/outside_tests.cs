@@ -207,17 +207,11 @@ public class outside_tests
 		}
 		finally { log_sx(z_n, tag_s, true); }
 		// a time job whose menu asks a login stops there: neither its BEGIN nor its END runs
-		z_l t_n = new z_l();
-		sc_l sc_n = new sc_l(t_n);
-		Assert.True(t_n.start_b(new[] { settings_s(), "ABCD020101", "REAL" }), t_n.err_s);
-		t_n.menu_security_s = "";
-		t_n.program_a.Clear();
-		t_n.program_a.AddRange(new[] { "0", "00010", "=MESSAGE{" + tag_s + " begin};", "0", "00020", "END", "0", "00030", "=MESSAGE{" + tag_s + " end};" });
-		t_n.program_a_max = t_n.program_a.Count;
-		t_n.program_list_n.del_last_v();
-		t_n.program_list_n.add_last_v();
-		Assert.True(t_n.program_n.read_etc_b() && t_n.program_n.fetch_b(), t_n.err_s);
-		try { Assert.Equal(1, typeof(sc_l).GetMethod("time_job_i", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sc_n, null)); }
+		z_l t_n = start();
+		t_n.program_c = 'T';
+		t_n.menu_security_s = t_n.person_security_s = "";
+		Assert.True(engine_tests.fetch(t_n, "=MESSAGE{" + tag_s + " begin};", "END", "=MESSAGE{" + tag_s + " end};"), t_n.err_s);
+		try { Assert.Equal(1, typeof(sc_l).GetMethod("time_job_i", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(t_n.sc_n, null)); }
 		finally { Assert.Empty(log_sx(z_n, tag_s, true)); }
 	}
 

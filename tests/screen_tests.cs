@@ -17,7 +17,7 @@ public class screen_tests
 		new sc_l(z_n);
 		return z_n;
 	}
-	static z_l start(string job_s, string real_test_s = "REAL", params string[] arg_sxi)
+	internal static z_l start(string job_s, string real_test_s = "REAL", params string[] arg_sxi)
 	{
 		string d = AppDomain.CurrentDomain.BaseDirectory;
 		while (null != d && !File.Exists(Path.Combine(d, "schema", "localhost_ZZ.I"))) d = Path.GetDirectoryName(d);
