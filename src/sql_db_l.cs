@@ -47,7 +47,10 @@ public abstract class sql_db_l {
 		z_n.db_i_error_s = "";
 		if ("SQL" == command_si) data_ai.Clear();
 		// User change
-		if (OFF != sw && user_id_si != user_id_s) close_v(z_n.COMMIT);
+		if (OFF != sw && user_id_si != user_id_s) {
+			a = transaction(z_n.COMMIT); close_v(z_n.COMMIT);
+			if (0 != a) goto END;
+		}
 		user_id_s = user_id_si;
 		if (OFF == sw) {
 			try {
@@ -85,11 +88,11 @@ public abstract class sql_db_l {
 				goto EXIT;
 			}
 		}
-		if (true == up_s.StartsWith("COMMIT ")) {
+		if (true == (up_s + " ").StartsWith("COMMIT ")) {
 			if (0 != transaction(0)) goto END;
 			goto EXIT;
 		}
-		else if (true == up_s.StartsWith("ROLLBACK ")) {
+		else if (true == (up_s + " ").StartsWith("ROLLBACK ")) {
 			if (0 != transaction(1)) goto END;
 			goto EXIT;
 		}
@@ -140,7 +143,7 @@ public abstract class sql_db_l {
 							up_s = DataReader_n.GetValue(column).ToString().TrimEnd();
 							if ("System.Byte[]" == up_s) {
 								up_s = "";
-								foreach(byte j in (byte[])DataReader_n.GetValue(column)) up_s += j.ToString();
+								foreach(byte j in (byte[])DataReader_n.GetValue(column)) up_s += j.ToString("X2");
 							}
 						}
 						column ++;

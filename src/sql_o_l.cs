@@ -5,7 +5,7 @@ using Oracle.DataAccess.Client;
 public class sql_o_l : sql_db_l {
 	public sql_o_l(z_l z_ni) : base(z_ni, "Oracle", new OracleConnection(), new OracleCommand(), "Data Source=" + z_ni.server_name_s + "/" + ("" == z_ni.instance_s ? z_ni.db_n.oracle_s : z_ni.instance_s) + ";") { }
 	protected override string login_s(string user_id_si, string passwd_si) {
-		return "User Id=" + user_id_si + ";Password=" + passwd_si + ";Connection Timeout=" + z_n.timeout_connect + ";";
+		return "User Id=" + z_n.sql_char_s(user_id_si) + ";Password=" + z_n.sql_char_s(passwd_si) + ";Connection Timeout=" + z_n.timeout_connect + ";";
 	}
 	protected override bool error_b(Exception e_ti) {
 		if (false == e_ti is OracleException) return false;

@@ -7,7 +7,7 @@ public class sql_p_l : sql_db_l {
 		whole_b = true;
 	}
 	protected override string login_s(string user_id_si, string passwd_si) {
-		return "Username=" + user_id_si.ToLower() + ";Password=" + passwd_si + ";Timeout=" + z_n.timeout_connect + ";";
+		return "Username=" + z_n.sql_char_s(user_id_si.ToLower()) + ";Password=" + z_n.sql_char_s(passwd_si) + ";Timeout=" + z_n.timeout_connect + ";";
 	}
 	protected override bool error_b(Exception e_ti) {
 		if (false == e_ti is NpgsqlException) return false;

@@ -5,7 +5,7 @@ using System.Data.Odbc;
 public class sql_x_l : sql_db_l {
 	public sql_x_l(z_l z_ni) : base(z_ni, "Odbc", new OdbcConnection() { ConnectionTimeout = z_ni.timeout_connect }, new OdbcCommand(), "DSN=" + z_ni.server_name_s + ";") { }
 	protected override string login_s(string user_id_si, string passwd_si) {
-		return "UID=" + user_id_si + ";PWD=" + passwd_si + ";";
+		return new OdbcConnectionStringBuilder { ["UID"] = user_id_si, ["PWD"] = passwd_si }.ConnectionString + ";";
 	}
 	protected override bool error_b(Exception e_ti) {
 		OdbcException e = e_ti as OdbcException;

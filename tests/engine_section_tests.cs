@@ -28,15 +28,14 @@ public class engine_section_tests : IDisposable
 			+ "L: SET{WCH$$=$$}; COMPUTE{_COUNTER=_COUNTER+1}; IF{_COUNTER<12}BACK{L}; JUMP{E}; SET{WCI='skipped'}; E:"
 			+ "COMPUTE{W2X=2/3}; COMPUTE_CUT{W2Y=2/3}; COMPUTE_CUT{W2Z=7/2}; COMPUTE{W0C=7+0, W0C*=3}; COMPUTE{WFA=1/4}; COMPUTE{W0D=5-9};"
 			+ "SPLIT_CHAR{WS}{a b,'c d',,e}{,};SET{W0S=_SPLIT_COUNT};SPLIT_FORM{WCF}{abc\u3042defghij}{4};SET{W0F=_SPLIT_COUNT};"
-			+ "SET{_DATE='2024/2/29'};SET{WCJ=_DATE};SET{_DATE='2023/2/29'};SET{WCK=_DATE};SET{#ENGT=W0A};SET{WCP='?WCA?-??'};"));
+			+ "SET{_DATE='2024/2/29'};SET{WCJ=_DATE};SET{_DATE='2023/2/29'};SET{WCK=_DATE};SET{#ENGT=W0A};SET{WCP='?WCA?-??'};SET{WCQ=WCA[2;;2]};SET{WCR=WCA[2; ;2]};"));
 		Assert.Equal(new[] { "1", "xyz", "eq", "or", "and", null, "str", "a" }, vs(z_n, "W0A", "WCA", "WCB", "WCC", "WCD", "WCE", "WCF", "WCG"));
 		// $$ follows _COUNTER, also when it grows to two digits; JUMP skipped forward
 		Assert.Equal(new[] { "1", "9", "10", "11", null, null }, vs(z_n, "WCH1", "WCH9", "WCH10", "WCH11", "WCH12", "WCI"));
 		// W<n>.. has n decimals, rounded by COMPUTE and cut by COMPUTE_CUT (a shorter result stays); WF.. is a float
-		// left out: COMPUTE{W0A=1/0} throws (section_l.cs:2245-2246)
 		Assert.Equal(new[] { "0.67", "0.66", "3.5", "21", "0.25", "-4" }, vs(z_n, "W2X", "W2Y", "W2Z", "W0C", "WFA", "W0D"));
 		Assert.Equal(new[] { "a b", "'c d'", "", "e", "4", "abc", "\u3042de", "fghi", "j", "4" }, vs(z_n, "WS1", "WS2", "WS3", "WS4", "W0S", "WCF1", "WCF2", "WCF3", "WCF4", "W0F"));
-		Assert.Equal(new[] { "20240229", "", "1", "xyz-?" }, vs(z_n, "WCJ", "WCK", "#ENGT", "WCP"));
+		Assert.Equal(new[] { "20240229", "", "1", "xyz-?", "yz", "yz" }, vs(z_n, "WCJ", "WCK", "#ENGT", "WCP", "WCQ", "WCR"));	// [2; ;2]: spaces between the two ;
 	}
 
 	[Fact]
@@ -49,7 +48,9 @@ public class engine_section_tests : IDisposable
 			new[] { "SET{W0A='abc'};", "\"abc\" is not right(numeric)" }, new[] { "IF{W0A<'x'}SET{WCA=1};", "\"x\" is not right(float)" },
 			new[] { "NOSUCH{1};", "COMMAND[NOSUCH] is not found" }, new[] { "JUMP{NOWHERE};", "TAG \"NOWHERE\" is not found" },
 			new[] { "IF{W0A=1};", "IF...{...}; SEMICOLON is found " }, new[] { "SET{@X=1};", "Data name SET [@X] no good" },
-			new[] { "DBO_SQL{SELECT 1};", "\"DBO_SQL{\" is not right(PERMISSION ABCD)" } })
+			new[] { "DBO_SQL{SELECT 1};", "\"DBO_SQL{\" is not right(PERMISSION ABCD)" },
+			new[] { "COMPUTE{W0A=1/0};", "\"0\" is not right(Zero)" }, new[] { "SET{W0Z=0};SET{WCA=WCB[W0A/W0Z]};", "\"W0A/W0Z\" is not right(Zero)" }, new[] { "SET{WCA=_GROUP99};", "Data name \"_GROUP99\" is not found" },
+			new[] { "SET{WCA=_MX_I_ABCD};", "Data name \"_MX_I_ABCD\" is not found" }, new[] { "SERIALPORT1_WRITE{WCB};", "SERIALPORT1_OPEN is not found" }, new[] { "SERIALPORT2_READ{WCA}{1};", "SERIALPORT2_OPEN is not found" } })
 		{
 			z_n.menu_permission_s = c[0].StartsWith("DBO") ? "ABCD" : "ZZZZ";
 			Assert.Equal(1, run(z_n, "SET{WCB=''};" + c[0]));

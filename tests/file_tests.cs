@@ -17,6 +17,8 @@ public class file_tests
 		Assert.Equal("ab\u3042\nc\n", File.ReadAllText(f, Encoding.Unicode));
 		Assert.True(w.open_b(f, "ADD", "UTF-16,W")); Assert.True(w.write_b("d")); w.close_v();
 		Assert.EndsWith("c\nd\r\n", File.ReadAllText(f, Encoding.Unicode));
+		Assert.True(w.open_b(f + "u", "", "UTF-8,UNIX")); Assert.True(w.write_b("e")); w.close_v();
+		Assert.Equal("e\n", File.ReadAllText(f + "u"));
 		read_l r = new read_l(z_n);
 		Assert.True(r.open_b(f, "UTF-16"));
 		Assert.Equal(0, r.read()); Assert.Equal("ab\u3042", r.data_s);
@@ -38,6 +40,8 @@ public class file_tests
 		w.close_v();
 		Assert.False(w.open_b(f, "", "")); Assert.Contains("is not right", z_n.err_s);
 		Assert.False(w.open_b(f, "OT", "NO-SUCH-CODE")); Assert.Contains("NO-SUCH-CODE", z_n.err_s);
+		Assert.True(w.open_b("/dev/full", "OT", ""));	// a full disk: the write fails, not the close
+		Assert.False(w.write_b("x")); Assert.StartsWith("WRITE?(/dev/full) is not right", z_n.err_s);
 		Assert.True(r.open_b(f, ""));
 		Assert.False(r.open_b(f, "")); Assert.Contains("Already open", z_n.err_s);
 		r.close_v();

@@ -224,6 +224,10 @@ public class outside_tests
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY"))) Environment.SetEnvironmentVariable("DISPLAY", ":99");
 		z_l z_n = new z_l { os_drive_s = root_s };
 		new sc_l(z_n);
+		Assert.True(z_n.start_b(new[] { Path.Combine(bin_s, "localhost_ZZ.CFG"), "ZZZZ990101", "REAL", "wrong-pw", "Outside system" }), z_n.err_s);
+		Assert.False(File.Exists(Path.Combine(bin_s, "localhost_ZZ.I")));	// a wrong setup password writes no .I
+		z_n = new z_l { os_drive_s = root_s };
+		new sc_l(z_n);
 		Assert.True(z_n.start_b(new[] { Path.Combine(bin_s, "localhost_ZZ.CFG"), "ZZZZ990101", "REAL", "setup-pw", "Outside system" }), z_n.err_s);
 		Assert.Equal(new object[] { 'F', 1, z_n.SW_OFF }, new object[] { z_n.program_c, z_n.sw_setup, z_n.sw_err });
 		// the .I WRITE_SYSTEM wrote starts the program: same settings, the new system name

@@ -39,6 +39,9 @@ public class sql_tests
 			"SELECT ABCD_CUSTOMER_CODE,'a,\"b\"',ABCD_CUSTOMER_LIMIT" + from_s + "WHERE ABCD_CUSTOMER_LIMIT>0 ORDER BY 1", "t.CSV", "", ""));
 		Assert.Equal(15, a.Count);
 		Assert.Equal(new[] { "C0000001,\"a,\"\"b\"\"\",500000", "C0000002,\"a,\"\"b\"\"\",120000" }, File.ReadAllLines(Path.Combine(z_n.path_s, "t.CSV")));
+		// a binary column is two hex digits a byte: 01 0C and 10 0C differ
+		ok(z_n, dbo(z_n, a, "L" == db ? "SELECT X'010C',X'100C'" : "SELECT CAST('\\x010c' AS BYTEA),CAST('\\x100c' AS BYTEA)"));
+		Assert.Equal(new object[] { "010C", "100C" }, a.ToArray());
 	}
 
 	[Theory, InlineData("P"), InlineData("L"), InlineData("X")]
@@ -48,8 +51,8 @@ public class sql_tests
 		string t = schema_s(db, "ABCD") + "ABCD_SQLT_" + db + run_s + "_TABLE";
 		dbo(z_n, a, "DROP TABLE " + t);
 		try {
-		ok(z_n, dbo(z_n, a, "CREATE TABLE " + t + "(K CHAR(8) NOT NULL PRIMARY KEY)"));
-		foreach (string end_s in new[] { "ROLLBACK TRANSACTION", "COMMIT TRANSACTION" })
+		ok(z_n, dbo(z_n, a, "CREATE TABLE " + t + "(K CHAR(8) NOT NULL PRIMARY KEY" + ("P" == db ? " DEFERRABLE INITIALLY DEFERRED)" : ")")));
+		foreach (string end_s in new[] { "ROLLBACK TRANSACTION", "ROLLBACK", "COMMIT TRANSACTION" })
 		{
 			ok(z_n, dbo(z_n, a, "BEGIN TRANSACTION"));
 			ok(z_n, dbo(z_n, a, "INSERT INTO " + t + " VALUES('" + end_s[0] + "')"));
@@ -59,6 +62,18 @@ public class sql_tests
 		Assert.Equal(new object[] { "C" }, a.ToArray());
 		Assert.Equal(5, dbo(z_n, a, "INSERT INTO " + t + " VALUES('C')"));
 		Assert.Equal("DUPLICATE_KEY", z_n.db_i_error_s);
+		if ("P" == db)	// a commit that fails (the deferred key) is an error, also the one a change of user makes
+			foreach (string end_s in new[] { "COMMIT TRANSACTION", "SELECT 1" })
+			{
+				ok(z_n, dbo(z_n, a, "BEGIN TRANSACTION"));
+				ok(z_n, dbo(z_n, a, "INSERT INTO " + t + " VALUES('C')"));
+				Assert.Equal(5, "SELECT 1" == end_s ? z_n.sql_n.sql(a, "SQL", "REAL", "OUT", "ABCD", end_s, "", "", "") : dbo(z_n, a, end_s));
+				Assert.Equal("DUPLICATE_KEY", z_n.db_i_error_s);
+			}
+		// the second statement's error leaves no reader open: the connection takes the next statement
+		Assert.Equal(5, dbo(z_n, a, "SELECT 1; SELECT K FROM " + t + "_NONE"));
+		ok(z_n, dbo(z_n, a, "UPDATE " + t + " SET K=K; SELECT 1; SELECT 2"));
+		if ("X" != db) Assert.Equal(1, z_n.db_affected_cnt);	// psqlODBC counts the rows of a SELECT too
 		ok(z_n, dbo(z_n, a, "DROP TABLE " + t));
 		Assert.Equal(5, dbo(other_n, a, "SELECT K FROM " + t));
 		Assert.Equal("NOT_EXIST", other_n.db_i_error_s);
@@ -110,5 +125,14 @@ public class sql_tests
 		ok(z_n, s.get_table(t, 1, "DBO"));
 		Assert.Equal(new object[] { "2", "0", "ZZZZ_AMOUNT" }, s.index_a.ToArray());
 		} finally { s.sql_usr(drop_s, "DBO"); }
+	}
+
+	// Firebird (no server here): a connect that failed leaves the class closed, so the next call connects again
+	[Fact]
+	public void firebird_connect_failure_is_tried_again()
+	{
+		z_l z_n = start("D"); z_n.instance_s = "/tmp";
+		sql_d_l d_n = new sql_d_l(z_n);
+		for (int i = 0; i < 2; i++) Assert.Equal(5, d_n.sql(new ArrayList(), "SQL", "U", "p", "SELECT 1 FROM RDB$DATABASE", "", "", ""));
 	}
 }

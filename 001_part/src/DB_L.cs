@@ -317,7 +317,7 @@ public class db_l
 				set2_s = ":=";
 				now_date_s = "CURRENT_DATE";
 				now0_s = "NOW()";
-				now8_s = "REPLACE(CAST(NOW() AS CHAR(8)),'-','')";
+				now8_s = "REPLACE(CAST(NOW() AS CHAR(10)),'-','')";
 				now17_s = "REPLACE(REPLACE(REPLACE(REPLACE(CAST(NOW() AS CHAR(23)),'-',''),':',''),'.',''),' ','')";
 				substr_s = "SUBSTR";
 				lock1_s = string.Empty;

@@ -70,7 +70,11 @@ public class sql_i_l {
 
                 // user double login
                 if ((OFF != sw) && (user_id_si != user_id_s)) {
+                        ret_i = transaction(z_n.COMMIT);
                         this.close_v(z_n.COMMIT);
+                        if (0 != ret_i) {
+                                goto SQL_R;
+                        }
                 }
                 user_id_s = user_id_si;
 
@@ -79,7 +83,7 @@ public class sql_i_l {
                         try {
                                 Connection_n.ConnectionString = connection_s +
                                                                 "Database=IA" + z_n.system_s +
-                                                                ";User ID=" + user_id_si +
+                                                                ";User ID=" + z_n.sql_char_s(user_id_si) +
                                                                 ";Password=" + z_n.sql_char_s(passwd_si) +
                                                                 ";Connect Timeout=" + z_n.timeout_connect.ToString() +
                                                                 ";";
@@ -141,13 +145,13 @@ public class sql_i_l {
                         }
                         goto SQL_E;
                 }
-                if (upper_s.StartsWith("COMMIT ")) {
+                if ((upper_s + " ").StartsWith("COMMIT ")) {
                         if (0 != transaction(0)) {
                                 goto SQL_R;
                         }
                         goto SQL_E;
                 }
-                if (upper_s.StartsWith("ROLLBACK ")) {
+                if ((upper_s + " ").StartsWith("ROLLBACK ")) {
                         if (0 != transaction(1)) {
                                 goto SQL_R;
                         }
@@ -237,7 +241,7 @@ SQL_02:
                                         upper_s = string.Empty;
                                         byte[] p = (byte[])DataReader_n.GetValue(column);
                                         foreach (byte b in p) {
-                                                upper_s += b.ToString();
+                                                upper_s += b.ToString("X2");
                                         }
                                 }
                         }
@@ -261,6 +265,7 @@ SQL_02:
 SQL_R:
                 // return code
                 ret_i = 5;
+                try { DataReader_n.Close(); } catch (Exception) { }
 
                 // error message
                 if (0 != z_n.sw_cgi) {
@@ -397,7 +402,11 @@ public class sql_l_l {
 
                 // user double login
                 if ((OFF != sw) && (user_id_si != user_id_s)) {
+                        ret_i = transaction(z_n.COMMIT);
                         this.close_v(z_n.COMMIT);
+                        if (0 != ret_i) {
+                                goto SQL_R;
+                        }
                 }
                 user_id_s = user_id_si;
 
@@ -405,8 +414,8 @@ public class sql_l_l {
                         // database connect
                         try {
                                 Connection_n.ConnectionString = "Server=" + z_n.server_name_s.ToLower() +
-                                                                ";Database=mysql;User ID=" + user_id_si +
-                                                                ";Password=" + passwd_si +
+                                                                ";Database=mysql;User ID=" + z_n.sql_char_s(user_id_si) +
+                                                                ";Password=" + z_n.sql_char_s(passwd_si) +
                                                                 ";Connection Timeout=" + z_n.timeout_connect.ToString() +
                                                                 ";";
                         } catch(MySql.Data.MySqlClient.MySqlException e_p) {
@@ -469,12 +478,16 @@ public class sql_l_l {
                                 goto SQL_E;
                         }
                 }
-                if (upper_s.StartsWith("COMMIT ")) {
-                        transaction(0);
+                if ((upper_s + " ").StartsWith("COMMIT ")) {
+                        if (0 != transaction(0)) {
+                                goto SQL_R;
+                        }
                         goto SQL_E;
                 }
-                if (upper_s.StartsWith("ROLLBACK ")) {
-                        transaction(1);
+                if ((upper_s + " ").StartsWith("ROLLBACK ")) {
+                        if (0 != transaction(1)) {
+                                goto SQL_R;
+                        }
                         goto SQL_E;
                 }
 
@@ -507,7 +520,7 @@ SQL_01:
                         }
                 }
 
-                z_n.db_affected_cnt += (0 <= DataReader_n.RecordsAffected) ? DataReader_n.RecordsAffected : 0;
+                z_n.db_affected_cnt = (0 <= DataReader_n.RecordsAffected) ? DataReader_n.RecordsAffected : 0; // the reader counts the whole batch so far
 
 SQL_02:
                 // row limit
@@ -561,7 +574,7 @@ SQL_02:
                                         upper_s = string.Empty;
                                         byte[] p = (byte[])DataReader_n.GetValue(column);
                                         foreach (byte b in p) {
-                                                upper_s += b.ToString();
+                                                upper_s += b.ToString("X2");
                                         }
                                 }
                         }
@@ -585,6 +598,7 @@ SQL_02:
 SQL_R:
                 // return code
                 ret_i = 5;
+                try { DataReader_n.Close(); } catch (Exception) { }
 
                 // error message
                 if (0 != z_n.sw_cgi) {
@@ -721,7 +735,11 @@ public class sql_m_l {
 
                 // user double login
                 if ((OFF != sw) && (user_id_si != user_id_s)) {
+                        ret_i = transaction(z_n.COMMIT);
                         this.close_v(z_n.COMMIT);
+                        if (0 != ret_i) {
+                                goto SQL_R;
+                        }
                 }
                 user_id_s = user_id_si;
 
@@ -729,7 +747,7 @@ public class sql_m_l {
                         // database connect
                         try {
                                 Connection_n.ConnectionString = connection_s +
-                                                                "User ID=" + user_id_s +
+                                                                "User ID=" + z_n.sql_char_s(user_id_s) +
                                                                 ";Password=" + z_n.sql_char_s(passwd_si) +
                                                                 ";Connect Timeout=" + z_n.timeout_connect.ToString();
                         } catch(System.Data.SqlClient.SqlException e_p) {
@@ -790,13 +808,13 @@ public class sql_m_l {
                                 goto SQL_E;
                         }
                 }
-                if (upper_s.StartsWith("COMMIT ")) {
+                if ((upper_s + " ").StartsWith("COMMIT ")) {
                         if (0 != transaction(0)) {
                                 goto SQL_R;
                         }
                         goto SQL_E;
                 }
-                if (upper_s.StartsWith("ROLLBACK ")) {
+                if ((upper_s + " ").StartsWith("ROLLBACK ")) {
                         if (0 != transaction(1)) {
                                 goto SQL_R;
                         }
@@ -833,7 +851,7 @@ SQL_01:
                         }
                 }
 
-                z_n.db_affected_cnt += (0 <= DataReader_n.RecordsAffected) ? DataReader_n.RecordsAffected : 0;
+                z_n.db_affected_cnt = (0 <= DataReader_n.RecordsAffected) ? DataReader_n.RecordsAffected : 0; // the reader counts the whole batch so far
 
 SQL_02:
                 // row limit
@@ -887,7 +905,7 @@ SQL_02:
                                         upper_s = string.Empty;
                                         byte[] p = (byte[])DataReader_n.GetValue(column);
                                         foreach (byte b in p) {
-                                                upper_s += b.ToString();
+                                                upper_s += b.ToString("X2");
                                         }
                                 }
                         }
@@ -911,6 +929,7 @@ SQL_02:
 SQL_R:
                 // return code
                 ret_i = 5;
+                try { DataReader_n.Close(); } catch (Exception) { }
 
                 // error message
                 if (0 != z_n.sw_cgi) {

@@ -73,7 +73,7 @@ public class write_l
 			return false;
 		}
 		// sw
-		if (((string.Empty == OsTp_S) && ("U" == z_n.OS_S)) || ("U" == OsTp_S))
+		if (((string.Empty == OsTp_S) && ("U" == z_n.OS_S)) || OsTp_S.StartsWith("U"))
 		{
 			record_end_s = UNIX_RECORD_END_S;
 		}
@@ -107,6 +107,7 @@ public class write_l
 			{
 				StreamWriter_n = new StreamWriter(FileStream_n, Encoding_L);
 			}
+			StreamWriter_n.AutoFlush = true; // a failed write (disk full) shows at write_b, not lost at close
 		}
 		catch (Exception e1)
 		{

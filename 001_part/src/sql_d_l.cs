@@ -72,16 +72,19 @@ public class sql_d_l {
         }
         if (OFF != sw) {
             if (user_id_si != user_id_s) {
+                ret_ii = transaction(z_n.COMMIT);
                 close_v(z_n.COMMIT);
+                if (0 != ret_ii) {
+                    goto err_l;
+                }
             }
         }
         user_id_s = user_id_si;
         //****
         if (OFF == sw) {
-            sw = ON;
             try {
                 Connection_n.ConnectionString
-                    = connection_s + ";User ID=" + user_id_s + ";Password=" + passwd_si
+                    = connection_s + new FbConnectionStringBuilder { UserID = user_id_s, Password = passwd_si }.ConnectionString
                     + ";connect timeout=" + z_n.timeout_connect.ToString()
                     + ";Charset=UNICODE_FSS;";
             }
@@ -104,6 +107,7 @@ public class sql_d_l {
                 z_n.err_s = "FirebirdClient/Open()" + e2_ti.Message;
                 goto err2_l;
             }
+            sw = ON;
             try {
                 Command_n = Connection_n.CreateCommand();
             }
@@ -152,13 +156,13 @@ public class sql_d_l {
                 goto end_l;
             }
         }
-        else if (upper_SQL_s.StartsWith("COMMIT ")) {
+        else if ((upper_SQL_s + " ").StartsWith("COMMIT ")) {
             if (0 != transaction(0)) {
                 goto err_l;
             }
             goto end_l;
         }
-        else if (upper_SQL_s.StartsWith("ROLLBACK ")) {
+        else if ((upper_SQL_s + " ").StartsWith("ROLLBACK ")) {
             if (0 != transaction(1)) {
                 goto err_l;
             }
@@ -247,7 +251,7 @@ public class sql_d_l {
                         if ("System.Byte[]" == upper_SQL_s) {
                             upper_SQL_s = String.Empty;
                             foreach (byte b1 in (byte[])DataReader_n.GetValue(column)) {
-                                upper_SQL_s += b1.ToString();
+                                upper_SQL_s += b1.ToString("X2");
                             }
                         }
                     }

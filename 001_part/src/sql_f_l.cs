@@ -74,16 +74,19 @@ public class sql_f_l {
         }
         if (OFF != sw) {
             if (user_id_si != user_id_s) {
+                ret_ii = transaction(z_n.COMMIT);
                 close_v(z_n.COMMIT);
+                if (0 != ret_ii) {
+                    goto err_l;
+                }
             }
         }
         user_id_s = user_id_si;
         //****
         if (OFF == sw) {
-            sw = ON;
             try {
                 Connection_n.ConnectionString = connection_s + "Database=I_" + z_n.system_s
-                    + ";User ID=" + user_id_s + ";Password=" + passwd_si
+                    + ";User ID=" + z_n.sql_char_s(user_id_s) + ";Password=" + z_n.sql_char_s(passwd_si)
                     + ";connect timeout=" + z_n.timeout_connect.ToString()
                     + ";Port=26551;";
             }
@@ -106,6 +109,7 @@ public class sql_f_l {
                 z_n.err_s = "SymfowareClient/Open()" + e2_ti.Message;
                 goto err2_l;
             }
+            sw = ON;
         }
         //****
         if (command_si.StartsWith("FILE2")) {
@@ -142,13 +146,13 @@ public class sql_f_l {
                 goto end_l;
             }
         }
-        else if (upper_SQL_s.StartsWith("COMMIT ")) {
+        else if ((upper_SQL_s + " ").StartsWith("COMMIT ")) {
             if (0 != transaction(0)) {
                 goto err_l;
             }
             goto end_l;
         }
-        else if (upper_SQL_s.StartsWith("ROLLBACK ")) {
+        else if ((upper_SQL_s + " ").StartsWith("ROLLBACK ")) {
             if (0 != transaction(1)) {
                 goto err_l;
             }
@@ -237,7 +241,7 @@ public class sql_f_l {
                         if ("System.Byte[]" == upper_SQL_s) {
                             upper_SQL_s = String.Empty;
                             foreach (byte b1 in (byte[])DataReader_n.GetValue(column)) {
-                                upper_SQL_s += b1.ToString();
+                                upper_SQL_s += b1.ToString("X2");
                             }
                         }
                     }

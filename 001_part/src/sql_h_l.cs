@@ -66,13 +66,16 @@ public class sql_h_l {
         }
         if (OFF != sw) {
             if (user_id_si != user_id_s) {
+                ret_ii = transaction(z_n.COMMIT);
                 close_v(z_n.COMMIT);
+                if (0 != ret_ii) {
+                    goto err_l;
+                }
             }
         }
         user_id_s = user_id_si;
         //****
         if (OFF == sw) {
-            sw = ON;
             try {
                 Connection_n.ConnectionString = "PDHOST=" + z_n.server_name_s + ";userid=\""
                     + user_id_si + "\";password=\"" + passwd_si
@@ -99,6 +102,7 @@ public class sql_h_l {
                 z_n.err_s = "HiRDB/Open()" + e2_ti.Message;
                 goto err2_l;
             }
+            sw = ON;
         }
         //****
         if (command_si.StartsWith("FILE2")) {
@@ -134,13 +138,13 @@ public class sql_h_l {
             }
             goto end_l;
         }
-        else if (upper_SQL_s.StartsWith("COMMIT ")) {
+        else if ((upper_SQL_s + " ").StartsWith("COMMIT ")) {
             if (0 != transaction(0)) {
                 goto err_l;
             }
             goto end_l;
         }
-        else if (upper_SQL_s.StartsWith("ROLLBACK ")) {
+        else if ((upper_SQL_s + " ").StartsWith("ROLLBACK ")) {
             if (0 != transaction(1)) {
                 goto err_l;
             }
@@ -234,7 +238,7 @@ public class sql_h_l {
                         if ("System.Byte[]" == upper_SQL_s) {
                             upper_SQL_s = String.Empty;
                             foreach (byte b1 in (byte[])DataReader_n.GetValue(column)) {
-                                upper_SQL_s += b1.ToString();
+                                upper_SQL_s += b1.ToString("X2");
                             }
                         }
                     }

@@ -337,7 +337,9 @@ public partial class program_l {
 		}
 
 		if (sw2 == 1) {
-			z_n.sql_n.sql_same("COMMIT TRANSACTION");
+			if (z_n.sql_n.sql_same("COMMIT TRANSACTION") != 0) {
+				goto l_err;
+			}
 		}
 		
 		data_to_sql0_v();
@@ -640,9 +642,10 @@ public partial class program_l {
 		int m = sql_cnt_ix[0];
 		int n = (form_max * (page_now - 1)) + line_now;
 		int o = -1;
+		bool ret_b = false;
 		
-		// The current position, kind and list are saved here and restored at the end, because the
-		// loop and the SQL section change them.
+		// The current position, kind and list are saved here and restored at the end, also when
+		// the SQL or color section fails, because the loop and the SQL section change them.
 		string kind_s = now_kind_s;
 		int cnt = now_cnt;
 		int line_x = line;
@@ -707,13 +710,13 @@ public partial class program_l {
 				
 				if ((sw_ii != 0) && (record_max >= n)) {
 					if (section("SQL", SQL) != 0) {
-						return false;
+						goto l_restore;
 					}
 					
 					now_kind_s = "SQL";
 					
 					if (section_color() != 0) {
-						return false;
+						goto l_restore;
 					}
 				}
 				
@@ -726,7 +729,9 @@ public partial class program_l {
 			
 			column += column_offset;
 		}
+		ret_b = true;
 		
+		l_restore:
 		now_kind_s = kind_s;
 		now_cnt = cnt;
 		
@@ -735,7 +740,7 @@ public partial class program_l {
 		line = line_x;
 		column = column_x;
 		
-		return true;
+		return ret_b;
 	}
 	
 	//====================================================================

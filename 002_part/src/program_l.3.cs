@@ -65,7 +65,7 @@ public partial class program_l
                 {
                     while (true) // SPACE
                     {
-                        if (s_si.Length > ix && ' ' > s_si[ix])
+                        if (s_si.Length > ix && ' ' >= s_si[ix])
                         {
                             ix++;
                         }
@@ -971,6 +971,11 @@ public partial class program_l
                             s4_t = string.Empty;
                             break;
                         }
+                        else if (data_a.Count <= ix)
+                        {
+                            end_t = "OVER";
+                            break;
+                        }
                         else if (string.Empty == ((data_l)data_a[ix]).select_s.Trim())
                         {
                             s4_t = ((data_l)data_a[ix]).name_s;
@@ -1032,7 +1037,7 @@ public partial class program_l
                         s4_t = _pmx_s(s0, s0.Substring(4, 4), z_n.inp_out_s, s0.Substring(9, 4));
                         break;
                     }
-                    if ('M' == s0[2])
+                    if ('M' == s0[1])
                     {
                         end_t = "OVER";
                         break;

@@ -64,18 +64,20 @@ public class sql_d_l {
 
   if( "SQL" == command_si ) data_ai.Clear();
 
-  if( OFF != sw && user_id_si != user_id_s ) close_v( z_n.COMMIT );
+  if( OFF != sw && user_id_si != user_id_s ) {
+   ret_ii = transaction( z_n.COMMIT );
+   close_v( z_n.COMMIT );
+   if( 0 != ret_ii ) goto end_sql;
+  }
   user_id_s = user_id_si;
 
   // ???????
   if( OFF == sw ) {
-   sw = ON;
 
    // ---- SQL????
    try {
     Connection_n.ConnectionString = connection_s
-           + ";User ID="  + user_id_s
-           + ";Password=" + passwd_si
+           + new FbConnectionStringBuilder { UserID = user_id_s, Password = passwd_si }.ConnectionString
            + ";connect timeout=" + z_n.timeout_connect
            + ";Charset=UNICODE_FSS;" ;
    } catch( FbException e ) {
@@ -96,6 +98,7 @@ public class sql_d_l {
     z_n.err_s = "FirebirdClient/Open()" + e.Message;
     goto error_sql;
    }
+   sw = ON;
 
    // ---- SQL???????
    try {
@@ -136,11 +139,11 @@ public class sql_d_l {
     goto close_sql;
    }
   }
-  if( sql_s.StartsWith( "COMMIT " ) ) {
+  if( ( sql_s + " " ).StartsWith( "COMMIT " ) ) {
    if( 0 != transaction( 0 ) ) goto end_sql;
    goto close_sql;
   }
-  if( sql_s.StartsWith( "ROLLBACK " ) ) {
+  if( ( sql_s + " " ).StartsWith( "ROLLBACK " ) ) {
    if( 0 != transaction( 1 ) ) goto end_sql;
    goto close_sql;
   }
@@ -215,7 +218,7 @@ public class sql_d_l {
       if( value_s == "System.Byte[]" ) {
        value_s = "";
        byte[] ZUll_ai = (byte[])DataReader_n.GetValue(column);
-       foreach( byte ZUll_i in ZUll_ai ) value_s += ZUll_i.ToString();
+       foreach( byte ZUll_i in ZUll_ai ) value_s += ZUll_i.ToString( "X2" );
       }
      }
      column ++;

@@ -59,19 +59,22 @@ public class sql_f_l {
 
   if( "SQL" == command_si ) data_ai.Clear();
 
-  if( OFF != sw && user_id_si != user_id_s ) close_v( z_n.COMMIT );
+  if( OFF != sw && user_id_si != user_id_s ) {
+   ret_ii = transaction( z_n.COMMIT );
+   close_v( z_n.COMMIT );
+   if( 0 != ret_ii ) goto end_sql;
+  }
   user_id_s = user_id_si;
 
   // ???????
   if( OFF == sw ) {
-   sw = ON;
 
    // ---- SQL????
    try {
     Connection_n.ConnectionString = connection_s
            + "Database=I_" + z_n.system_s + ";"
-           + "User ID="  + user_id_s + ";"
-           + "Password=" + passwd_si + ";"
+           + "User ID="  + z_n.sql_char_s( user_id_s ) + ";"
+           + "Password=" + z_n.sql_char_s( passwd_si ) + ";"
            + "connect timeout=" + z_n.timeout_connect + ";"
            + "Port=26551;" ;
    } catch( SymfowareException e ) {
@@ -92,6 +95,7 @@ public class sql_f_l {
     z_n.err_s = "SymfowareClient/Open()" + e.Message;
     goto error_sql;
    }
+   sw = ON;
   }
 
   // ???
@@ -120,11 +124,11 @@ public class sql_f_l {
     goto close_sql;
    }
   }
-  if( sql_s.StartsWith( "COMMIT " ) ) {
+  if( ( sql_s + " " ).StartsWith( "COMMIT " ) ) {
    if( 0 != transaction( 0 ) ) goto end_sql;
    goto close_sql;
   }
-  if( sql_s.StartsWith( "ROLLBACK " ) ) {
+  if( ( sql_s + " " ).StartsWith( "ROLLBACK " ) ) {
    if( 0 != transaction( 1 ) ) goto end_sql;
    goto close_sql;
   }
@@ -199,7 +203,7 @@ public class sql_f_l {
       if( value_s == "System.Byte[]" ) {
        value_s = "";
        byte[] ZUll_ai = (byte[])DataReader_n.GetValue(column);
-       foreach( byte ZUll_i in ZUll_ai ) value_s += ZUll_i.ToString();
+       foreach( byte ZUll_i in ZUll_ai ) value_s += ZUll_i.ToString( "X2" );
       }
      }
      column ++;

@@ -52,12 +52,15 @@ public class sql_h_l
 		if ("SQL" == command_si)
 			data_ai.Clear();
 
-		if (OFF != sw && user_id_si != user_id_s)
+		if (OFF != sw && user_id_si != user_id_s) {
+			ret_ii = transaction(z_n.COMMIT);
 			this.close_v(z_n.COMMIT);
+			if (0 != ret_ii)
+				goto last;
+		}
 		user_id_s = user_id_si;
 
 		if (OFF == sw) {
-			sw = ON;
 			try {	Connection_n.ConnectionString = "PDHOST=" + z_n.server_name_s
 							      + ";userid=\"" + user_id_si
 							      + "\";password=\"" + passwd_si + "\";";}
@@ -84,6 +87,7 @@ public class sql_h_l
 				z_n.err_s = "HiRDB/Open()" + e.Message;
 				goto rollback;
 			}
+			sw = ON;
 		}
 
 		if (command_si.StartsWith("FILE2")) {
@@ -112,11 +116,11 @@ public class sql_h_l
 				sw = TRANSACTION;
 			}
 			goto transaction;
-		} else if (sql_s.StartsWith("COMMIT ")) {
+		} else if ((sql_s + " ").StartsWith("COMMIT ")) {
 			if (0 != transaction(0))
 				goto last;
 			goto transaction;
-		} else if (sql_s.StartsWith("ROLLBACK ")) {
+		} else if ((sql_s + " ").StartsWith("ROLLBACK ")) {
 			if (0 != transaction(1))
 				goto last;
 			goto transaction;
@@ -201,7 +205,7 @@ last2:	while (true) {
 							sql_s = "";
 							p =  (byte[])DataReader_n.GetValue(column);
 							foreach (byte a in p)
-								sql_s += a.ToString();
+								sql_s += a.ToString("X2");
 						}
 					}
 					column++;

@@ -69,7 +69,7 @@ public partial class program_l
             )) return false;
             if (';' == delim_c) {
               while (true) {
-                if (s_si.Length > idx && ' ' > s_si[idx]) idx++;
+                if (s_si.Length > idx && ' ' >= s_si[idx]) idx++;
                 else break;
               }
               if (s_si.Length > idx && ';' == s_si[idx]) {
@@ -1114,6 +1114,7 @@ public partial class program_l
               goto label_skip;
             }
           }
+          else goto label_err;
           if ("" == ((data_l)data_a[idx]).select_s.Trim()) {
             value_s = ((data_l)data_a[idx]).name_s;
           }
@@ -1162,7 +1163,7 @@ public partial class program_l
           value_s = _pmx_s(key_s, key_s.Substring(4, 4), z_n.inp_out_s, key_s.Substring(9, 4));
           goto label_skip;
         }
-        if ('M' == key_s[2]) goto label_err;
+        if ('M' == key_s[1]) goto label_err;
         if (10 == key_s.Length && '_' == key_s[5]) {
           // 【_WP/_CMS[WK]】【_WP/_CMS_R】
           value_s = _pmx_s(key_s, z_n.real_test_s, key_s.Substring(4, 1), key_s.Substring(6, 4));

@@ -639,6 +639,11 @@ public partial class program_l
                 return false;
             }
 
+            if (0 == b && ('/' == s_si[sep_i] || '%' == s_si[sep_i]))
+            {
+                z_n.err_s = "\""+s_si+"\" is not right(Zero)";
+                return false;
+            }
             if ('+' == s_si[sep_i])
                 a += b;
             else if ('-' == s_si[sep_i])

@@ -46,11 +46,14 @@ public class sql_i_l {
 		z_n.db_i_error_s = "";
 		if ("SQL" == command_si) data_ai.Clear();
 		// User change
-		if (OFF != sw && user_id_si != user_id_s) close_v(z_n.COMMIT);
+		if (OFF != sw && user_id_si != user_id_s) {
+			a = transaction(z_n.COMMIT); close_v(z_n.COMMIT);
+			if (0 != a) goto END;
+		}
 		user_id_s = user_id_si;
 		if (OFF == sw) {
 			try {
-				Connection_n.ConnectionString = connection_s + "Database=IA" + z_n.system_s + ";User ID=" + user_id_si + ";Password=" + z_n.sql_char_s(passwd_si) + ";Connect Timeout=" + z_n.timeout_connect + ";";
+				Connection_n.ConnectionString = connection_s + "Database=IA" + z_n.system_s + ";User ID=" + z_n.sql_char_s(user_id_si) + ";Password=" + z_n.sql_char_s(passwd_si) + ";Connect Timeout=" + z_n.timeout_connect + ";";
 			} catch (DB2Exception e) {
 				db2_error_v(e); goto END;
 			} catch (Exception e) {
@@ -89,11 +92,11 @@ public class sql_i_l {
 			}
 			goto EXIT;
 		}
-		else if (true == up_s.StartsWith("COMMIT ")) {
+		else if (true == (up_s + " ").StartsWith("COMMIT ")) {
 			if (0 != transaction(0)) goto END;
 			goto EXIT;
 		}
-		else if (true == up_s.StartsWith("ROLLBACK ")) {
+		else if (true == (up_s + " ").StartsWith("ROLLBACK ")) {
 			if (0 != transaction(1)) goto END;
 			goto EXIT;
 		}
@@ -153,7 +156,7 @@ public class sql_i_l {
 							up_s = DataReader_n.GetValue(column).ToString().TrimEnd();
 							if ("System.Byte[]" == up_s) {
 								up_s = "";
-								foreach(byte j in (byte[])DataReader_n.GetValue(column)) up_s += j.ToString();
+								foreach(byte j in (byte[])DataReader_n.GetValue(column)) up_s += j.ToString("X2");
 							}
 						}
 						column ++;
@@ -167,6 +170,7 @@ public class sql_i_l {
 				} while (true);
 			} while (true);
 			XEND: ;
+			try { DataReader_n.Close(); } catch (Exception) { }	// else the connection stays busy
 		}
 		END: ;
 		a = 5;
@@ -249,11 +253,14 @@ public class sql_l_l {
 		if ("SQL" == command_si) data_ai.Clear();
 		//CONNECT
 // User change
-		if (OFF != sw && user_id_si != user_id_s) close_v(z_n.COMMIT);
+		if (OFF != sw && user_id_si != user_id_s) {
+			a = transaction(z_n.COMMIT); close_v(z_n.COMMIT);
+			if (0 != a) goto END;
+		}
 		user_id_s = user_id_si;
 		if (OFF == sw) {
 			try { 
-				Connection_n.ConnectionString = "Server=" + z_n.server_name_s.ToLower() + ";Database=mysql;User ID=" + user_id_si + ";Password=" + passwd_si + ";Connection Timeout=" + z_n.timeout_connect + ";";
+				Connection_n.ConnectionString = "Server=" + z_n.server_name_s.ToLower() + ";Database=mysql;User ID=" + z_n.sql_char_s(user_id_si) + ";Password=" + z_n.sql_char_s(passwd_si) + ";Connection Timeout=" + z_n.timeout_connect + ";";
 			} catch (MySqlException e) {
 				MySql_error_v(e); goto END;
 			} catch (Exception e) {
@@ -294,11 +301,13 @@ public class sql_l_l {
                 goto EXIT;
 			}
 		}
-		if (true == up_s.StartsWith("COMMIT ")) {
-			transaction(0); goto EXIT;
+		if (true == (up_s + " ").StartsWith("COMMIT ")) {
+			if (0 != transaction(0)) goto END;
+			goto EXIT;
 		}
-		else if (true == up_s.StartsWith("ROLLBACK ")) {
-			transaction(1); goto EXIT;
+		else if (true == (up_s + " ").StartsWith("ROLLBACK ")) {
+			if (0 != transaction(1)) goto END;
+			goto EXIT;
 		}
 		else {
 			z_n.sql_s = sql_si;
@@ -321,7 +330,7 @@ public class sql_l_l {
 						z_n.db_cancel = i; break;
 					}
 				}
-				z_n.db_affected_cnt += (0 <= DataReader_n.RecordsAffected) ? DataReader_n.RecordsAffected : 0;
+				z_n.db_affected_cnt = (0 <= DataReader_n.RecordsAffected) ? DataReader_n.RecordsAffected : 0;	// the reader counts the whole batch so far
 				do {
 					if (0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt) {		// GET-FIRST-N
 						DataReader_n.Close(); goto EXIT;
@@ -356,7 +365,7 @@ public class sql_l_l {
 							up_s = DataReader_n.GetValue(column).ToString().TrimEnd();
 							if ("System.Byte[]" == up_s) {
 								up_s = "";
-								foreach(byte j in (byte[])DataReader_n.GetValue(column)) up_s += j.ToString();
+								foreach(byte j in (byte[])DataReader_n.GetValue(column)) up_s += j.ToString("X2");
 							}
 						}
 						column ++;
@@ -370,6 +379,7 @@ public class sql_l_l {
 				} while (true);
 			} while (true);
 			XEND: ;
+			try { DataReader_n.Close(); } catch (Exception) { }	// else the connection stays busy
 		}
 		END: ;
 		a = 5;
@@ -454,11 +464,14 @@ public class sql_m_l {
 		if ("SQL" == command_si) data_ai.Clear();
 		//CONNECT
 // User change
-		if (OFF != sw && user_id_si != user_id_s) close_v(z_n.COMMIT);
+		if (OFF != sw && user_id_si != user_id_s) {
+			a = transaction(z_n.COMMIT); close_v(z_n.COMMIT);
+			if (0 != a) goto END;
+		}
 		user_id_s = user_id_si;
 		if (OFF == sw) {
 			try { 
-				Connection_n.ConnectionString = connection_s + "User ID=" + user_id_s + ";Password=" + z_n.sql_char_s(passwd_si) + ";Connect Timeout=" + z_n.timeout_connect;
+				Connection_n.ConnectionString = connection_s + "User ID=" + z_n.sql_char_s(user_id_s) + ";Password=" + z_n.sql_char_s(passwd_si) + ";Connect Timeout=" + z_n.timeout_connect;
 			} catch (SqlException e) {
 				sql_error(e); goto END;
 			} catch (Exception e) {
@@ -497,11 +510,11 @@ public class sql_m_l {
                 goto EXIT;
 			}
 		}
-		if (true == up_s.StartsWith("COMMIT ")) {
+		if (true == (up_s + " ").StartsWith("COMMIT ")) {
 			if (0 != transaction(0)) goto END;
 			goto EXIT;
 		}
-		else if (true == up_s.StartsWith("ROLLBACK ")) {
+		else if (true == (up_s + " ").StartsWith("ROLLBACK ")) {
 			if (0 != transaction(1)) goto END;
 			goto EXIT;
 		}
@@ -523,7 +536,7 @@ public class sql_m_l {
 				for (i = 0; i < z_n.db_column_cnt; i++) if ("Z_CANCEL" == DataReader_n.GetName(i)) {
 					z_n.db_cancel = i; break;
 				}
-				z_n.db_affected_cnt += (0 <= DataReader_n.RecordsAffected) ? DataReader_n.RecordsAffected : 0;
+				z_n.db_affected_cnt = (0 <= DataReader_n.RecordsAffected) ? DataReader_n.RecordsAffected : 0;	// the reader counts the whole batch so far
 				do {
 					if (0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt) {		// GET-FIRST-N
 						DataReader_n.Close(); goto EXIT;
@@ -558,7 +571,7 @@ public class sql_m_l {
 							up_s = DataReader_n.GetValue(column).ToString().TrimEnd();
 							if ("System.Byte[]" == up_s) {
 								up_s = "";
-								foreach(byte j in (byte[])DataReader_n.GetValue(column)) up_s += j.ToString();
+								foreach(byte j in (byte[])DataReader_n.GetValue(column)) up_s += j.ToString("X2");
 							}
 						}
 						column ++;
@@ -573,6 +586,7 @@ public class sql_m_l {
 				} while (true);
 			} while (true);
 			XEND: ;
+			try { DataReader_n.Close(); } catch (Exception) { }	// else the connection stays busy
 		}
 		END: ;
 		a = 5;

@@ -469,6 +469,7 @@ STOP_1:
 								registryKey_n=
 									Microsoft.Win32.Registry.LocalMachine.OpenSubKey(org_s);
 								z_n.registry_s=s1_s=registryKey_n.GetValue(word_s,"").ToString();
+								registryKey_n.Close();
 								if(null==s1_s) z_n.registry_s=s1_s="";
 							} catch(Exception ex1_n) {
 								status_i=z_n.SW_ERROR; out_s=ex1_n.Message;
@@ -487,6 +488,7 @@ STOP_1:
 									Microsoft.Win32.Registry.LocalMachine.CreateSubKey(
 									z_n.registry_key_s);
 								registryKey_n.SetValue(org_s,data_o);
+								registryKey_n.Close();
 							} catch(Exception ex1_n) {
 								status_i=z_n.SW_ERROR; out_s=ex1_n.Message;
 							}
@@ -1332,6 +1334,7 @@ STOP_4:
 						z_n.DIR_S+"BIN"+z_n.DIR_S+z_n.server_name_s+"_"+
 						z_n.system_s+".CFG","/")) goto DONE;
 				z_n.program_n.read1_n.close_v();
+				if("OK"!=password_l.pwd64_s(opt1_s,z_n)) goto DONE;
 				if(!z_n.program_n.write1_n.open_b(z_n.server_file_path_s()+
 						z_n.DIR_S+"BIN"+z_n.DIR_S+z_n.server_name_s+"_"+
 						z_n.system_s+".I","","UTF-8,W")) goto DONE;
@@ -1382,7 +1385,10 @@ STOP_4:
 			case "SERIALPORT1_WRITE":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				if(!set_data_b(ref s_s,ref form_cx[0],opt1_s)) goto MATCH;
-				z_n.program_n.serialport1_n.write_b(s_s);
+				if(null==z_n.program_n.serialport1_n) {
+					z_n.err_s="SERIALPORT1_OPEN is not found"; goto OPTION;
+				}
+				if(!z_n.program_n.serialport1_n.write_b(s_s)) goto OPTION;
 				goto NEXT;
 			case "SERIALPORT2_CLOSE":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
@@ -1394,7 +1400,10 @@ STOP_4:
 			case "SERIALPORT2_WRITE":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				if(!set_data_b(ref s_s,ref form_cx[0],opt1_s)) goto MATCH;
-				z_n.program_n.serialport2_n.write_b(s_s);
+				if(null==z_n.program_n.serialport2_n) {
+					z_n.err_s="SERIALPORT2_OPEN is not found"; goto OPTION;
+				}
+				if(!z_n.program_n.serialport2_n.write_b(s_s)) goto OPTION;
 				goto NEXT;
 			case "SERVER_PUT":
 				if('T'==z_n.program_c) goto MENU_FILE;
@@ -1544,6 +1553,9 @@ STOP_4:
 						opt1_s)) goto MATCH;
 				if(!z_n.to_int_b(ref i,opt2_s,'0'))
 					goto OPTION;
+				if(null==z_n.program_n.serialport1_n) {
+					z_n.err_s="SERIALPORT1_OPEN is not found"; goto OPTION;
+				}
 				if(0!=z_n.program_n.serialport1_n.read(
 						i)) goto OPTION;
 				if(0!=w_data_set_b(z_n.program_n.serialport1_n.
@@ -1565,6 +1577,9 @@ STOP_4:
 						opt1_s)) goto MATCH;
 				if(!z_n.to_int_b(ref i,opt2_s,'0'))
 					goto OPTION;
+				if(null==z_n.program_n.serialport2_n) {
+					z_n.err_s="SERIALPORT2_OPEN is not found"; goto OPTION;
+				}
 				if(0!=z_n.program_n.serialport2_n.read(
 						i)) goto OPTION;
 				if(0!=w_data_set_b(z_n.program_n.serialport2_n.
@@ -2079,6 +2094,7 @@ STOP_4:
 							mail_n=new MailMessage(opt4_s,word_s,opt5_s,opt6_s);
 							smtp_n=new SmtpClient(opt1_s,port_i);
 							smtp_n.Send(mail_n);
+							mail_n.Dispose(); smtp_n.Dispose();
 						}
 					} catch(Exception ex1_n) {
 						z_n.err_s=ex1_n.Message;
@@ -2239,6 +2255,7 @@ END:
 				}
 				else {
 					if(!z_n.to_decimal_b(ref z_o,s_s,'-',1)) return 5;
+					if(0==z_o && z_n.equal_b(cn_c,'/','%')) {z_n.err_s="\""+s_s+"\" is not right(Zero)"; return 5;}
 					if('+'==cn_c) y_o+=z_o;
 					else if('-'==cn_c) y_o-=z_o;
 					else if('*'==cn_c) y_o*=z_o;

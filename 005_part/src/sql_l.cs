@@ -159,6 +159,7 @@ public class sql_l {
         catch(Exception e)
         {
             z_n.err_s	="RDBMS("+z_n.db_s+")"+e.Message;
+            sw_sql	=0;
             return 5;
         }
 
@@ -1108,7 +1109,7 @@ public class sql_l {
 
         sql_s="CREATE "+kind_si+" "+("M"==z_n.db_s ? table_name_s : object_si)+" "+param_si;
 
-        if(0!=(rc=sql_usr(sql_s,usr_si)))return rc;
+        if(0!=(rc=sql_usr(sql_s,usr_si)))return use_off(usr_si,rc);
         if(0!=(rc=use_off(usr_si)))return rc;
 
         return rc;
@@ -1132,7 +1133,7 @@ public class sql_l {
 
         sql_s="DROP "+kind_si+" "+("M"==z_n.db_s ? table_name_s : object_si);
 
-        if(0!=(rc=sql_usr(sql_s,usr_si)))return rc;
+        if(0!=(rc=sql_usr(sql_s,usr_si)))return use_off(usr_si,rc);
         if(0!=(rc=use_off(usr_si)))return rc;
 
         return rc;
@@ -1177,7 +1178,7 @@ public class sql_l {
 		sql_s	="ALTER TABLE "+("M"==z_n.db_s ? 	table_name_s : table_si)+("L"==z_n.db_s ? " DROP PRIMARY KEY" : " DROP CONSTRAINT "+("I"==z_n.db_s ? (string)sql_a[0] : table_name_s+"0"));
 
 		if(0!=(rc=use_on(usr_si)))return rc;
-		if(0!=(rc=sql_usr(sql_s,usr_si)))return rc;
+		if(0!=(rc=sql_usr(sql_s,usr_si)))return use_off(usr_si,rc);
 		if(0!=(rc=use_off(usr_si)))return rc;
 
 		return rc;
@@ -1195,6 +1196,16 @@ public class sql_l {
                                          z_n.program_n.job_permission_s
                                         ,usr_si);
 
+    }
+
+    // use_off() after a failed statement: the error of that statement stays for the callers
+    private int use_off(string usr_si,int rc_ii)
+    {
+        string[]		sx={z_n.err_s,z_n.err3_s,z_n.db_error_s,z_n.db_i_error_s};
+
+        use_off(usr_si);
+        z_n.err_s=sx[0];z_n.err3_s=sx[1];z_n.db_error_s=sx[2];z_n.db_i_error_s=sx[3];
+        return rc_ii;
     }
 
     public void grant_object_v(string op_si)
@@ -1417,6 +1428,7 @@ public class sql_l {
         if(0==(rc=sql_usr(grant_revoke_si+" "+grant_si+" ON "+(z_n.equal_b(z_n.db_s,"I","L") && z_n.equal_b(grant_object_s,"FUNCTION","PROCEDURE") ?	grant_object_s+" " : "")+
                                                            ("M"==z_n.db_s ? user_table_name_s :  table_si)+" "+
                       ("GRANT"==grant_revoke_si   ? "TO" : "FROM")+" "+user_si,usr_si)))use_off(usr_si);
+        else use_off(usr_si,rc);
 
         if( 0!=rc )
         {
@@ -1486,7 +1498,7 @@ public class sql_l {
                 table_real_test_s	='R'==table_top_s[table_top_s.Length-13] ? "REAL": "TEST";
 
                 table_top_real_s	=table_top_s.Substring(0,table_top_s.Length-13)+"R"+
-                                         table_top_s.Substring(table_top_s.Length-15);
+                                         table_top_s.Substring(table_top_s.Length-12);
 
                 table_top_sys_s	=table_top_s.Substring(0,table_top_s.Length-11)+"M_ZZZZ"+
                                          table_top_s.Substring(table_top_s.Length-5);
@@ -1594,7 +1606,7 @@ public class sql_l {
         	try
         	{
 				close_g(commit_ii);
-        	} catch(Exception){}
+        	} catch(Exception e){z_n.err_s="SQL Close("+e.Message+")";}
 
             sw_sql=sw_ii;
         }

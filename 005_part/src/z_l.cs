@@ -561,7 +561,7 @@ public bool write_b(string data_si)
 /// <summary>WRITE_OPEN_B():ﾌｧｲﾙを開く</summary>
 /// <param name="file_si">開くﾌｧｲﾙ名</param>
 /// <param name="append_si">"ADD":追加書き込み "OT":上書き それ以外:新規作成</param>
-/// <param name="encoding_si">文字ｺｰﾄﾞ[,改行ｺｰﾄﾞ(U:Unix)]</param>
+/// <param name="encoding_si">文字ｺｰﾄﾞ[,改行ｺｰﾄﾞ(U,UNIX:Unix)]</param>
 public bool open_b(string file_si,string append_si,string encoding_si)
 {
     string[] aa=encoding_si.Split(',');
@@ -570,7 +570,7 @@ public bool open_b(string file_si,string append_si,string encoding_si)
 
     if (1 == sw) { z_n.err_s = "WRITE?_OPEN{" + file_si + "} is not right (Already open)"; return false; }
 
-    if( ""==bb && "U"==z_n.OS_S || "U"==bb) record_end_s=UNIX_RECORD_END_S;
+    if( ""==bb && "U"==z_n.OS_S || bb.StartsWith("U")) record_end_s=UNIX_RECORD_END_S;
     else record_end_s=WINDOWS_RECORD_END_S;
 
     file_s = file_si;
@@ -582,6 +582,7 @@ public bool open_b(string file_si,string append_si,string encoding_si)
         FileStream_n = File.Open(file_s, "ADD"==append_si ? FileMode.Append : "OT"==append_si ? FileMode.Create : FileMode.CreateNew, FileAccess.Write, FileShare.Read);
         if("" == encoding_si || ("/"==encoding_si && "U"==z_n.OS_S) ) StreamWriter_n=new StreamWriter(FileStream_n);
         else StreamWriter_n=new StreamWriter(FileStream_n,e);
+        StreamWriter_n.AutoFlush=true;    // a failed write (disk full) shows at write_b, not lost at close
     }
     catch (Exception ex) { z_n.err_s = "WRITE?_OPEN{" + file_s + "} is not right (" + ex.Message + ")"; this.close_v(); return false; }
     sw = 1;
