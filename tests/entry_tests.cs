@@ -132,7 +132,11 @@ public class entry_tests
 		Assert.Equal("Name is empty", screen(z_n, 2).Trim());
 		keys(z_n, "\u001b\u001b2\nE9000002\nEta\n1000000\n\n");
 		Assert.Equal(new[] { "Over 500,000 needs approval", "Error" }, new[] { screen(z_n, 2).Trim(), screen(z_n, 10).Substring(0, 5) });
-		Assert.Equal("C0000002|Beta Foods|120000|", rows(z_n, "ABCD_CUSTOMER_CODE IN('C0000002','E9000002','E9000099')"));
+		// the COMMIT fails (a deferred key on the name): an error, not "Added"
+		Assert.True(0 == z_n.sql_n.sql_usr("ALTER TABLE " + ENTRY + " ADD UNIQUE(ABCD_CUSTOMER_NAME) DEFERRABLE INITIALLY DEFERRED", "DBO"), z_n.err_s);
+		keys(z_n, "\u001b\u001b2\nE9000003\nBeta Foods\n100000\n\n");
+		Assert.Equal(new[] { "23505: duplicate key", "Error" }, new[] { screen(z_n, 2).Trim().Substring(0, 20), screen(z_n, 10).Substring(0, 5) });
+		Assert.Equal("C0000002|Beta Foods|120000|", rows(z_n, "ABCD_CUSTOMER_CODE IN('C0000002','E9000002','E9000003','E9000099')"));
 	}
 
 	[Fact]

@@ -338,6 +338,8 @@ public partial class program_l {
 
 		if (sw2 == 1) {
 			if (z_n.sql_n.sql_same("COMMIT TRANSACTION") != 0) {
+				sw_msg = z_n.txt_ng_xxxx;
+				
 				goto l_err;
 			}
 		}
