@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 
-/// <summary>dir_dir list</summary>
-public class dir_dir_l
+/// <summary>dir list</summary>
+public class dir_l
 {
-	/// <summary>Z</summary>
+	///<summary>Z</summary>
 	private z_l z_n;
 
 	/// <summary>open sw</summary>
@@ -13,17 +13,20 @@ public class dir_dir_l
 	/// <summary>number</summary>
 	private int cnt;
 
-	/// <summary>direcotry count</summary>
+	/// <summary>directory count</summary>
 	private int dir;
 
-	/// <summary>dir name</summary>
-	private string[] dir_sx;
+	/// <summary>file name</summary>
+	private string[] file_sx;
 
-	/// <summary>dir name</summary>
-	public string dir_s = string.Empty;
+	/// <summary>file name</summary>
+	public string file_s = string.Empty;
+
+	/// <summary>file last write time</summary>
+	public string last_write_time_s = string.Empty;
 
 	/// <summary>constructor</summary>
-	public dir_dir_l(z_l z_ni)
+	public dir_l(z_l z_ni)
 	{
 		z_n = z_ni;
 	}
@@ -32,13 +35,14 @@ public class dir_dir_l
 	public bool next_b()
 	{
 		// sw
-		if (sw == 0 || cnt >= dir_sx.Length)
+		if (sw == 0 || cnt >= file_sx.Length)
 		{
 			close_v();
 			return false;
 		}
 
-		dir_s = dir_sx[cnt].Substring(dir);
+		file_s = file_sx[cnt].Substring(dir);
+		last_write_time_s = z_n.datetime_s(Directory.GetLastWriteTime(file_sx[cnt]), 0);
 		cnt = cnt + 1;
 		return true;
 	}
@@ -60,11 +64,11 @@ public class dir_dir_l
 		// 一覧を作成
 		try
 		{
-			dir_sx = Directory.GetDirectories(dir_si, "*");
+			file_sx = Directory.GetFiles(dir_si, "*");
 		}
 		catch (Exception e1)
 		{
-			z_n.err_s = "DIR_DIR{" + dir_si + "} is not right(" + e1.Message + ")";
+			z_n.err_s = "DIR{" + dir_si + "} is not right(" + e1.Message + ")";
 			return false;
 		}
 		sw = 1;
@@ -80,8 +84,9 @@ public class dir_dir_l
 			cnt = 0;
 			sw = 0;
 			dir = 0;
-			dir_sx.Initialize();
-			dir_s = string.Empty;
+			file_sx.Initialize();
+			file_s = string.Empty;
+			last_write_time_s = string.Empty;
 		}
 	}
 }

@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 
-/// <summary>dir list</summary>
-public class dir_l
+/// <summary>dir_dir list</summary>
+public class dir_dir_l
 {
-	///<summary>Z</summary>
+	/// <summary>Z</summary>
 	private z_l z_n;
 
 	/// <summary>open sw</summary>
@@ -13,20 +13,17 @@ public class dir_l
 	/// <summary>number</summary>
 	private int cnt;
 
-	/// <summary>direcotry count</summary>
+	/// <summary>directory count</summary>
 	private int dir;
 
-	/// <summary>file name</summary>
-	private string[] file_sx;
+	/// <summary>dir name</summary>
+	private string[] dir_sx;
 
-	/// <summary>file name</summary>
-	public string file_s = string.Empty;
-
-	/// <summary>file last write time</summary>
-	public string last_write_time_s = string.Empty;
+	/// <summary>dir name</summary>
+	public string dir_s = string.Empty;
 
 	/// <summary>constructor</summary>
-	public dir_l(z_l z_ni)
+	public dir_dir_l(z_l z_ni)
 	{
 		z_n = z_ni;
 	}
@@ -35,14 +32,13 @@ public class dir_l
 	public bool next_b()
 	{
 		// sw
-		if (sw == 0 || cnt >= file_sx.Length)
+		if (sw == 0 || cnt >= dir_sx.Length)
 		{
 			close_v();
 			return false;
 		}
 
-		file_s = file_sx[cnt].Substring(dir);
-		last_write_time_s = z_n.datetime_s(Directory.GetLastWriteTime(file_sx[cnt]), 0);
+		dir_s = dir_sx[cnt].Substring(dir);
 		cnt = cnt + 1;
 		return true;
 	}
@@ -64,11 +60,11 @@ public class dir_l
 		// 一覧を作成
 		try
 		{
-			file_sx = Directory.GetFiles(dir_si, "*");
+			dir_sx = Directory.GetDirectories(dir_si, "*");
 		}
 		catch (Exception e1)
 		{
-			z_n.err_s = "DIR{" + dir_si + "} is not right(" + e1.Message + ")";
+			z_n.err_s = "DIR_DIR{" + dir_si + "} is not right(" + e1.Message + ")";
 			return false;
 		}
 		sw = 1;
@@ -84,9 +80,8 @@ public class dir_l
 			cnt = 0;
 			sw = 0;
 			dir = 0;
-			file_sx.Initialize();
-			file_s = string.Empty;
-			last_write_time_s = string.Empty;
+			dir_sx.Initialize();
+			dir_s = string.Empty;
 		}
 	}
 }

@@ -79,8 +79,8 @@ public class read_l
 		}
 		// sw
 		file_s = file_si;
-		Encoding Encoding_L = z_n.Encoding_n(("/" != encoding_si) ? encoding_si : string.Empty);
-		if (Encoding_L == null)
+		Encoding Encoding_n = z_n.Encoding_n(("/" != encoding_si) ? encoding_si : string.Empty);
+		if (Encoding_n == null)
 		{
 			return false;
 		}
@@ -93,7 +93,7 @@ public class read_l
 			}
 			else
 			{
-				StreamReader_n = new StreamReader(FileStream_n, Encoding_L);
+				StreamReader_n = new StreamReader(FileStream_n, Encoding_n);
 			}
 		}
 		catch (Exception e1)

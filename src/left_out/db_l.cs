@@ -146,11 +146,6 @@ public class db_l
 	/// <summary>RD UNIT 名</summary>
 	public string rd_index_s = string.Empty;
 
-	/// <summary>コンストラクタ</summary>
-	public db_l()
-	{
-	}
-
 	/// <summary>ユーザーＤＢ名取得</summary>
 	public string db_s(string _pmx_si, string real_test_si, string inp_out_si, string permission_si, string part_si, string db_si)
 	{

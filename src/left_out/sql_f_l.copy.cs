@@ -1,10 +1,9 @@
 using System;
 using System.Collections;
 using System.Data;
-using System.Data.SqlClient;
-using FirebirdSql.Data.FirebirdClient;
+using Fujitsu.Symfoware.Client;
 
-public class sql_d_l {
+public class sql_f_l {
 
     private z_l  z_n = null;
     private int  i;
@@ -23,33 +22,35 @@ public class sql_d_l {
     private string  connection_s = String.Empty;
     private string  db_s = String.Empty;
 
-    private IDbConnection   Connection_n;
-    private IDbTransaction  Transaction_n;
-    private IDbCommand      Command_n;
-    private IDataReader     DataReader_n;
+    private SymfowareConnection   Connection_n;
+    private SymfowareTransaction  Transaction_n;
+    private SymfowareCommand      Command_n;
+    private SymfowareDataReader   DataReader_n;
 
     private write_l     write_n = null;
 
-    private string[] dbtype_sx = {"DATE","TIMESTAMP"};
+    private string[] dbtype_sx = {
+        "datetime","date",
+        "DBTYPE_DATE","DBTYPE_DBDATE","DBTYPE_DBTIME","DBTYPE_DBTIMESTAMP","DBTYPE_FILETIME"
+    };
 
     //****
-    public sql_d_l (z_l z_ni) {
+    public sql_f_l (z_l z_ni) {
         z_n  = z_ni;
+
         write_n = new write_l(z_n);
 
-        Connection_n = new FbConnection();
+        Command_n = new SymfowareCommand();
+        Command_n.CommandTimeout = 0;
+
+        Connection_n = new SymfowareConnection();
         if (OFF != sw) {
             close_v(z_n.COMMIT);
         }
         db_s = z_n.db_s ;
-        char s1 = '\\';
-        if ('/' == z_n.instance_s.Substring(0,1)[0]) {
-            s1 = '/';
-        }
-        connection_s  = "Server=" + z_n.server_name_s
-        + ";Database=" + z_n.instance_s + s1 + "I" + s1 + "DATABASE" + s1
-        + z_n.system_s + ".I" + s1 + "I_" + z_n.system_s + ".FDB;"
-        ;
+        Command_n.CommandTimeout = z_n.timeout_sql;
+        //**
+        connection_s = "Server=" + z_n.server_name_s + ";";
         sw = OFF;
     }
     //****
@@ -83,43 +84,31 @@ public class sql_d_l {
         //****
         if (OFF == sw) {
             try {
-                Connection_n.ConnectionString
-                    = connection_s + new FbConnectionStringBuilder { UserID = user_id_s, Password = passwd_si }.ConnectionString
+                Connection_n.ConnectionString = connection_s + "Database=I_" + z_n.system_s
+                    + ";User ID=" + z_n.sql_char_s(user_id_s) + ";Password=" + z_n.sql_char_s(passwd_si)
                     + ";connect timeout=" + z_n.timeout_connect.ToString()
-                    + ";Charset=UNICODE_FSS;";
+                    + ";Port=26551;";
             }
-            catch (FbException e_ti) {
+            catch (SymfowareException e_ti) {
                 sql_error(e_ti);
                 goto err_l;
             }
             catch (Exception e2_ti) {
-                z_n.err_s = "FirebirdClient/ConnectionString/" + e2_ti.Message;
+                z_n.err_s = "SymfowareClient/ConnectionString/" + e2_ti.Message;
                 goto err2_l;
             }
             try {
                 Connection_n.Open();
             }
-            catch (FbException e_ti) {
+            catch (SymfowareException e_ti) {
                 sql_error(e_ti);
                 goto err_l;
             }
             catch (Exception e2_ti) {
-                z_n.err_s = "FirebirdClient/Open()" + e2_ti.Message;
+                z_n.err_s = "SymfowareClient/Open()" + e2_ti.Message;
                 goto err2_l;
             }
             sw = ON;
-            try {
-                Command_n = Connection_n.CreateCommand();
-            }
-            catch (FbException e_ti) {
-                sql_error(e_ti);
-                goto err_l;
-            }
-            catch (Exception e2_ti) {
-                z_n.err_s = "CreateCommand" + e2_ti.Message;
-                goto err2_l;
-            }
-            Command_n.CommandTimeout = z_n.timeout_sql;
         }
         //****
         if (command_si.StartsWith("FILE2")) {
@@ -157,7 +146,7 @@ public class sql_d_l {
             }
         }
         else if ((upper_SQL_s + " ").StartsWith("COMMIT ")) {
-            if (0 != transaction(0)) {
+            if (0 != transaction(z_n.COMMIT)) {
                 goto err_l;
             }
             goto end_l;
@@ -175,12 +164,12 @@ public class sql_d_l {
         try {
             DataReader_n = Command_n.ExecuteReader();
         }
-        catch (FbException e_ti) {
+        catch (SymfowareException e_ti) {
             sql_error(e_ti);
             goto err_l;
         }
         catch (Exception e2_ti) {
-            z_n.err_s = "FirebirdClient/ExecuteReader()" + e2_ti.Message;
+            z_n.err_s = "SymfowareClient/ExecuteReader()" + e2_ti.Message;
             goto err2_l;
         }
         //****
@@ -205,12 +194,12 @@ public class sql_d_l {
                 try {
                     ok_b = DataReader_n.Read();
                 }
-                catch (FbException e_ti) {
+                catch (SymfowareException e_ti) {
                     sql_error(e_ti);
                     goto err_l;
                 }
                 catch (Exception e2_ti) {
-                    z_n.err_s = "FirebirdClient/Read()" + e2_ti.Message;
+                    z_n.err_s = "SymfowareClient/Read()" + e2_ti.Message;
                     goto err2_l;
                 }
                 if (!(ok_b)) {
@@ -219,12 +208,12 @@ public class sql_d_l {
                             break;
                         }
                     }
-                    catch (FbException e_ti) {
+                    catch (SymfowareException e_ti) {
                         sql_error(e_ti);
                         goto err_l;
                     }
                     catch (Exception e2_ti) {
-                        z_n.err_s = "FirebirdClient/NextResult()" + e2_ti.Message;
+                        z_n.err_s = "SymfowareClient/NextResult()" + e2_ti.Message;
                         goto err2_l;
                     }
                     goto end_l;
@@ -242,7 +231,7 @@ public class sql_d_l {
                     else if (-1 != Array.IndexOf
                     (dbtype_sx ,DataReader_n.GetDataTypeName(column))){
                         upper_SQL_s = z_n.datetime_s(DataReader_n.GetDateTime(column) ,OFF);
-                        if ("DATE" == DataReader_n.GetDataTypeName(column)) {
+                        if ("date" == DataReader_n.GetDataTypeName(column)) {
                             upper_SQL_s = upper_SQL_s.Substring(0,8);
                         }
                     }
@@ -282,44 +271,32 @@ public class sql_d_l {
             z_n.err3_s = String.Empty;
         }
         end_l:
+        write_n.close_v();
+        z_n.sql_limit = 0;
         try {
             DataReader_n.Close();
         }
         catch (Exception) {}
-        write_n.close_v();
-        z_n.sql_limit = 0;
         return ret_ii;
     }
     //****
     private void sql_error (
-        FbException e_ti
+        SymfowareException e_ti
     ) {
         z_n.err_s = String.Empty;
-        z_n.db_error_s = "D-?";
         z_n.db_i_error_s = "ERROR";
         for (i = 0; i < e_ti.Errors.Count; ++i) {
-            z_n.err_s += ((0 != e_ti.Errors[i].LineNumber) ?("(" + e_ti.Errors[i].LineNumber + ")") :String.Empty)
-            + e_ti.Errors[i].Message;
-            if (0 <= e_ti.Errors[i].Number) {
-                continue;
-            }
-            z_n.db_error_s = db_s + e_ti.Errors[i].Number.ToString();
+            z_n.err_s += e_ti.Errors[i].Message;
         }
-        if ("D-?" == z_n.db_error_s) {
-            if (-1 != z_n.err_s.IndexOf(" already exists")) {
-                z_n.db_i_error_s = "EXIST";
-            }
-            else if (-1 != z_n.err_s.IndexOf(" does not exist")
-            || -1 != z_n.err_s.IndexOf("Index not found")){
-                z_n.db_i_error_s = "NOT_EXIST";
-            }
-            else if (-1 != z_n.err_s.IndexOf("violation of PRIMARY or UNIQUE KEY constrain")
-            ) {
-                z_n.db_i_error_s = "DUPLICATE_KEY";
-            }
+        z_n.db_error_s = db_s + e_ti.Errors[i-1].Number.ToString();
+        if (z_n.equal_b(z_n.db_error_s ,"F-3003" ,"F-3100" ,"F-3505","F-4061","F-4675")) {
+            z_n.db_i_error_s = "EXIST";
         }
-        if (z_n.equal_b(z_n.db_error_s ,"D-204" ,"D-607")) {
+        else if (z_n.equal_b(z_n.db_error_s ,"F-3101","F-3600")) {
             z_n.db_i_error_s = "NOT_EXIST";
+        }
+        else if (z_n.equal_b(z_n.db_error_s ,"F-???")) {
+            z_n.db_i_error_s = "DUPLICATE_KEY";
         }
     }
     //****
@@ -334,17 +311,12 @@ public class sql_d_l {
                     Transaction_n.Rollback();
                 }
             }
-            catch (FbException e_ti) {
-                if (TRANSACTION == sw) {
-                    sql_error(e_ti);
-                }
+            catch (SymfowareException e_ti) {
+                sql_error(e_ti);
                 ret_ii = 1;
             }
             catch (Exception e2_ti) {
-                if (TRANSACTION == sw) {
-                    z_n.err_s = "FirebirdClient/Transaction/" + e2_ti.Message;
-                    z_n.db_i_error_s = "ERROR";
-                }
+                z_n.err_s = "SymfowareClient/Transaction/" + e2_ti.Message;
                 ret_ii = 1;
             }
             sw = ON;
@@ -355,7 +327,7 @@ public class sql_d_l {
     public void close_v (int commit_ii) {
         transaction(commit_ii);
         if (OFF != sw) {
-            transaction(0);
+            transaction(z_n.COMMIT);
             Connection_n.Close();
         }
         sw = OFF;

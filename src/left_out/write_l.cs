@@ -60,11 +60,11 @@ public class write_l
 	{
 		// encoding_si = 'Shift-JIS,WIN' // ［WIN］か［UNIX］かを指定する
 		string[] encoding_sx = encoding_si.Split(new[]{ ',' });
-		string OsTp_S = string.Empty;
+		string os_s = string.Empty;
 		if (1 < encoding_sx.Length)
 		{
 			encoding_si = encoding_sx[0].Trim();
-			OsTp_S = encoding_sx[1].ToUpper().Trim();
+			os_s = encoding_sx[1].ToUpper().Trim();
 		}
 		// sw
 		if (sw == 1)
@@ -73,7 +73,7 @@ public class write_l
 			return false;
 		}
 		// sw
-		if (((string.Empty == OsTp_S) && ("U" == z_n.OS_S)) || OsTp_S.StartsWith("U"))
+		if (((string.Empty == os_s) && ("U" == z_n.OS_S)) || os_s.StartsWith("U"))
 		{
 			record_end_s = UNIX_RECORD_END_S;
 		}
@@ -82,8 +82,8 @@ public class write_l
 			record_end_s = WINDOWS_RECORD_END_S;
 		}
 		file_s = file_si;
-		Encoding Encoding_L = z_n.Encoding_n(("/" != encoding_si) ? encoding_si : string.Empty);
-		if (Encoding_L == null)
+		Encoding Encoding_n = z_n.Encoding_n(("/" != encoding_si) ? encoding_si : string.Empty);
+		if (Encoding_n == null)
 		{
 			return false;
 		}
@@ -105,7 +105,7 @@ public class write_l
 			}
 			else
 			{
-				StreamWriter_n = new StreamWriter(FileStream_n, Encoding_L);
+				StreamWriter_n = new StreamWriter(FileStream_n, Encoding_n);
 			}
 			StreamWriter_n.AutoFlush = true; // a failed write (disk full) shows at write_b, not lost at close
 		}

@@ -14,7 +14,7 @@ public static class version_l
 		{
 			System.IO.FileStream fileStream = System.IO.File.Open(path, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Read);
 			System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(fileStream, System.Text.Encoding.Default);
-			streamWriter.WriteLine(string.Empty + VERSION1 + "\t" + VERSION2);
+			streamWriter.WriteLine(VERSION1 + "\t" + VERSION2);
 			streamWriter.Close();
 		}
 		catch (System.Exception)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using System.Data.SqlClient;
 using Hitachi.HiRDB;
 
 public class sql_h_l {
@@ -139,7 +138,7 @@ public class sql_h_l {
             goto end_l;
         }
         else if ((upper_SQL_s + " ").StartsWith("COMMIT ")) {
-            if (0 != transaction(0)) {
+            if (0 != transaction(z_n.COMMIT)) {
                 goto err_l;
             }
             goto end_l;
@@ -356,7 +355,7 @@ public class sql_h_l {
     public void close_v (int commit_ii) {
         transaction(commit_ii);
         if (OFF != sw) {
-            transaction(0);
+            transaction(z_n.COMMIT);
             Connection_n.Close();
         }
         sw = OFF;
