@@ -71,9 +71,9 @@ public partial class program_l
 	private string table_alias_s, table_edit_s, sql_s, sql_select_s, sel_s, sel_test_s, where_and_s, order_by_s, group_by_s, page_s;
 	private string program_name_key_s, program_name_key_sep_s, program_name_data_s, program_name_data_sep_s, data_name_all_s, data_name_all_sep_s;
 
-	/// <summary>結合:join_a(FROM..) join_alias_my_a(別名) 読込中の結合はjoin_cmd_s..join_key_othor_a</summary>
+	/// <summary>結合:join_a(FROM..) join_alias_my_a(別名) 読込中の結合はjoin_cmd_s..join_key_other_a</summary>
 	private string join_cmd_s, join_table_s, join_key_s, join_on_s;
-	private ArrayList join_a, join_alias_my_a, join_alias_other_a, join_key_my_a, join_key_othor_a, keep_alias_a, keep_table_a;
+	private ArrayList join_a, join_alias_my_a, join_alias_other_a, join_key_my_a, join_key_other_a, keep_alias_a, keep_table_a;
 
 	/// <summary>SET{_名前=}の値</summary>
 	public string arg_s, code_s, code39_s, date_s, date_good_s, datetime_s, datetime_good_s, digit11_s, edit_s, edit_error_s, environment_s,
@@ -115,7 +115,7 @@ public partial class program_l
 		{
 			for (int k = 0; k < n; k++, and_s = " AND ")
 				on_s += and_s + alias_s + "." + join_key_my_a[k] + "=" + other_s + "."
-					+ (k < key_sx.Length && "" != key_sx[k].Trim() ? key_sx[k].Trim() : (string)join_key_othor_a[k]);
+					+ (k < key_sx.Length && "" != key_sx[k].Trim() ? key_sx[k].Trim() : (string)join_key_other_a[k]);
 			if (!join_cmd_s.EndsWith("2"))
 			{
 				on_s += and_s + alias_s + ".Z_CANCEL=' '";
@@ -128,6 +128,6 @@ public partial class program_l
 		}
 		join_cmd_s = join_table_s = join_key_s = join_on_s = "";
 		join_key_my_a.Clear();
-		join_key_othor_a.Clear();
+		join_key_other_a.Clear();
 	}
 }

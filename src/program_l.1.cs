@@ -14,7 +14,7 @@ public partial class program_l
 	private Action carry_n;
 
 	/// <summary>main_v():ｷｰ1つ  char_bi:true=key_kiは入力文字((Keys)文字)  sw_ii:0 利用者 1 内部(scroll_y_vが_STARTを離す)</summary>
-	/// <remarks>keyboard_start_cnt -1(begin_set_b,begin_data_v,fetch_bの後)は未配置:最初の項目へ置き、Enterなら画面の終わり(SETは検索、DATAは書込)</remarks>
+	/// <remarks>keyboard_start_cnt -1(begin_set_v,begin_data_v,fetch_bの後)は未配置:最初の項目へ置き、Enterなら画面の終わり(SETは検索、DATAは書込)</remarks>
 	public void main_v(Keys key_ki, bool char_bi, int sw_ii)
 	{
 		Keys k = char_bi ? Keys.None : key_ki & Keys.KeyCode;
@@ -421,7 +421,7 @@ public partial class program_l
 		else if ("SET" != now_kind_s && "NOT" != program_s)
 		{
 			start_clear_v();
-			begin_set_b(1);
+			begin_set_v(1);
 			first_v();
 		}
 	}

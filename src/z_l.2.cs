@@ -38,7 +38,7 @@ public partial class z_l
 		"REPLACE_PART2", "REPLACE_PART_ADD", "REPLACE_PART_ADD2", "REPLACE_PART_CHANGE", "REPLACE_PART_CHANGE2", "REPLACE_PART_CANCEL", "SMTP", "LINK_SET" };
 	/// <summary>txt_*:lang_aの位置(文の1字目は印、表示は Substring(1)) txt_*_cnt:見出しの表示幅(txt_person,txt_passwordは全部を表示、その直後が入力欄なので後ろに空白)</summary>
 	public readonly int txt_ok_0 = 0, txt_ok_1 = 1, txt_ok_2 = 2, txt_ok_3 = 3, txt_ng_same = 4, txt_ng_data = 5, txt_ng_find = 6, txt_ng_none = 7,
-		txt_ng_1 = 8, txt_ng_xxxx = 9, txt_xx_1 = 10, txt_run = 11, txt_person = 12, txt_password = 13;
+		txt_ng_1 = 8, txt_ng_error = 9, txt_mark_1 = 10, txt_run = 11, txt_person = 12, txt_password = 13;
 	public readonly int txt_person_cnt, txt_password_cnt;
 	/// <summary>lang_a:言語の文(txt_*の順)</summary>
 	public ArrayList lang_a = new ArrayList(new string[] {

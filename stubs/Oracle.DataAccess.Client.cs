@@ -1,5 +1,5 @@
 // Stand-in for Oracle.DataAccess.Client (ODP.NET): no build of it is served for net48 and no Oracle server runs here.
-// Only what src/sql_db_l.cs and 002_part/src/program_l.cs (a using) need; Open() always fails with ORA-12541: no more runs.
+// Only what src/sql_o_l.cs needs; Open() always fails with ORA-12541: no more runs.
 using System.Data;
 using System.Data.Common;
 

@@ -1,12 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Microsoft.Win32;
-using Npgsql;
-using MySql.Data.MySqlClient;
-using NpgsqlTypes;
 
 public partial class program_l {
 	
@@ -87,7 +82,7 @@ public partial class program_l {
 				display_v(0, ((data_l) set_a[0]), "SET");
 			}
 			
-			begin_set_b(1);
+			begin_set_v(1);
 		}
 		
 		// Enter is pressed automatically when C_BEGIN_ENTER is set, or for a program other than
@@ -107,7 +102,7 @@ public partial class program_l {
 		column = column_offset;
 	}
 	
-	private void begin_set_b(int start_ii) {
+	private void begin_set_v(int start_ii) {
 		now_kind_s = "SET";
 		now_cnt = start_ii;
 		
@@ -179,7 +174,7 @@ public partial class program_l {
 		if (sw == 0) {
 			sw_msg = z_n.txt_ok_3;
 		} else {
-			sw_msg = z_n.txt_ng_xxxx;
+			sw_msg = z_n.txt_ng_error;
 		}
 		
 		return sw;
@@ -193,13 +188,13 @@ public partial class program_l {
 		if (sw == 0) {
 			sw_msg = z_n.txt_ok_1;
 		} else {
-			sw_msg = z_n.txt_ng_xxxx;
+			sw_msg = z_n.txt_ng_error;
 		}
 		
 		return sw;
 	}
 	
-	private int program_add_v() {
+	private int program_add() {
 		int sw = 0;
 		string cmd_s = string.Empty;
 		
@@ -216,20 +211,20 @@ public partial class program_l {
 		if (sw == 0) {
 			sw_msg = z_n.txt_ok_2;
 		} else {
-			sw_msg = z_n.txt_ng_xxxx;
+			sw_msg = z_n.txt_ng_error;
 		}
 		
 		return sw;
 	}
 	
 	/// <summary>
-	/// Any opened transaction is tracked in sw2, so COMMIT or ROLLBACK is sent only when one was
+	/// Any opened transaction is tracked in sw_transaction, so COMMIT or ROLLBACK is sent only when one was
 	/// opened. Both hook sections and the write run inside that transaction, so a failing
 	/// STOP_AFTER also undoes the write.
 	/// </summary>
 	private int program_b(int sw_ii) {
 		int sw = 0;
-		int sw2 = 0;
+		int sw_transaction = 0;
 		string cmd1_s = ((data_l) data_a[0]).data_s;
 		
 		z_n.err_s = string.Empty;
@@ -239,21 +234,21 @@ public partial class program_l {
 				goto l_err;
 			}
 			
-			sw2 = 1;
+			sw_transaction = 1;
 			
 			if (section("STOP_BEFORE", STOP_BEFORE) != 0) {
-				sw_msg = z_n.txt_ng_xxxx;
+				sw_msg = z_n.txt_ng_error;
 				
 				goto l_err;
 			}
 		}
 		
 		if ((string.Empty != table_s) && (string.Empty != program_name_key_s) && (CONTROL_IX[C_PROGRAM] == 0)) {
-			if ((sw2 == 0) && z_n.sql_n.sql_usr("BEGIN TRANSACTION", z_n.inp_out_s) != 0) {
+			if ((sw_transaction == 0) && z_n.sql_n.sql_usr("BEGIN TRANSACTION", z_n.inp_out_s) != 0) {
 				goto l_err;
 			}
 			
-			sw2 = 1;
+			sw_transaction = 1;
 			
 			if ((z_n.sql_n.sql_same(get_sql_select_s("Z_CANCEL" + ((("3" == cmd1_s) && (string.Empty != program_name_data_s)) ? "," + program_name_data_s : string.Empty), 1)) != 0) && (sw_ii == 0)) {
 				goto l_err;
@@ -299,7 +294,7 @@ public partial class program_l {
 			} else if ("1" == cmd1_s) {
 				sw = program_cancel();
 			} else if ("2" == cmd1_s) {
-				sw = program_add_v();
+				sw = program_add();
 			} else {
 				sw = 0;
 			}
@@ -311,7 +306,7 @@ public partial class program_l {
 		
 		// The message follows the command as entered in data_a[0], not the possibly rewritten
 		// cmd1_s, and it replaces the message set by program_change, program_cancel or
-		// program_add_v.
+		// program_add.
 		if ("2" == ((data_l) data_a[0]).data_s) {
 			sw_msg = z_n.txt_ok_2;
 		} else if ("3" == ((data_l) data_a[0]).data_s) {
@@ -323,22 +318,22 @@ public partial class program_l {
 		}
 
 		if ((string.Empty != ((data_l) etc_a[STOP_AFTER]).section1_s) || (string.Empty != ((data_l) etc_a[STOP_AFTER]).section2_s)) {
-			if ((sw2 == 0) && z_n.sql_n.sql_usr("BEGIN TRANSACTION", z_n.inp_out_s) != 0) {
+			if ((sw_transaction == 0) && z_n.sql_n.sql_usr("BEGIN TRANSACTION", z_n.inp_out_s) != 0) {
 				goto l_err;
 			}
 			
-			sw2 = 1;
+			sw_transaction = 1;
 
 			if (section("STOP_AFTER", STOP_AFTER) != 0) {
-				sw_msg = z_n.txt_ng_xxxx;
+				sw_msg = z_n.txt_ng_error;
 
 				goto l_err;
 			}
 		}
 
-		if (sw2 == 1) {
+		if (sw_transaction == 1) {
 			if (z_n.sql_n.sql_same("COMMIT TRANSACTION") != 0) {
-				sw_msg = z_n.txt_ng_xxxx;
+				sw_msg = z_n.txt_ng_error;
 				
 				goto l_err;
 			}
@@ -358,7 +353,7 @@ public partial class program_l {
 		
 		l_err:
 		
-		if (sw2 == 1) {
+		if (sw_transaction == 1) {
 			z_n.sql_n.sql_same("ROLLBACK TRANSACTION");
 		}
 		
@@ -521,7 +516,7 @@ public partial class program_l {
 	//====================================================================
 
 	public  void scroll_x_page_down_v() {
-		scroll_x_check_b(scroll_x_offset + form_x_max + 1);
+		scroll_x_check_v(scroll_x_offset + form_x_max + 1);
 	}
 
 	public  void scroll_x_page_up_v() {
@@ -529,14 +524,14 @@ public partial class program_l {
 	}
 
 	public  void scroll_x_line_down_v() {
-		scroll_x_check_b(scroll_x_offset + 1);
+		scroll_x_check_v(scroll_x_offset + 1);
 	}
 
 	public  void scroll_x_line_up_v() {
 		scroll_x_v(scroll_x_offset - 1);
 	}
 	
-	public  void scroll_x_check_b(int i_ii) {
+	public  void scroll_x_check_v(int i_ii) {
 		int i;
 
 		// This only acts when the view does not already reach the end, and it clamps so the last
@@ -674,7 +669,7 @@ public partial class program_l {
 							o = -2;
 						}
 					} else {
-						o = z_n.txt_xx_1;
+						o = z_n.txt_mark_1;
 					}
 					
 					// Language texts are shown without their first character, as at the error text
@@ -779,7 +774,7 @@ public partial class program_l {
 			// Brushes are reset to their originals before section_color recolors them, and the
 			// result becomes the snapshot for data_cancel_v.
 			for (int i = 0; data_a.Count > i; i++) {
-				((data_l) a[i]).Brush_n = (System.Drawing.Brush) (((data_l) a[i]).org_Brush_n.Clone());
+				((data_l) a[i]).Brush_n = (Brush) (((data_l) a[i]).org_Brush_n.Clone());
 			}
 			
 			section_color();

@@ -20,11 +20,11 @@ public partial class program_l
         type_cr = ' ';
         s_sr = string.Empty;
         data_l data_n = new data_l();
-        int bind_count_i = 0;
-        string oracle_condition_s = string.Empty;
-        string oracle_comp_s = string.Empty;
-        string oracle_like_s = string.Empty;
-        string oracle_comp_equal_s = string.Empty;
+        int dot_pos = 0;
+        string value_mode_s = string.Empty;
+        string op_s = string.Empty;
+        string mark_s = string.Empty;
+        string op2_s = string.Empty;
 
         // NULL
         if (string.Empty == s_si) // NULL
@@ -684,17 +684,17 @@ public partial class program_l
                     }
                     if (z_n.equal_b(s0[ix], 'L', 'I', 'E'))
                     {
-                        oracle_condition_s = "?";
-                        oracle_comp_s = " LIKE ";
-                        oracle_like_s = string.Empty + s0[ix];
+                        value_mode_s = "?";
+                        op_s = " LIKE ";
+                        mark_s = string.Empty + s0[ix];
                     }
                     else if ('N' == s0[ix])
                     {
-                        bind_count_i = 1;
+                        dot_pos = 1;
                     }
                     else if ('V' == s0[ix])
                     {
-                        oracle_condition_s = "?";
+                        value_mode_s = "?";
                     }
                     else
                     {
@@ -708,9 +708,9 @@ public partial class program_l
                     }
                     if ('R' == s0[ix])
                     {
-                        if (0 == bind_count_i)
+                        if (0 == dot_pos)
                         {
-                            bind_count_i = 1;
+                            dot_pos = 1;
                             ix++;
                         }
                         else
@@ -721,7 +721,7 @@ public partial class program_l
                     }
                     if ('C' == s0[ix])
                     {
-                        bind_count_i = -9;
+                        dot_pos = -9;
                         ix++;
                     }
                     if (s0.Length < ix)
@@ -729,35 +729,35 @@ public partial class program_l
                         end_t = "OVER";
                         break;
                     }
-                    if (string.Empty == oracle_comp_s)
+                    if (string.Empty == op_s)
                     {
                         if ('E' == s0[ix])
                         {
-                            oracle_comp_s = "=";
+                            op_s = "=";
                             ix++;
                         }
                         else if ('G' == s0[ix])
                         {
-                            oracle_comp_s = ">";
+                            op_s = ">";
                             if (s0.Length > ++ix && 'E' == s0[ix])
                             {
-                                oracle_comp_equal_s = "=";
+                                op2_s = "=";
                                 ix++;
                             }
                         }
                         else if ('L' == s0[ix])
                         {
-                            oracle_comp_s = "<";
+                            op_s = "<";
                             if (s0.Length > ++ix)
                             {
                                 if ('E' == s0[ix])
                                 {
-                                    oracle_comp_equal_s = "=";
+                                    op2_s = "=";
                                     ix++;
                                 }
                                 else if ('G' == s0[ix])
                                 {
-                                    oracle_comp_equal_s = ">";
+                                    op2_s = ">";
                                     ix++;
                                 }
                             }
@@ -771,18 +771,18 @@ public partial class program_l
                     ix++;
                     string s5_t = s0.Substring(ix);
                     string s6_t = s0.Substring(ix);
-                    if (1 == bind_count_i)
+                    if (1 == dot_pos)
                     {
-                        bind_count_i = s5_t.LastIndexOf('.');
+                        dot_pos = s5_t.LastIndexOf('.');
                     }
-                    if ("?" == oracle_condition_s) // Value
+                    if ("?" == value_mode_s) // Value
                     {
                         if ((s5_t.StartsWith("$") && old_data_b(ref data_n, ref s6_t, ref type_cr, s5_t.Substring(1))) ||
                           set_data_b(ref data_n, ref s6_t, ref type_cr, s5_t, data_a) ||
                           set_data_b(ref data_n, ref s6_t, ref type_cr, s5_t, set_a) ||
                           set_data_b(ref data_n, ref s6_t, ref type_cr, s5_t, work_a))
                         {
-                            s6_t = z_n.sql_data_s(data_n, oracle_like_s);
+                            s6_t = z_n.sql_data_s(data_n, mark_s);
                         }
                         else
                         {
@@ -791,15 +791,15 @@ public partial class program_l
                         }
                     }
                     string s7_t;
-                    if (-9 == bind_count_i)
+                    if (-9 == dot_pos)
                     {
                         s7_t = string.Empty;
                     }
                     else
                     {
-                        s7_t = s5_t.Substring(1 > bind_count_i ? 0 : ++bind_count_i);
+                        s7_t = s5_t.Substring(1 > dot_pos ? 0 : ++dot_pos);
                     }
-                    s4_t = s7_t + oracle_comp_s + oracle_comp_equal_s + s6_t;
+                    s4_t = s7_t + op_s + op2_s + s6_t;
                     end_t = "Next";
                     break;
                 }

@@ -1,9 +1,5 @@
 using System;
 using System.Windows.Forms;
-using IBM.Data.DB2;
-using MySql.Data.MySqlClient;
-using Npgsql;
-using Oracle.DataAccess.Client;
 
 public partial class program_l {
     /// <summary>
@@ -63,7 +59,6 @@ public partial class program_l {
         now_cnt = 0;
         sw_program_next = 0;
         set_input_end_cnt = data_input_end_cnt = data_key_cnt = -1;
-        set_input_start = 0;
         click_set_top = -1;
         click_set_bottom = -1;
         click_data_top = -1;
@@ -221,7 +216,7 @@ public partial class program_l {
                 i++;
             }
             if (i != z_n.prog) {
-                if ((i = sw_check_b(i - z_n.prog, string.Empty + repeat_cnt.ToString("D" + (
+                if ((i = sw_check_b(i - z_n.prog, repeat_cnt.ToString("D" + (
                     i - z_n.prog)), string.Empty)) == 2) {
                     goto cond_true;
                 }
@@ -236,11 +231,11 @@ public partial class program_l {
                 }
                 if (i != z_n.prog) {
                     if (repeat0_cnt != 0) {
-                        if ((i = sw_check_b(i - z_n.prog, string.Empty + repeat0_cnt.ToString("D" + (
+                        if ((i = sw_check_b(i - z_n.prog, repeat0_cnt.ToString("D" + (
                             i - z_n.prog)), string.Empty)) == 2) {
                             goto cond_true;
                         }
-                    } else if ((i = sw_check_b(i - z_n.prog, string.Empty + repeat2_cnt.ToString("D" + (
+                    } else if ((i = sw_check_b(i - z_n.prog, repeat2_cnt.ToString("D" + (
                         i - z_n.prog)), string.Empty)) == 2) {
                         goto cond_true;
                     }
@@ -885,7 +880,7 @@ public partial class program_l {
                     for (i = 0; i < z_n.sql_n.index_a.Count; i += 3) {
                         if (work_s == (string)z_n.sql_n.index_a[i]) {
                             join_key_my_a.Add(z_n.sql_n.index_a[i + 2]);
-                            join_key_othor_a.Add(z_n.sql_n.index_a[i + 2]);
+                            join_key_other_a.Add(z_n.sql_n.index_a[i + 2]);
                         }
                     }
                     if (join_key_my_a.Count == 0) {
@@ -1244,14 +1239,14 @@ public partial class program_l {
                 }
             }
         }
-        // length0 is the display width, capped at 80 unless the mark is N. A signed field gets one
+        // length0 is the display width, capped at X_MAX (80) unless the mark is N. A signed field gets one
         // column for "-", one for the point, and one per 3 integer digits for separators unless
         // type2 is C or E. Type "-" with length1 9 and length2 2 gives 9+1+1+2 = 13, as in
         // "-1,234,567.89".
         w_data_n.length0 = w_data_n.length1;
         if (0 != w_data_n.length0) {
-            if ((w_data_n.mark2_c != 'N') && 80 < w_data_n.length1) {
-                w_data_n.length0 = 80;
+            if ((w_data_n.mark2_c != 'N') && z_n.X_MAX < w_data_n.length1) {
+                w_data_n.length0 = z_n.X_MAX;
             }
             switch (w_data_n.type1_s[0]) {
                 case '+':
@@ -1561,7 +1556,7 @@ program_end: ;
             set_start = 1;
         } else if (w_data_n.mark2_c == 'N') {
             if (0 == w_data_n.length0) {
-                w_data_n.length0 = 80;
+                w_data_n.length0 = z_n.X_MAX;
             }
             continue;
         } else {
@@ -1581,9 +1576,9 @@ program_end: ;
         // A zero length fills the rest of the line. At column 1 with a 10-column title the field
         // gets 69 columns. If nothing is left on the line, it gets 79 minus the title.
         if (0 == w_data_n.length0) {
-            j = 80 - (set_column + title_len);
+            j = z_n.X_MAX - (set_column + title_len);
             if (1 > j) {
-                j = 79 - title_len;
+                j = z_n.X_MAX - 1 - title_len;
             }
             w_data_n.length0 = j;
             w_data_n.length1 = j;
@@ -1593,13 +1588,13 @@ program_end: ;
         }
         // The title wraps first when title and field would pass column 80. A field too wide to
         // share a line with its title is ignored here and wraps on its own below.
-        if ((80 < set_column + title_len + ((81 > title_len + w_data_n.length0) ? w_data_n.length0 : 0))) {
+        if ((z_n.X_MAX < set_column + title_len + ((z_n.X_MAX + 1 > title_len + w_data_n.length0) ? w_data_n.length0 : 0))) {
             set_line++;
             set_column = 1;
         }
         display_v(set_title_s, set_line, set_column, title_len, 'N');
         set_column = set_column + title_len;
-        if (80 < set_column + w_data_n.length0) {
+        if (z_n.X_MAX < set_column + w_data_n.length0) {
             set_line++;
             set_column = 1;
         }
@@ -1935,7 +1930,7 @@ program_end: ;
         // "A" always asks.
         if ("X" != z_n.menu_security_s && 'M' != z_n.program_c && 'F' != z_n.program_c && 1 == program_no) {
             if (string.Empty == z_n.pass_date_s || z_n.pass_date_s !=
-                z_n.datetime_s(System.DateTime.Now, 0).Substring(0, 8)) {
+                z_n.datetime_s(DateTime.Now, 0).Substring(0, 8)) {
                 z_n.person_security_s = "";
             }
             if ("A" == z_n.menu_security_s || string.Empty == z_n.person_security_s || !password_b(1)) {

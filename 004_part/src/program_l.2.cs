@@ -232,7 +232,7 @@ public partial class program_l
         join_alias_my_a = new System.Collections.ArrayList();
         join_alias_other_a = new System.Collections.ArrayList();
         join_key_my_a = new System.Collections.ArrayList();
-        join_key_othor_a = new System.Collections.ArrayList();
+        join_key_other_a = new System.Collections.ArrayList();
         join_a = new System.Collections.ArrayList();
         keep_table_a = new System.Collections.ArrayList();
         keep_alias_a = new System.Collections.ArrayList();
