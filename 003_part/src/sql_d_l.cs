@@ -1,11 +1,11 @@
-using System; // Console, Exception, Convert
+using System; // Exception, Array
 using System.Collections; // ArrayList
-using System.Data; // CommandType, IDbConnection, IDbTransaction, IDbCommand, IDataReader
-using FirebirdSql.Data.FirebirdClient; // FbConnection, FbException
+using System.Data; // IDbConnection, IDbTransaction, IDbCommand, IDataReader
+using FirebirdSql.Data.FirebirdClient; // FbConnection, FbConnectionStringBuilder, FbException
 using System.Linq; // ElementAt
 
 //############################################################################
-//##  Firebird??
+//##  Firebird
 //############################################################################
 public class sql_d_l {
  private z_l   z_n  = null;
@@ -31,7 +31,6 @@ public class sql_d_l {
 
  private string[] dbtype_sx = { "DATE", "TIMESTAMP" };
 
- // SQL??
  public sql_d_l( z_l z_ni ) {
   z_n = z_ni;
 
@@ -42,20 +41,19 @@ public class sql_d_l {
 
   db_s = z_n.db_s;
 
-  string zpath_s = "\\";
-  if( "/" == z_n.instance_s.Substring( 0, 1 ) ) zpath_s = "/";
+  string dir_s = "\\";
+  if( "/" == z_n.instance_s.Substring( 0, 1 ) ) dir_s = "/";
 
   connection_s = "Server="   + z_n.server_name_s
-               + ";Database=" + z_n.instance_s + zpath_s
-               + "I" + zpath_s
-               + "DATABASE" + zpath_s
-               + z_n.system_s + ".I" + zpath_s
+               + ";Database=" + z_n.instance_s + dir_s
+               + "I" + dir_s
+               + "DATABASE" + dir_s
+               + z_n.system_s + ".I" + dir_s
                + "I_" + z_n.system_s + ".FDB;";
 
   sw = OFF;
  }
 
- // SQL??
  public int sql( ArrayList data_ai, string command_si, string user_id_si, string passwd_si, string sql_si, string file_si, string add_si, string encode_si ) {
   int ret_ii = 0;
   z_n.db_cancel = -1;
@@ -71,10 +69,8 @@ public class sql_d_l {
   }
   user_id_s = user_id_si;
 
-  // ???????
   if( OFF == sw ) {
 
-   // ---- SQL????
    try {
     Connection_n.ConnectionString = connection_s
            + new FbConnectionStringBuilder { UserID = user_id_s, Password = passwd_si }.ConnectionString
@@ -88,7 +84,6 @@ public class sql_d_l {
     goto error_sql;
    }
 
-   // ---- SQL????
    try {
     Connection_n.Open();
    } catch( FbException e ) {
@@ -100,7 +95,6 @@ public class sql_d_l {
    }
    sw = ON;
 
-   // ---- SQL???????
    try {
     Command_n = Connection_n.CreateCommand();
    } catch( FbException e ) {
@@ -113,7 +107,6 @@ public class sql_d_l {
    Command_n.CommandTimeout = z_n.timeout_sql;
   }
 
-  // ???
   if( command_si.StartsWith( "FILE2" ) ) {
    sw_file = ON;
    if( ! write_n.open_b( file_si, add_si, encode_si ) ) goto end_sql;
@@ -126,7 +119,6 @@ public class sql_d_l {
   }
   else sw_file = OFF;
 
-  // ---- SQL??
   string sql_s = sql_si.ToUpper();
   if( sql_s.StartsWith( "BEGIN " ) ) {
    for( i = 6; sql_si.Length > i; i ++ ) if( ' ' != sql_si[i] ) break;
@@ -140,7 +132,7 @@ public class sql_d_l {
    }
   }
   if( ( sql_s + " " ).StartsWith( "COMMIT " ) ) {
-   if( 0 != transaction( 0 ) ) goto end_sql;
+   if( 0 != transaction( z_n.COMMIT ) ) goto end_sql;
    goto close_sql;
   }
   if( ( sql_s + " " ).StartsWith( "ROLLBACK " ) ) {
@@ -148,7 +140,6 @@ public class sql_d_l {
    goto close_sql;
   }
 
-  // ---- SQL????
   z_n.sql_s = sql_si;
   Command_n.CommandText = sql_si;
   Command_n.Connection = Connection_n;
@@ -162,7 +153,6 @@ public class sql_d_l {
    goto error_sql;
   }
 
-  // ---- SQL????
   z_n.db_affected_cnt = z_n.db_column_cnt = z_n.db_record_cnt = 0;
   z_n.db_error_s = "";
   z_n.db_i_error_s = "";
@@ -214,11 +204,10 @@ public class sql_d_l {
       value_s = z_n.datetime_s( DataReader_n.GetDateTime(column), 0 );
       if( "DATE" == DataReader_n.GetDataTypeName(column) ) value_s = value_s.Substring( 0, 8 );
      } else {
-      value_s = DataReader_n.GetValue(column).ToString().TrimEnd(); // ???
+      value_s = DataReader_n.GetValue(column).ToString().TrimEnd();
       if( value_s == "System.Byte[]" ) {
        value_s = "";
-       byte[] ZUll_ai = (byte[])DataReader_n.GetValue(column);
-       foreach( byte ZUll_i in ZUll_ai ) value_s += ZUll_i.ToString( "X2" );
+       foreach( byte j in (byte[])DataReader_n.GetValue(column) ) value_s += j.ToString( "X2" );
       }
      }
      column ++;
@@ -238,7 +227,6 @@ public class sql_d_l {
   z_n.db_i_error_s = "ERROR";
 
   end_sql:
-  // ???? ??
   ret_ii = 5;
   if( 0 == z_n.sw_cgi ) z_n.err3_s = sql_si;
                    else z_n.err3_s = "";
@@ -255,7 +243,6 @@ public class sql_d_l {
   return ret_ii;
  }
 
- // SQL?????
  private void sql_error( FbException e_ti ) {
   z_n.err_s = "";
   z_n.db_error_s = "D-?";
@@ -275,7 +262,6 @@ public class sql_d_l {
   if( z_n.equal_b( z_n.db_error_s, "D-204", "D-607" ) ) z_n.db_i_error_s = "NOT_EXIST";
  }
 
- // ????
  public int transaction( int commit_ii ) {
   int ret_ii = 0;
   if( TRANSACTION == sw ) {
@@ -297,11 +283,10 @@ public class sql_d_l {
   return ret_ii;
  }
 
- // SQL????
  public void close_v( int commit_ii ) {
   transaction( commit_ii );
   if( OFF != sw ) {
-   transaction( 0 );
+   transaction( z_n.COMMIT );
    Connection_n.Close();
   }
   sw = OFF;

@@ -4,7 +4,7 @@ using System.Data;
 using Fujitsu.Symfoware.Client;
 
 //############################################################################
-//##  Symfoware??
+//##  Symfoware
 //############################################################################
 public class sql_f_l {
  private z_l   z_n  = null;
@@ -30,7 +30,6 @@ public class sql_f_l {
 
  private string[] dbtype_sx = { "datetime", "date", "DBTYPE_DATE", "DBTYPE_DBDATE", "DBTYPE_DBTIME", "DBTYPE_DBTIMESTAMP", "DBTYPE_FILETIME" };
 
- // SQL??
  public sql_f_l( z_l z_ni ) {
   z_n = z_ni;
 
@@ -50,7 +49,6 @@ public class sql_f_l {
   sw = OFF;
  }
 
- // SQL??
  public int sql( ArrayList data_ai, string command_si, string user_id_si, string passwd_si, string sql_si, string file_si, string add_si, string encode_si ) {
   int ret_ii = 0;
   z_n.db_cancel = -1;
@@ -66,10 +64,8 @@ public class sql_f_l {
   }
   user_id_s = user_id_si;
 
-  // ???????
   if( OFF == sw ) {
 
-   // ---- SQL????
    try {
     Connection_n.ConnectionString = connection_s
            + "Database=I_" + z_n.system_s + ";"
@@ -85,7 +81,6 @@ public class sql_f_l {
     goto error_sql;
    }
 
-   // ---- SQL????
    try {
     Connection_n.Open();
    } catch( SymfowareException e ) {
@@ -98,7 +93,6 @@ public class sql_f_l {
    sw = ON;
   }
 
-  // ???
   if( command_si.StartsWith( "FILE2" ) ) {
    sw_file = ON;
    if( ! write_n.open_b( file_si, add_si, encode_si ) ) goto end_sql;
@@ -111,7 +105,6 @@ public class sql_f_l {
   }
   else sw_file = OFF;
 
-  // ---- SQL??
   string sql_s = sql_si.ToUpper();
   if( sql_s.StartsWith( "BEGIN " ) ) {
    for( i = 6; sql_si.Length > i; i ++ ) if( ' ' != sql_si[i] ) break;
@@ -125,7 +118,7 @@ public class sql_f_l {
    }
   }
   if( ( sql_s + " " ).StartsWith( "COMMIT " ) ) {
-   if( 0 != transaction( 0 ) ) goto end_sql;
+   if( 0 != transaction( z_n.COMMIT ) ) goto end_sql;
    goto close_sql;
   }
   if( ( sql_s + " " ).StartsWith( "ROLLBACK " ) ) {
@@ -133,7 +126,6 @@ public class sql_f_l {
    goto close_sql;
   }
 
-  // ---- SQL????
   z_n.sql_s = sql_si;
   Command_n.CommandText = sql_si;
   Command_n.Connection = Connection_n;
@@ -147,7 +139,6 @@ public class sql_f_l {
    goto error_sql;
   }
 
-  // ---- SQL????
   z_n.db_affected_cnt = z_n.db_column_cnt = z_n.db_record_cnt = 0;
   z_n.db_error_s = "";
   z_n.db_i_error_s = "";
@@ -199,11 +190,10 @@ public class sql_f_l {
       value_s = z_n.datetime_s( DataReader_n.GetDateTime(column), 0 );
       if( "date" == DataReader_n.GetDataTypeName(column) ) value_s = value_s.Substring( 0, 8 );
      } else {
-      value_s = DataReader_n.GetValue(column).ToString().TrimEnd(); // ???
+      value_s = DataReader_n.GetValue(column).ToString().TrimEnd();
       if( value_s == "System.Byte[]" ) {
        value_s = "";
-       byte[] ZUll_ai = (byte[])DataReader_n.GetValue(column);
-       foreach( byte ZUll_i in ZUll_ai ) value_s += ZUll_i.ToString( "X2" );
+       foreach( byte j in (byte[])DataReader_n.GetValue(column) ) value_s += j.ToString( "X2" );
       }
      }
      column ++;
@@ -223,7 +213,6 @@ public class sql_f_l {
   z_n.db_i_error_s = "ERROR";
 
   end_sql:
-  // ???? ??
   ret_ii = 5;
   if( 0 == z_n.sw_cgi ) z_n.err3_s = sql_si;
                    else z_n.err3_s = "";
@@ -239,7 +228,6 @@ public class sql_f_l {
   return ret_ii;
  }
 
- // SQL?????
  private void sql_error( SymfowareException e_ti ) {
   z_n.err_s = "";
   z_n.db_i_error_s = "ERROR";
@@ -250,7 +238,6 @@ public class sql_f_l {
   else if( z_n.equal_b( z_n.db_error_s, "F-???" ) ) z_n.db_i_error_s = "DUPLICATE_KEY";  
  }
 
- // ????
  public int transaction( int commit_ii ) {
   int ret_ii = 0;
   if( TRANSACTION == sw ) {
@@ -269,11 +256,10 @@ public class sql_f_l {
   return ret_ii;
  }
 
- // SQL????
  public void close_v( int commit_ii ) {
   transaction( commit_ii );
   if( OFF != sw ) {
-   transaction( 0 );
+   transaction( z_n.COMMIT );
    Connection_n.Close();
   }
   sw = OFF;

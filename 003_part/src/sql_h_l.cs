@@ -44,6 +44,7 @@ public class sql_h_l
 	{
 		int		ret_ii = 0;
 		string		sql_s;
+		string		value_s;
 		bool		read_b;
 
 		z_n.db_cancel = -1;
@@ -56,7 +57,7 @@ public class sql_h_l
 			ret_ii = transaction(z_n.COMMIT);
 			this.close_v(z_n.COMMIT);
 			if (0 != ret_ii)
-				goto last;
+				goto end_sql;
 		}
 		user_id_s = user_id_si;
 
@@ -67,35 +68,35 @@ public class sql_h_l
 			catch (HiRDBException e)
 			{
 				hirdb_error_v(e);
-				goto last;
+				goto end_sql;
 			}
 			catch (Exception e)
 			{
 				z_n.err_s = "HiRDB/ConnectionString/" + e.Message;
-				goto rollback;
+				goto error_sql;
 			}
 			try {	Connection_n.Open();}
 			catch (HiRDBException e)
 			{
 				Connection_n.Close();
 				hirdb_error_v(e);
-				goto last;
+				goto end_sql;
 			}
 			catch (Exception e)
 			{
 				Connection_n.Close();
 				z_n.err_s = "HiRDB/Open()" + e.Message;
-				goto rollback;
+				goto error_sql;
 			}
 			sw = ON;
 		}
 
 		if (command_si.StartsWith("FILE2")) {
 			sw_file = ON;
-			if (false == write_n.open_b(file_si, add_si, encode_si)) goto last;
+			if (false == write_n.open_b(file_si, add_si, encode_si)) goto end_sql;
 		} else if (command_si.StartsWith("FILE")) {
 			sw_file = ON;
-			if (false == write_n.open_b(z_n.path_s + z_n.DIR_S + file_si, add_si, encode_si)) goto last;
+			if (false == write_n.open_b(z_n.path_s + z_n.DIR_S + file_si, add_si, encode_si)) goto end_sql;
 		} else
 			sw_file = OFF;
 
@@ -112,22 +113,22 @@ public class sql_h_l
 			}
 			if (sql_s.Substring(i).StartsWith("TRAN")) {
 				if (false == begin_transaction_b())
-					goto last;
+					goto end_sql;
 				sw = TRANSACTION;
 			}
-			goto transaction;
+			goto close_sql;
 		} else if ((sql_s + " ").StartsWith("COMMIT ")) {
-			if (0 != transaction(0))
-				goto last;
-			goto transaction;
+			if (0 != transaction(z_n.COMMIT))
+				goto end_sql;
+			goto close_sql;
 		} else if ((sql_s + " ").StartsWith("ROLLBACK ")) {
 			if (0 != transaction(1))
-				goto last;
-			goto transaction;
+				goto end_sql;
+			goto close_sql;
 		}
 
 		if (ON == sw && false == begin_transaction_b())	//BEGIN TRANSACTION
-			goto last;
+			goto end_sql;
 
 		z_n.sql_s = sql_si;
 		Command_n.CommandText = sql_si;
@@ -136,17 +137,17 @@ public class sql_h_l
 		catch (HiRDBException e)
 		{
 			hirdb_error_v(e);
-			goto last;
+			goto end_sql;
 		}
 		catch (Exception e)
 		{
 			z_n.err_s = "HiRDB/ExecuteReader()" + e.Message;
-			goto rollback;
+			goto error_sql;
 		}
 		z_n.db_record_cnt = z_n.db_column_cnt = z_n.db_affected_cnt = 0;
 		z_n.db_error_s = "";
 		z_n.db_i_error_s = "";
-last2:	while (true) {
+result_sql:	while (true) {
 			z_n.db_column_cnt = DataReader_n.FieldCount;
 			z_n.db_cancel = -1;
 			for (i = 0; z_n.db_column_cnt > i; i++)
@@ -160,12 +161,12 @@ last2:	while (true) {
 			z_n.db_affected_cnt += ((0 > DataReader_n.RecordsAffected) ? 0 : DataReader_n.RecordsAffected);
 			while (true) {
 				if (0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt)
-					goto transaction;
+					goto close_sql;
 				try {	read_b = DataReader_n.Read();}
 				catch (HiRDBException e)
 				{
 					hirdb_error_v(e);
-					goto last;
+					goto end_sql;
 				}
 				catch (Exception e)
 				{
@@ -174,66 +175,63 @@ last2:	while (true) {
 				}
 				if (false == read_b) {
 					try {	if (true == DataReader_n.NextResult())
-							goto last2;
+							goto result_sql;
 					}
 					catch (HiRDBException e)
 					{
 						hirdb_error_v(e);
-						goto last;
+						goto end_sql;
 					}
 					catch (Exception e)
 					{
 						z_n.err_s = "HiRDB/NextResult()" + e.Message;
 						break;
 					}
-					goto transaction;
+					goto close_sql;
 				}
 				z_n.db_record_cnt++;
 				out_s = "";
 				for (column = 0; column < z_n.db_column_cnt; ) {
 					if (true == DataReader_n.IsDBNull(column))
-						sql_s = "";
+						value_s = "";
 					else if (-1 != Array.IndexOf(dbtype_sx, DataReader_n.GetDataTypeName(column).ToUpper())) {
-						sql_s = z_n.datetime_s(DataReader_n.GetDateTime(column), 0);
+						value_s = z_n.datetime_s(DataReader_n.GetDateTime(column), 0);
 						if ("DATE" == DataReader_n.GetDataTypeName(column).ToUpper())
-							sql_s = sql_s.Substring(0, 8);
+							value_s = value_s.Substring(0, 8);
 					} else {
-						sql_s = DataReader_n.GetValue(column).ToString().TrimEnd();
-						if ("System.Byte[]" == sql_s) {
-							byte[]	p;
-
-							sql_s = "";
-							p =  (byte[])DataReader_n.GetValue(column);
-							foreach (byte a in p)
-								sql_s += a.ToString("X2");
+						value_s = DataReader_n.GetValue(column).ToString().TrimEnd();
+						if ("System.Byte[]" == value_s) {
+							value_s = "";
+							foreach (byte a in (byte[])DataReader_n.GetValue(column))
+								value_s += a.ToString("X2");
 						}
 					}
 					column++;
 					if (OFF == sw_file)
-						data_ai.Add(sql_s);
+						data_ai.Add(value_s);
 					else {
-						out_s += z_n.csv_out_s(ref sep_s, sql_s, file_si);
+						out_s += z_n.csv_out_s(ref sep_s, value_s, file_si);
 						if (column != z_n.db_column_cnt)
 							out_s += sep_s;
 						else {
 							if (false == write_n.write_b(out_s))
-								goto last;
+								goto end_sql;
 						}
 					}
 				}
 			}
 			break;
 		}
-rollback:;
+error_sql:;
 		z_n.db_error_s = db_s + "?";
 		z_n.db_i_error_s = "ERROR";
-last:;
+end_sql:;
 		ret_ii = 5;
 		if (0 == z_n.sw_cgi)
 			z_n.err3_s = sql_si;
 		else
 			z_n.err3_s = "";
-transaction:;
+close_sql:;
 		write_n.close_v();
 
 		z_n.sql_limit = 0;
@@ -323,7 +321,7 @@ transaction:;
 
 		if (OFF != sw)
 		{
-			transaction(0);	//注意
+			transaction(z_n.COMMIT);	//注意
 			Connection_n.Close();
 		}
 		sw = OFF;
