@@ -40,7 +40,7 @@ public partial class program_l
 	/// <summary>入力位置:now_a[now_cnt]=now_n、now_kind_s:"PASSWORD","SET","DATA","START"或いは区分</summary>
 	public string now_kind_s = "";
 	public int now_cnt;
-	private string save_now_kind_s, section_nld_kind_s;
+	private string save_now_kind_s, section_old_kind_s;
 	private int save_now_cnt, exit_cnt, keyboard_cnt, keyboard_start_cnt, skip_cnt, sw_caret_keep;
 	private int data_start, set_start, set_input_start, set_input_end_cnt, data_input_end_cnt, data_key_cnt;
 	private data_l now_n, msg_data_n;

@@ -4,7 +4,7 @@ public partial class program_l
 {
     //**************************************************************
     // Module:  セット
-    //   in    s_sr         // ここへセット
+    //   out   s_sr         // ここへセット
     //         s_si         // コモンor@$#!
     //   out   type_cr      // +：数字  ' '：テキスト
     // Function: 引数はエディットコモンの値
@@ -16,9 +16,9 @@ public partial class program_l
       , int sw_ii
     ) {
         int idx = 0;
-        int x = -1;                                 // StandardEditのX位置
-        int y = -1;                                 // StandardEditのY位置
-        int fix_width = 1;                          // 1*StandardEditの拡張固定幅
+        int x = -1;                                 // 名前[位置;字数]の位置
+        int y = -1;                                 // 字数(-1:終りまで)
+        int fix_width = 1;                          // 1:字数まで空白を足す(;;で0)
         string expr_s = "";                         // 演算文字列
         string value_s = "";                        // 編集文字列
         string prop_s = "";                         // プロパティ名
@@ -80,7 +80,7 @@ public partial class program_l
             if (!compute_b(ref x, expr_s)) return false;
             if (0 == x) {
               z_n.err_s
-                = $"\"({expr_s})=0\"" + " is not right(Zero,Position)";
+                = $"\"({expr_s})=0\" is not right(Zero,Position)";
               return false;
             }
             if (';' == delim_c) {
@@ -993,16 +993,16 @@ public partial class program_l
           if (1 == dot_pos) dot_pos = name_w.LastIndexOf('.');
           if ("?" == value_mode_s) {
             if (name_w.StartsWith("$") && old_data_b(ref find_n, ref value_w, ref type_cr, name_w.Substring(1))) {
-              value_w = z_n.sql_data_s(find_n, $"{mark_s}");
+              value_w = z_n.sql_data_s(find_n, mark_s);
             }
             else if (set_data_b(ref find_n, ref value_w, ref type_cr, name_w, data_a)) {
-              value_w = z_n.sql_data_s(find_n, $"{mark_s}");
+              value_w = z_n.sql_data_s(find_n, mark_s);
             }
             else if (set_data_b(ref find_n, ref value_w, ref type_cr, name_w, set_a)) {
-              value_w = z_n.sql_data_s(find_n, $"{mark_s}");
+              value_w = z_n.sql_data_s(find_n, mark_s);
             }
             else if (set_data_b(ref find_n, ref value_w, ref type_cr, name_w, work_a)) {
-              value_w = z_n.sql_data_s(find_n, $"{mark_s}");
+              value_w = z_n.sql_data_s(find_n, mark_s);
             }
             else goto label_err;
           }
@@ -1071,7 +1071,7 @@ public partial class program_l
       }
       if (key_s.StartsWith("_ORDER_BY")) {
         //【_ORDER_BY】【_ORDER_BY1】【_ORDER_BY$】【_ORDER_BY##】【_ORDER_BY$$】
-        value_s = "_ORDER_BY1" == key_s ? $"ORDER BY 1"
+        value_s = "_ORDER_BY1" == key_s ? "ORDER BY 1"
            : z_n.equal_b(key_s, "_ORDER_BY##", "_ORDER_BY$$") ? " "
            : $",{key_s.Substring(9)}"
         ;
@@ -1081,33 +1081,33 @@ public partial class program_l
         //【_ORDER##】【_ORDER$$】【_ORDER1～n】"_ORDER-記号指定"
         if (z_n.equal_b(key_s, "_ORDER##", "_ORDER$$")) {
           value_s = " ";
-          order_by_s = $"ORDER BY ";
+          order_by_s = "ORDER BY ";
           goto label_skip;
         }
         if (6 < key_s.Length && z_n.to_int_b(ref idx, key_s.Substring(6), '-')) {
-          if (1 == idx) order_by_s = $"ORDER BY ";
+          if (1 == idx) order_by_s = "ORDER BY ";
           string w = "";
           if (data_a.Count > idx) {
             if ("C" == ((data_l)data_a[idx]).mark3_s) {
               value_s = "";
               goto label_skip;
             }
-            if ("D" == ((data_l)data_a[idx]).mark3_s) w = $" DESC";
+            if ("D" == ((data_l)data_a[idx]).mark3_s) w = " DESC";
           }
           value_s = $"{order_by_s}{key_s.Substring(6)}{w}";
-          order_by_s = $",";
+          order_by_s = ",";
           goto label_skip;
         }
       }
       if (key_s.StartsWith("_GROUP")) {
         //【_GROUP##】【_GROUP$$】【_GROUP1～n】"GROUP_BY-登録済グループ"
         if (z_n.equal_b(key_s, "_GROUP##", "_GROUP$$")) {
-          value_s = $" ";
-          group_by_s = $"GROUP BY ";
+          value_s = " ";
+          group_by_s = "GROUP BY ";
           goto label_skip;
         }
         if (6 < key_s.Length && z_n.to_int_b(ref idx, key_s.Substring(6), '-')) {
-          if (1 == idx) group_by_s = $"GROUP BY ";
+          if (1 == idx) group_by_s = "GROUP BY ";
           if (data_a.Count > idx) {
             if ("G" != ((data_l)data_a[idx]).mark4_s) {
               value_s = "";
@@ -1122,7 +1122,7 @@ public partial class program_l
             value_s = $"({z_n.edit_s(((data_l)data_a[idx]).select_s.Trim())})";
           }
           value_s = $"{group_by_s}{value_s}";
-          group_by_s = $",";
+          group_by_s = ",";
           goto label_skip;
         }
       }
@@ -1192,8 +1192,8 @@ public partial class program_l
         goto label_skip;
       }
       if (key_s.StartsWith("_FROM")) {
-        if (z_n.equal_b(key_s, $"_FROM##", $"_FROM$$")) {
-          value_s = $" ";
+        if (z_n.equal_b(key_s, "_FROM##", "_FROM$$")) {
+          value_s = " ";
           goto label_skip;
         }
         if (5 < key_s.Length && z_n.to_int_b(ref idx, key_s.Substring(5), '-')) {
@@ -1211,8 +1211,8 @@ public partial class program_l
       if (key_s.StartsWith("_WHERE")) {
         //【_WHERE##】【_WHERE$$】【_WHERE1～n】
         if (z_n.equal_b(key_s, "_WHERE##", "_WHERE$$")) {
-          value_s = $" ";
-          where_and_s = $"WHERE";
+          value_s = " ";
+          where_and_s = "WHERE";
           goto label_skip;
         }
         if (6 < key_s.Length && z_n.to_int_b(ref idx, key_s.Substring(6), '-')) {
@@ -1221,7 +1221,7 @@ public partial class program_l
               = $"_WHERE{idx} _SET_COUNT({set_a.Count - 1}) OVER";
             return false;
           }
-          if (1 == idx) where_and_s = $"WHERE";
+          if (1 == idx) where_and_s = "WHERE";
           if ("" == ((data_l)set_a[idx]).where_s.Trim()) {
             value_s = "";
           }
@@ -1238,7 +1238,7 @@ public partial class program_l
       if (key_s.StartsWith("_LEFT")) {
         //【_LEFT##】【_LEFT$$】【_LEFT1】
         if (z_n.equal_b(key_s, "_LEFT##", "_LEFT$$")) {
-          value_s = $" ";
+          value_s = " ";
           goto label_skip;
         }
         if (5 < key_s.Length && z_n.to_int_b(ref idx, key_s.Substring(5), '-')) {
@@ -1302,7 +1302,7 @@ public partial class program_l
         if (key_s.StartsWith("@")) {
           if ('F' == z_n.program_c) {
             z_n.err_s
-              = $"FILE JOB Data name \"{s_si}\"" + " is not right(@...)";
+              = $"FILE JOB Data name \"{s_si}\" is not right(@...)";
             return false;
           }
           if (find_name_b(ref idx, ref find_n, key_s.Substring(1), z_n.fix_a)) {
@@ -1335,7 +1335,7 @@ public partial class program_l
         if (key_s.StartsWith("$")) {
           if ('T' == z_n.program_c) {
             z_n.err_s
-              = $"TIME Data name \"{s_si}\"" + " is not right($...)";
+              = $"TIME Data name \"{s_si}\" is not right($...)";
             return false;
           }
           if (old_data_b(ref w_dummy_n, ref value_s, ref type_cr, key_s.Substring(1))) goto label_skip;
@@ -1354,11 +1354,11 @@ public partial class program_l
                 if (((program_l)z_n.program_list_n.a[i]).data_a.Count > idx) type_cr = ((data_l)((program_l)z_n.program_list_n.a[i]).data_a[idx]).type1_s[0];
                 goto label_skip;
               }
-              if ($"$_SQL_COUNT" == key_s) {
+              if ("$_SQL_COUNT" == key_s) {
                 value_s = $"{((program_l)z_n.program_list_n.a[i]).sql_record_cnt_ix[0]}";
                 goto label_int;
               }
-              if ($"$_SQL_COLUMN" == key_s) {
+              if ("$_SQL_COLUMN" == key_s) {
                 value_s = $"{((program_l)z_n.program_list_n.a[i]).sql_column_cnt_ix[0]}";
                 goto label_int;
               }
@@ -1372,7 +1372,7 @@ public partial class program_l
         if (key_s.StartsWith("#")) {
           if ('T' == z_n.program_c && 0 == z_n.sw_cgi) {
             z_n.err_s
-              = $"TIME Data name \"{s_si}\"" + " is not right(#...)";
+              = $"TIME Data name \"{s_si}\" is not right(#...)";
             return false;
           }
           if (find_name_b(
@@ -1393,12 +1393,12 @@ public partial class program_l
           //【！実行時代表＿会社】
           if ('T' == z_n.program_c) {
             z_n.err_s
-              = $"TIME Data name \"{s_si}\"" + " is not right(!...)";
+              = $"TIME Data name \"{s_si}\" is not right(!...)";
             return false;
           }
           if (now_kind_s.StartsWith("STOP")) {
             z_n.err_s
-              = $"STOP Data name \"{s_si}\"" + " is not right(!...)";
+              = $"STOP Data name \"{s_si}\" is not right(!...)";
             return false;
           }
           get_keep(key_s.Substring(1));
@@ -1417,10 +1417,10 @@ label_else:
       if (set_data_b(ref find_n, ref value_s, ref type_cr, key_s, work_a)) goto label_end;
 
 label_err:
-      z_n.err_s = $"Data name \"{s_si}\"" + " is not found";
+      z_n.err_s = $"Data name \"{s_si}\" is not found";
       return false;
 label_err2:
-      z_n.err_s = $"Property name \"{prop_s}\"" + " is not found";
+      z_n.err_s = $"Property name \"{prop_s}\" is not found";
       return false;
 label_now:
       value_s = find_n.data_s;

@@ -1,11 +1,5 @@
 using System;
-using System.IO.Ports;
-using System.Text.RegularExpressions;
-using System.Windows;
-using System.Windows.Forms;
 using System.Collections;
-using System.Security.Cryptography;
-using System.Management;
 
 public partial class program_l
 {
@@ -161,7 +155,7 @@ public partial class program_l
     {
         i = j = 0;
         w_s = "";
-        section_nld_kind_s = "";
+        section_old_kind_s = "";
         sql_select_s = "";
         find_char_s = find_char_not_s = find_char_last_s = find_char_last_not_s = "";
         find_string_s = find_string_not_s = find_string_last_s = find_string_last_not_s = "";
@@ -210,32 +204,32 @@ public partial class program_l
         job_permission_s = "ZZZZ";
         job_permission_default_s = "ZZZZ";
         join_cmd_s = join_table_s = join_key_s = join_on_s = "";
-        set_a = new System.Collections.ArrayList();
-        data_a = new System.Collections.ArrayList();
-        work_a = new System.Collections.ArrayList();
-        etc_a = new System.Collections.ArrayList();
-        form_a = new System.Collections.ArrayList();
-        form_data_a = new System.Collections.ArrayList();
-        name_a = new System.Collections.ArrayList();
-        name_start_a = new System.Collections.ArrayList();
-        name_end_a = new System.Collections.ArrayList();
-        save_now_a = new System.Collections.ArrayList();
-        now_a = new System.Collections.ArrayList();
-        Font_name_a = new System.Collections.ArrayList();
-        font_a = new System.Collections.ArrayList();
-        sql0_a = new System.Collections.ArrayList();
-        sql1_a = new System.Collections.ArrayList();
-        sql2_a = new System.Collections.ArrayList();
-        sql3_a = new System.Collections.ArrayList();
-        msg_a = new System.Collections.ArrayList();
-        table_a = new System.Collections.ArrayList();
-        join_alias_my_a = new System.Collections.ArrayList();
-        join_alias_other_a = new System.Collections.ArrayList();
-        join_key_my_a = new System.Collections.ArrayList();
-        join_key_other_a = new System.Collections.ArrayList();
-        join_a = new System.Collections.ArrayList();
-        keep_table_a = new System.Collections.ArrayList();
-        keep_alias_a = new System.Collections.ArrayList();
+        set_a = new ArrayList();
+        data_a = new ArrayList();
+        work_a = new ArrayList();
+        etc_a = new ArrayList();
+        form_a = new ArrayList();
+        form_data_a = new ArrayList();
+        name_a = new ArrayList();
+        name_start_a = new ArrayList();
+        name_end_a = new ArrayList();
+        save_now_a = new ArrayList();
+        now_a = new ArrayList();
+        Font_name_a = new ArrayList();
+        font_a = new ArrayList();
+        sql0_a = new ArrayList();
+        sql1_a = new ArrayList();
+        sql2_a = new ArrayList();
+        sql3_a = new ArrayList();
+        msg_a = new ArrayList();
+        table_a = new ArrayList();
+        join_alias_my_a = new ArrayList();
+        join_alias_other_a = new ArrayList();
+        join_key_my_a = new ArrayList();
+        join_key_other_a = new ArrayList();
+        join_a = new ArrayList();
+        keep_table_a = new ArrayList();
+        keep_alias_a = new ArrayList();
         START = 0;
         PERSON = 0;
         PASSWORD = 1;
@@ -252,8 +246,8 @@ public partial class program_l
         w_data_n = null;
         w_dummy_n = null;
         w_data_dummy_n = null;
-        copy_end_a = new System.Collections.ArrayList();
-        copy_save_a = new System.Collections.ArrayList();
+        copy_end_a = new ArrayList();
+        copy_save_a = new ArrayList();
 
         z_n = z_ni;
 	 	read1_n = new read_l(z_n);
@@ -336,10 +330,7 @@ public partial class program_l
         string data_s;
         string set_s = "ZZZZZZ_USE_DATE17="+z_n.db_n.now17_s+",ZZZZZZ_USE_COMPUTER="+z_n.sql_char_s(z_n.computer_s);
 
-        if (1==sw_ii)
-        {
-        }
-        else
+        if (1 != sw_ii)
         {
             cnt_i = 0;
             if (0 != z_n.sql_n.sql_dbo_zzzz(
@@ -403,10 +394,7 @@ public partial class program_l
             display_v(z_n.person_name_s,1,1,16,'N');
             z_n.pass_date_s = z_n.datetime_s(DateTime.Now,0).Substring(0,8);
         }
-        if (security_check_b())
-        {
-        }
-        else
+        if (!security_check_b())
         {
             if (0 == z_n.sql_n.sql_dbo_zzzz(
             "SELECT CASE WHEN ZZZZZZ_BEGIN_DATE>"+z_n.db_n.now8_s+" THEN ZZZZZZ_BEGIN_DATE "
@@ -604,7 +592,7 @@ public partial class program_l
         int sep_i;
         int a = 0;
         int b = 0;
-        string[] work_sx = {"",""};
+        string[] work_sx;
         string data_s = "";
         char type_c = ' ';
 
@@ -686,10 +674,10 @@ public partial class program_l
         now_kind_s = kind_si;
         now_a = etc_a;
         now_cnt = cnt_ii;
-        if (section_nld_kind_s != now_kind_s)
+        if (section_old_kind_s != now_kind_s)
         {
             z_n.trace_v(0,"*=*=*("+now_kind_s+")*=*=*");
-            section_nld_kind_s = now_kind_s;
+            section_old_kind_s = now_kind_s;
         }
         z_n.set_s = "SET"==now_kind_s ? "S" : "";
         int ret_i = section_n.section();

@@ -10,9 +10,7 @@ public partial class program_l
         if ("" == program_name_key_s) //empty input ignore
             return 0;
 
-        string table_key_all_s = program_name_key_s;
-        string[] table_key_s;	//split table
-        table_key_s = table_key_all_s.Split(',');
+        string[] table_key_s = program_name_key_s.Split(',');	//split table
         //SELECT ? EXISTS(SELECT FROM ?_COLUMN_VIEW C WHERE C.ZZZZZZ_DATA_NAME='YYYY')
         z_n.edit_b(ref table_name_s, table_s);
         z_n.sql_n.define_table_b(table_name_s, usr_s);
@@ -91,7 +89,7 @@ public partial class program_l
             }
         return true; //106.03.13
     }
-};
+}
 
 //separate z_program_l object to program_l and program_list_l
 public class program_list_l
