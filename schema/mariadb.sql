@@ -290,7 +290,7 @@ GRANT ALL ON i_zz_t_m_abcd.ABCD_CUSTOMER_TABLE TO I_ZZ_R_D_ZZZZ,I_ZZ_T_D_ZZZZ;
 
 -- Catalog views (definer root sees every schema): base views and, per side, the views define_table_b
 -- names. IX '0' = primary key, else the index name's last character; NO 0-based in unique indexes.
--- OBJECT_VIEW also has ZZZZZZZZ_NAME, which table_1 (004 program_l.3.cs:22) selects.
+-- OBJECT_VIEW also has ZZZZZZZZ_NAME, which table_1 (src/program_l.check.cs:20) selects.
 CREATE VIEW ZZZZZZ_COLUMN_VIEW AS SELECT TABLE_SCHEMA AS ZZZZZZ_SCHEMA,TABLE_NAME AS ZZZZZZ_NAME,' ' AS ZZZZZZ_USER,
  UPPER(COLUMN_NAME) AS ZZZZZZ_DATA_NAME,CASE DATA_TYPE WHEN 'char' THEN 'CHAR' WHEN 'varchar' THEN 'VARCHAR' WHEN 'text' THEN 'VARCHAR'
   WHEN 'decimal' THEN 'DECIMAL' WHEN 'smallint' THEN 'INT' WHEN 'int' THEN 'INT' WHEN 'bigint' THEN 'BIGINT' WHEN 'float' THEN 'FLOAT'

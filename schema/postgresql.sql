@@ -315,7 +315,7 @@ GRANT ALL ON I_ZZ_T_M_ABCD.ABCD_CUSTOMER_TABLE TO I_ZZ_R_D_ZZZZ,I_ZZ_T_D_ZZZZ;
 
 -- Catalog views: base views over every schema and, per side, the views define_table_b names.
 -- IX '0' = primary key, else the index name's last character; NO 0-based in unique indexes.
--- OBJECT_VIEW also has ZZZZZZZZ_NAME, which table_1 (004 program_l.3.cs:22) selects.
+-- OBJECT_VIEW also has ZZZZZZZZ_NAME, which table_1 (src/program_l.check.cs:20) selects.
 CREATE VIEW ZZZZZZ_COLUMN_VIEW AS SELECT n.nspname AS ZZZZZZ_SCHEMA,
  UPPER(c.relname) AS ZZZZZZ_NAME,' '::char AS ZZZZZZ_USER,UPPER(a.attname) AS ZZZZZZ_DATA_NAME,
  CASE t.typname WHEN 'bpchar' THEN 'CHAR' WHEN 'varchar' THEN 'VARCHAR' WHEN 'text' THEN 'VARCHAR' WHEN 'numeric' THEN 'DECIMAL'

@@ -179,7 +179,7 @@ public class engine_tests : IDisposable
 			{ "_TODAY_CLIENT", DateTime.Now.ToString("yyyyMMdd") }, { "_JOB_PERMISSION", "ABCD" },
 		};
 		for (int i = 0; i < c.GetLength(0); i++) Assert.Equal(c[i, 0] + "=" + c[i, 1], c[i, 0] + "=" + v(z_n, c[i, 0]));
-		// left out, they throw DivideByZeroException: X[4/0;1] (program_l.2.cs:649-651), _SQL_VALUE_1 before a query (PROGRAM_L.cs:1141)
+		// left out, it throws DivideByZeroException: _SQL_VALUE_1 before a query (program_l.set_data.cs:1142)
 		char t = ' '; string s = "";
 		Assert.True(z_n.program_n.set_data_b(ref s, ref t, "-3.5"));
 		Assert.Equal('-', t);
