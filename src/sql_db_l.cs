@@ -89,7 +89,7 @@ public abstract class sql_db_l {
 			}
 		}
 		if (true == (up_s + " ").StartsWith("COMMIT ")) {
-			if (0 != transaction(0)) goto END;
+			if (0 != transaction(z_n.COMMIT)) goto END;
 			goto EXIT;
 		}
 		else if (true == (up_s + " ").StartsWith("ROLLBACK ")) {
@@ -193,7 +193,7 @@ public abstract class sql_db_l {
 	public void close_v(int commit_ii) {
 		transaction(commit_ii);
 		if (OFF != sw) {
-			transaction(0);
+			transaction(z_n.COMMIT);
 			Connection_n.Close();
 		}
 		sw = OFF;

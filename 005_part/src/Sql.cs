@@ -93,7 +93,7 @@ public class sql_i_l {
 			goto EXIT;
 		}
 		else if (true == (up_s + " ").StartsWith("COMMIT ")) {
-			if (0 != transaction(0)) goto END;
+			if (0 != transaction(z_n.COMMIT)) goto END;
 			goto EXIT;
 		}
 		else if (true == (up_s + " ").StartsWith("ROLLBACK ")) {
@@ -210,7 +210,7 @@ public class sql_i_l {
 	public void close_v(int commit_ii) {
 		transaction(commit_ii);
 		if (OFF != sw) {
-			transaction(0);
+			transaction(z_n.COMMIT);
 			Connection_n.Close();
 		}
 		sw = OFF;
@@ -302,7 +302,7 @@ public class sql_l_l {
 			}
 		}
 		if (true == (up_s + " ").StartsWith("COMMIT ")) {
-			if (0 != transaction(0)) goto END;
+			if (0 != transaction(z_n.COMMIT)) goto END;
 			goto EXIT;
 		}
 		else if (true == (up_s + " ").StartsWith("ROLLBACK ")) {
@@ -419,7 +419,7 @@ public class sql_l_l {
 	public void close_v(int commit_ii) {
 		transaction(commit_ii);
 		if (OFF != sw) {
-			transaction(0);
+			transaction(z_n.COMMIT);
 			Connection_n.Close();
 		}
 		sw = OFF;
@@ -511,7 +511,7 @@ public class sql_m_l {
 			}
 		}
 		if (true == (up_s + " ").StartsWith("COMMIT ")) {
-			if (0 != transaction(0)) goto END;
+			if (0 != transaction(z_n.COMMIT)) goto END;
 			goto EXIT;
 		}
 		else if (true == (up_s + " ").StartsWith("ROLLBACK ")) {
@@ -627,7 +627,7 @@ public class sql_m_l {
 	public void close_v(int commit_ii) {
 		transaction(commit_ii);
 		if (OFF != sw) {
-			transaction(0);
+			transaction(z_n.COMMIT);
 			Connection_n.Close();
 		}
 		sw = OFF;

@@ -45,11 +45,11 @@ public class section_l {
 		z_n=z_ni;
 		read_n=new read_l(z_n);
 	}
-	public string sql_insert_s(bool sw_program2_bi) {
+	public string sql_insert_s(bool sw_z_bi) {
 		string sep_s="";
 		int i;
 		string sql_s="(";
-		if(sw_program2_bi) {
+		if(sw_z_bi) {
 			sql_s+=z_n.z_insert_name_s(); sep_s=",";
 		}
 		for(i=0;i<key_sx.Length;i++) {
@@ -62,7 +62,7 @@ public class section_l {
 		}
 		sep_s="";
 		sql_s+=")VALUES(";
-		if(sw_program2_bi) {
+		if(sw_z_bi) {
 			sql_s+=z_n.z_insert_value_s(); sep_s=",";
 		}
 		for(i=0;i<key_a.Count;i++) {
@@ -136,11 +136,11 @@ public class section_l {
 		}
 		return z_n.sql_n.sql_usr(sql_s,usr_s);
 	}
-	bool prog_edit1_b(ref string s_sr,ref string org_sr,bool b_bi) {
+	bool prog_edit1_b(ref string s_sr,ref string org_sr,bool lower_bi) {
 		bool prog_b=true;
 		edit=0; s_sr="";
 		if(prog_b=z_n.prog_word_b(ref org_sr,"}")) prog_b=z_n.edit_b(ref s_sr,
-				b_bi ? org_sr.ToLower():org_sr);
+				lower_bi ? org_sr.ToLower():org_sr);
 		edit_s=s_sr;
 		return prog_b;
 	}
@@ -263,7 +263,7 @@ public class section_l {
 		int i=0,j=0,k=0,f_i=0,col_i=0,length_i=0,reserv_i=0,row_i=0,read_i=0;
 		int quote_i=0,word_i=0,found_i=0,sql_cnt_i=0,port_i=0,status_i=0;
 		int num_i=0,fin_i=0,fn_i=0;
-		int num16bit_i=0;
+		int rc=0;
 		int sw_if_i=NOT_SKIP_NORMAL;
 		string section_s="",s_s="",s1_s="",s2_s="",s3_s="",s4_s="",word_s="",org_s="";
 		string edit1_s="",name_s="",out_s="",pat_s="",sep_s="";
@@ -717,8 +717,7 @@ STOP_1:
 								GetEnvironmentVariable(org_s);
 							break;
 						case "_ESC":
-							z_n.program_n.sw_esc_b=("1"==org_s ?
-							1:0)!=0;
+							z_n.program_n.sw_esc_b="1"==org_s;
 							s1_s=org_s;
 							break;
 						case "_FULL_SIZE":
@@ -855,7 +854,7 @@ TRACE:
 						(s_s.ToUpper().Contains("PASSWORD") ? "****" : s1_s)+"\"");
 STOP_2:
 					if('}'==edit_c) {
-						num16bit_i=status_i;
+						rc=status_i;
 						z_n.err_s=out_s; goto STOP_3;
 					}
 					if(!edit_word_b(ref s_s,"+=")) goto MATCH;
@@ -921,25 +920,25 @@ val2:
 				if(!edit_word_b(ref word_s,",}")) goto MATCH;
 				if(!set_data_b(ref s2_s,ref form_cx[1],word_s)) goto MATCH;
 				if(""==pat_s)
-					num16bit_i=z_n.compare(ref s_s,s1_s,form_cx[f_i],num_i,fin_i,
+					rc=z_n.compare(ref s_s,s1_s,form_cx[f_i],num_i,fin_i,
 						fn_i,s2_s);
 				else {
 					if("/"==pat_s) {
-						if(s1_s.StartsWith(s2_s)) num16bit_i=0;
-						else num16bit_i=1;
+						if(s1_s.StartsWith(s2_s)) rc=0;
+						else rc=1;
 					}
-					else if(s1_s.EndsWith(s2_s)) num16bit_i=0;
-					else num16bit_i=1;
-					if(0==fin_i) if(0==num16bit_i) num16bit_i=1;else num16bit_i=0;
+					else if(s1_s.EndsWith(s2_s)) rc=0;
+					else rc=1;
+					if(0==fin_i) if(0==rc) rc=1;else rc=0;
 					s_s=(0==fin_i ? "!" :"")+pat_s;
 				}
 				z_n.trace_v(0,""+form_cx[f_i]+"\""+s1_s.Replace("\"","\"\"")+"\""+
-					s_s+(0==num16bit_i ? "(True)":"(False)")+"\""+
+					s_s+(0==rc ? "(True)":"(False)")+"\""+
 					s2_s.Replace("\"","\"\"")+"\"");
-				if(0==num16bit_i) {
+				if(0==rc) {
 					sw_if_i=NOT_SKIP_IF; goto IF_END;
 				}
-				if(9==num16bit_i) goto MATCH;
+				if(9==rc) goto MATCH;
 				if('}'==edit_c) {sw_if_i=SKIP_IF; goto IF_END;}
 				not_b=false;
 				if(edit_s.Length>edit+2 && '!'==edit_s[edit] &&
@@ -976,12 +975,12 @@ val2:
 			case "COMPUTE":
 				z_n.program_n.sw_text_b=false;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=compute(0);
+				rc=compute(0);
 				goto STOP_3;
 			case "COMPUTE_CUT":
 				z_n.program_n.sw_text_b=false;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=compute(1);
+				rc=compute(1);
 				goto STOP_3;
 			case "EXIT":
 				z_n.program_n.sw_text_b=false;
@@ -1033,7 +1032,7 @@ STOP_4:
 			case "SQL":
 				if('M'==z_n.program_c) goto MENU_NG;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=z_n.sql_n.sql_usr(opt1_s,usr_s);
+				rc=z_n.sql_n.sql_usr(opt1_s,usr_s);
 				z_n.sql_count_123=z_n.db_affected_cnt;
 				goto SQL_FN;
 			case "SQL1":
@@ -1112,7 +1111,7 @@ STOP_4:
 				sql_a=z_n.program_n.sql1_a;
 				z_n.program_n.sw_sql_ix[sql_cnt_i]=1;
 				z_n.program_n.sql_cnt_ix[sql_cnt_i]=0;
-				num16bit_i=z_n.sql_n.sql_dbo_zzzz(sql_a,opt1_s);
+				rc=z_n.sql_n.sql_dbo_zzzz(sql_a,opt1_s);
 				z_n.program_n.sql_record_cnt_ix[sql_cnt_i]=z_n.db_record_cnt;
 				z_n.program_n.sql_column_cnt_ix[sql_cnt_i]=z_n.db_column_cnt;
 				goto STOP_3;
@@ -1154,10 +1153,10 @@ STOP_4:
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				opt1_s=opt1_s.Trim(); if(-1!=opt1_s.IndexOf(' ') || ""==opt1_s)
 					goto TABLE_SPACE;
-				num16bit_i=z_n.sql_n.sql_usr("DROP TABLE "+opt1_s+
+				rc=z_n.sql_n.sql_usr("DROP TABLE "+opt1_s+
 					("P"==z_n.db_s ? " CASCADE":""),usr_s);
 				if(z_n.equal_b(z_n.db_i_error_s,"NOT_EXIST")) {
-					z_n.db_error_s=""; num16bit_i=0;
+					z_n.db_error_s=""; rc=0;
 				}
 				goto SQL_FN;
 			case "SLEEP":
@@ -1171,23 +1170,23 @@ STOP_4:
 			case "CHANGE_DIR":
 				if('F'!=z_n.program_c) goto MENU_FILE;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=z_n.change_dir(""==opt1_s ? z_n.path_s : opt1_s);
+				rc=z_n.change_dir(""==opt1_s ? z_n.path_s : opt1_s);
 				goto STOP_3;
 			case "COMMAND":
 				if('T'==z_n.program_c) goto MENU_FILE;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				z_n.set_password_v(ref opt1_s);
-				num16bit_i=z_n.command(opt1_s.Replace('\n',' ').Replace('\r',' '));
+				rc=z_n.command(opt1_s.Replace('\n',' ').Replace('\r',' '));
 				goto STOP_3;
 			case "DIR":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				if(z_n.program_n.dir_n.open_b(""==opt1_s ? z_n.path_s : opt1_s))
-					num16bit_i=0; else num16bit_i=5;
+					rc=0; else rc=5;
 				goto STOP_3;
 			case "DIR_DIR":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				if(z_n.program_n.dir_dir_n.open_b(""==opt1_s ? z_n.path_s : opt1_s))
-					num16bit_i=0; else num16bit_i=5;
+					rc=0; else rc=5;
 				goto STOP_3;
 			case "DIR_DIR_NEXT":
 				z_n.program_n.sw_text_b=false;
@@ -1254,11 +1253,11 @@ STOP_4:
 				opt1_s=opt1_s.Trim();
 				if(-1!=opt1_s.IndexOf(' ') || ""==opt1_s) goto TABLE_SPACE;
 				if(NOT_SKIP_NORMAL!=sw_if_i) {sw_if_i=SKIP_IF; goto NEXT;}
-				if(0==(num16bit_i=z_n.sql_n.get_table(opt1_s,0,usr_s))) {
+				if(0==(rc=z_n.sql_n.get_table(opt1_s,0,usr_s))) {
 					z_n.sql_n.table_a.Clear();
 					table_found_v(opt1_s);
 					sw_if_i=NOT_SKIP_IF;
-				} else if(1==num16bit_i) sw_if_i=SKIP_IF; else goto MATCH;
+				} else if(1==rc) sw_if_i=SKIP_IF; else goto MATCH;
 				goto IF_END;
 			case "MAKE_DIR":
 				if('F'!=z_n.program_c) goto MENU_FILE;
@@ -1285,7 +1284,7 @@ STOP_4:
 				goto NEXT;
 			case "OUTPUT":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=output();
+				rc=output();
 				goto SQL_FN;
 			case "READ1_CLOSE":
 				z_n.program_n.sw_text_b=false;
@@ -1295,9 +1294,9 @@ STOP_4:
 			case "READ1_NEXT":
 				z_n.program_n.sw_text_b=false;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				if(0==(num16bit_i=read(z_n.program_n.read1_n))) goto DONE;
-				if(1==num16bit_i) goto NEXT;
-				if(5==num16bit_i) goto ERROR_J;
+				if(0==(rc=read(z_n.program_n.read1_n))) goto DONE;
+				if(1==rc) goto NEXT;
+				if(5==rc) goto ERROR_J;
 				goto MATCH;
 			case "READ2_CLOSE":
 				z_n.program_n.sw_text_b=false;
@@ -1307,23 +1306,23 @@ STOP_4:
 			case "READ2_NEXT":
 				z_n.program_n.sw_text_b=false;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				if(0==(num16bit_i=read(z_n.program_n.read2_n))) goto DONE;
-				if(1==num16bit_i) goto NEXT;
-				if(5==num16bit_i) goto ERROR_J;
+				if(0==(rc=read(z_n.program_n.read2_n))) goto DONE;
+				if(1==rc) goto NEXT;
+				if(5==rc) goto ERROR_J;
 				goto MATCH;
 			case "SET_DICTIONARY":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=z_n.sql_n.set_dictionary(z_n.program_n.table_a,opt1_s);
+				rc=z_n.sql_n.set_dictionary(z_n.program_n.table_a,opt1_s);
 				goto STOP_3;
 			case "SQL_REAL_TEST":
 				if('M'==z_n.program_c) goto MENU_NG;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				if(0!=(num16bit_i=z_n.sql_n.sql_usr(opt1_s,usr_s))) goto SQL_FN;
+				if(0!=(rc=z_n.sql_n.sql_usr(opt1_s,usr_s))) goto SQL_FN;
 				z_n.sql_count_123=z_n.db_affected_cnt;
 				if("REAL"==z_n.test_s && "REAL"==z_n.real_test_s) {
 					z_n.real_test_s="TEST";
 					if(!z_n.edit_b(ref opt1_s,z_n.program_n.opt_org_sx[1])) goto MATCH;
-					num16bit_i=z_n.sql_n.sql_usr(opt1_s,usr_s);
+					rc=z_n.sql_n.sql_usr(opt1_s,usr_s);
 					z_n.real_test_s="REAL"; goto SQL_FN;
 				}
 				goto SQL_FN;
@@ -1356,8 +1355,8 @@ STOP_4:
 			case "WRITE1":
 				z_n.program_n.sw_text_b=false;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				if(0==(num16bit_i=write_b(z_n.program_n.write1_n))) goto DONE;
-				if(5==num16bit_i) goto OPTION;
+				if(0==(rc=write_b(z_n.program_n.write1_n))) goto DONE;
+				if(5==rc) goto OPTION;
 				goto MATCH;
 			case "WRITE1_CLOSE":
 				z_n.program_n.sw_text_b=false;
@@ -1367,8 +1366,8 @@ STOP_4:
 			case "WRITE2":
 				z_n.program_n.sw_text_b=false;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				if(0==(num16bit_i=write_b(z_n.program_n.write2_n))) goto DONE;
-				if(5==num16bit_i) goto OPTION;
+				if(0==(rc=write_b(z_n.program_n.write2_n))) goto DONE;
+				if(5==rc) goto OPTION;
 				goto MATCH;
 			case "WRITE2_CLOSE":
 				z_n.program_n.sw_text_b=false;
@@ -1441,10 +1440,10 @@ STOP_4:
 			case "SQL_SET":
 				if('M'==z_n.program_c) goto MENU_NG;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=z_n.sql_n.sql_usr(z_n.program_n.sql3_a,
+				rc=z_n.sql_n.sql_usr(z_n.program_n.sql3_a,
 					opt2_s,usr_s);
 				z_n.program_n.sql_column_cnt_ix[3]=z_n.db_column_cnt;
-				if(0!=num16bit_i) {
+				if(0!=rc) {
 					if(""==z_n.db_error_s) goto SQL_FN; else goto MATCH;
 				}
 				sql_a=z_n.program_n.sql3_a;
@@ -1454,7 +1453,7 @@ STOP_4:
 			case "BAT_SERVER":
 				if('T'!=z_n.program_c) goto MENU_FILE;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=z_n.command(z_n.server_file_path_s()+z_n.DIR_S+"BAT"+
+				rc=z_n.command(z_n.server_file_path_s()+z_n.DIR_S+"BAT"+
 					z_n.DIR_S+opt1_s.Replace('\n',' ').Replace('\r',' ')+
 					z_n.bat_param_s()+opt2_s.Replace('\n',' ').Replace('\r',' '));
 				goto STOP_3;
@@ -1483,9 +1482,9 @@ STOP_4:
 						"PROC"!=opt2_s && "TRIG"!=opt2_s) {
 					z_n.err_s="OBJECT ["+opt2_s+"]"; goto OPTION;
 				}
-				num16bit_i=z_n.sql_n.drop_object(opt1_s,opt2_s,usr_s);
+				rc=z_n.sql_n.drop_object(opt1_s,opt2_s,usr_s);
 				if(z_n.equal_b(z_n.db_i_error_s,"NOT_EXIST"))
-					num16bit_i=0;
+					rc=0;
 				goto SQL_FN;
 			case "DROP_INDEX":
 				if('M'==z_n.program_c) goto MENU_NG;
@@ -1494,48 +1493,48 @@ STOP_4:
 				if(-1!=opt1_s.IndexOf(' ') || ""==opt1_s)
 					goto TABLE_SPACE;
 				if(""==opt2_s) {
-					num16bit_i=z_n.sql_n.drop_index(opt1_s,1,usr_s);
+					rc=z_n.sql_n.drop_index(opt1_s,1,usr_s);
 					if(z_n.equal_b(z_n.db_i_error_s,"NOT_EXIST"))
-						num16bit_i=0;
+						rc=0;
 					goto SQL_FN;
 				}
 				if(!z_n.to_int_b(ref i,opt2_s,'+')) goto OPTION;
 				if(9<i) {
 					z_n.err_s="INDEX ["+opt2_s+"]"; goto OPTION;
 				}
-				num16bit_i=z_n.sql_n.drop_index(opt1_s,i,1,usr_s);
+				rc=z_n.sql_n.drop_index(opt1_s,i,1,usr_s);
 				goto SQL_FN;
 			case "EXE":
 				if('T'==z_n.program_c) goto MENU_FILE;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=z_n.process(opt1_s,opt2_s,false);
+				rc=z_n.process(opt1_s,opt2_s,false);
 				goto STOP_3;
 			case "EXE_I":
 				if('T'==z_n.program_c) goto MENU_FILE;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=z_n.process_i(opt1_s,opt2_s,z_n.test_s);
+				rc=z_n.process_i(opt1_s,opt2_s,z_n.test_s);
 				goto STOP_3;
 			case "EXE_WAIT":
 				if('T'==z_n.program_c) goto MENU_FILE;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=z_n.process(opt1_s,opt2_s,true);
+				rc=z_n.process(opt1_s,opt2_s,true);
 				goto STOP_3;
 			case "INSERT":
 				if('M'==z_n.program_c) goto MENU_NG;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				opt1_s=opt1_s.Trim(); if(-1!=opt1_s.IndexOf(' ') ||
 					""==opt1_s) goto TABLE_SPACE;
-				num16bit_i=insert(opt1_s,opt2_s);
+				rc=insert(opt1_s,opt2_s);
 				goto SQL_FN;
 			case "READ1_OPEN":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				if(z_n.program_n.read1_n.open_b(opt1_s,opt2_s))
-					num16bit_i=0; else num16bit_i=5;
+					rc=0; else rc=5;
 				goto STOP_3;
 			case "READ2_OPEN":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				if(z_n.program_n.read2_n.open_b(opt1_s,opt2_s))
-					num16bit_i=0; else num16bit_i=5;
+					rc=0; else rc=5;
 				goto STOP_3;
 			case "SERIALPORT1_OPEN":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
@@ -1544,8 +1543,8 @@ STOP_4:
 				}
 				z_n.program_n.serialport1_n=new serialport_l(z_n);
 				if(z_n.program_n.serialport1_n.open_b(opt1_s,
-						opt2_s)) num16bit_i=0;
-				else num16bit_i=5;
+						opt2_s)) rc=0;
+				else rc=5;
 				goto STOP_3;
 			case "SERIALPORT1_READ":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
@@ -1568,8 +1567,8 @@ STOP_4:
 				}
 				z_n.program_n.serialport2_n=new serialport_l(z_n);
 				if(z_n.program_n.serialport2_n.open_b(opt1_s,
-						opt2_s)) num16bit_i=0;
-				else num16bit_i=5;
+						opt2_s)) rc=0;
+				else rc=5;
 				goto STOP_3;
 			case "SERIALPORT2_READ":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
@@ -1603,7 +1602,7 @@ STOP_4:
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				opt1_s=z_n.alias_s(opt1_s.Trim());
 				z_n.edit_b(ref opt2_s,opt2_s);
-				num16bit_i=z_n.sql_n.set_table(z_n.program_n.table_a,"&"+opt1_s,
+				rc=z_n.sql_n.set_table(z_n.program_n.table_a,"&"+opt1_s,
 					opt2_s,usr_s);
 				goto STOP_3;
 			default:
@@ -1618,7 +1617,7 @@ STOP_4:
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				opt1_s=opt1_s.Trim();
 				if(-1!=opt1_s.IndexOf(' ') || ""==opt1_s) goto TABLE_SPACE;
-				num16bit_i=z_n.sql_n.create_table(opt1_s,opt2_s,
+				rc=z_n.sql_n.create_table(opt1_s,opt2_s,
 					opt3_s,"",usr_s,cmd2_s);
 				goto SQL_FN;
 			case "COPY_TABLE":
@@ -1626,12 +1625,12 @@ STOP_4:
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 				opt1_s=opt1_s.Trim();
 				if(-1!=opt1_s.IndexOf(' ') || ""==opt1_s) goto TABLE_SPACE;
-				if(0!=(num16bit_i=z_n.sql_n.get_table(opt2_s,1,
+				if(0!=(rc=z_n.sql_n.get_table(opt2_s,1,
 						usr_s))) goto SQL_FN;
-				if(0!=(num16bit_i=z_n.sql_n.create_table(opt1_s,
+				if(0!=(rc=z_n.sql_n.create_table(opt1_s,
 						"",usr_s))) goto SQL_FN;
-				if("NOT"!=opt3_s) num16bit_i=z_n.sql_n.sql_usr(
-					"INSERT INTO "+opt1_s+" "+z_n.sql_n.link_set_b(
+				if("NOT"!=opt3_s) rc=z_n.sql_n.sql_usr(
+					"INSERT INTO "+opt1_s+" "+z_n.sql_n.link_set_s(
 					"SELECT * FROM",opt2_s,z_n.equal_b(opt3_s,""," ") ? "" :
 					"I",opt3_s),usr_s);
 				goto SQL_FN;
@@ -1644,7 +1643,7 @@ STOP_4:
 				opt1_s=opt1_s.Trim();
 				if(-1!=opt1_s.IndexOf(' ') || ""==opt1_s) goto TABLE_SPACE;
 				z_n.sql_n.define_table_b(opt1_s,usr_s);
-				num16bit_i=z_n.sql_n.grant_all(opt1_s,
+				rc=z_n.sql_n.grant_all(opt1_s,
 					opt2_s,opt3_s,usr_s,1);
 				goto SQL_FN;
 			case "CREATE_OBJECT":
@@ -1658,7 +1657,7 @@ STOP_4:
 					z_n.err_s="OBJECT ["+opt2_s+"]";
 					goto OPTION;
 				}
-				num16bit_i=z_n.sql_n.create_object(opt1_s,opt2_s,opt3_s,
+				rc=z_n.sql_n.create_object(opt1_s,opt2_s,opt3_s,
 					"",usr_s);
 				goto SQL_FN;
 			case "SEND":
@@ -1765,7 +1764,7 @@ STOP_4:
 					z_n.err_s="(Space) or ADD or OT"; goto OPTION;
 				}
 				if(z_n.program_n.write1_n.open_b(opt1_s,opt2_s,opt3_s))
-					num16bit_i=0; else num16bit_i=5;
+					rc=0; else rc=5;
 				goto STOP_3;
 			case "WRITE2_OPEN":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
@@ -1777,7 +1776,7 @@ STOP_4:
 						(new string(FILE_CX))+"\" is found"; goto OPTION;
 				}
 				if(z_n.program_n.write2_n.open_b(opt1_s,opt2_s,opt3_s))
-					num16bit_i=0; else num16bit_i=5;
+					rc=0; else rc=5;
 				goto STOP_3;
 			default:
 				break;
@@ -1792,7 +1791,7 @@ STOP_4:
 				opt1_s=opt1_s.Trim();
 				if(-1!=opt1_s.IndexOf(' ') || ""==opt1_s) goto TABLE_SPACE;
 				z_n.sql_n.define_table_b(opt1_s,usr_s);
-				num16bit_i=z_n.sql_n.create_index(opt1_s,opt2_s,opt3_s,
+				rc=z_n.sql_n.create_index(opt1_s,opt2_s,opt3_s,
 					opt4_s,usr_s);
 				goto SQL_FN;
 			case "SQL_FILE":
@@ -1803,7 +1802,7 @@ STOP_4:
 				}
 				z_n.sql_limit=z_n.program_n.sql_limit_org;
 				z_n.program_n.sql_limit_org=0;
-				num16bit_i=z_n.sql_n.sql(z_n.sql_n.sql_a,"FILE",
+				rc=z_n.sql_n.sql(z_n.sql_n.sql_a,"FILE",
 					z_n.real_test_s,usr_s,"",opt4_s,
 					z_n.job_s+z_n.hh_s+z_n.mm_s+opt1_s,opt2_s,opt3_s);
 				z_n.program_n.file_record_cnt=z_n.db_record_cnt;
@@ -1818,7 +1817,7 @@ STOP_4:
 				}
 				z_n.sql_limit=z_n.program_n.sql_limit_org;
 				z_n.program_n.sql_limit_org=0;
-				num16bit_i=z_n.sql_n.sql(z_n.sql_n.sql_a,"FILE2",
+				rc=z_n.sql_n.sql(z_n.sql_n.sql_a,"FILE2",
 					z_n.real_test_s,usr_s,"",opt4_s,opt1_s,opt2_s,opt3_s);
 				z_n.program_n.file_record_cnt=z_n.db_record_cnt;
 				z_n.program_n.file_column_cnt=z_n.db_column_cnt;
@@ -1835,7 +1834,7 @@ STOP_4:
 				opt1_s=opt1_s.Trim();
 				if(-1!=opt1_s.IndexOf(' ') || ""==opt1_s) goto TABLE_SPACE;
 				z_n.sql_n.define_table_b(opt1_s,usr_s);
-				num16bit_i=z_n.sql_n.grant_permission(cmd2_s,opt1_s,
+				rc=z_n.sql_n.grant_permission(cmd2_s,opt1_s,
 					opt2_s,opt3_s,opt4_s,usr_s);
 				goto SQL_FN;
 			case "INSERT_FILE":
@@ -1849,7 +1848,7 @@ STOP_4:
 				cols_sx=opt2_s.Split(',');
 				names_s=""; values_s="";
 				row_a.Clear();
-				if(0!=(num16bit_i=z_n.sql_n.get_table(opt1_s,0,
+				if(0!=(rc=z_n.sql_n.get_table(opt1_s,0,
 						usr_s))) goto SQL_FN;
 				found_i=0;
 				foreach(string s in cols_sx) {
@@ -1903,7 +1902,7 @@ STOP_4:
 				while(true) {
 					if(!(0==(read_i=read_n.read()) && 63!=row_i)) {
 						if(""!=s3_s) {
-							if(0!=(num16bit_i=z_n.sql_n.sql_usr(
+							if(0!=(rc=z_n.sql_n.sql_usr(
 									"INSERT INTO "+opt1_s+"("+names_s+")"+
 									Environment.NewLine+s3_s,usr_s))) {
 								read_n.close_v(); goto OPTION;
@@ -1978,7 +1977,7 @@ STOP_4:
 				if(!split_data_b(ref key_sx,key_a,opt2_s)) goto OPTION;
 				if(sw_data_b) if(!split_data_b(ref data_sx,
 						data_a,opt3_s)) goto OPTION;
-				num16bit_i=program();
+				rc=program();
 				goto SQL_FN;
 			case "UPDATE":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
@@ -2016,7 +2015,7 @@ STOP_4:
 				}
 				s1_s+=(z_n.equal_b(z_n.db_s,"O","I","L") ? " WHERE "+
 					"EXISTS(SELECT "+opt3_s+" FROM "+opt4_s+")" : "");
-				num16bit_i=z_n.sql_n.sql_usr(s1_s,usr_s);
+				rc=z_n.sql_n.sql_usr(s1_s,usr_s);
 				z_n.sql_count_123=z_n.db_affected_cnt;
 				goto SQL_FN;
 			default:
@@ -2028,9 +2027,9 @@ STOP_4:
 		if("LINK_SET"==cmd2_s) {
 			if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
 			if(!set_name_b(ref w_data_n,ref w_kind_s,opt1_s)) {
-				num16bit_i=9; goto END;
+				rc=9; goto END;
 			}
-			w_data_n.data_s=z_n.sql_n.link_set_b(opt2_s,opt3_s,opt4_s,
+			w_data_n.data_s=z_n.sql_n.link_set_s(opt2_s,opt3_s,opt4_s,
 				opt5_s);
 			goto NEXT;
 		}
@@ -2046,7 +2045,7 @@ STOP_4:
 			case "REPLACE_PART_CHANGE2": case "REPLACE_PART_CANCEL":
 				if('M'==z_n.program_c) goto MENU_NG;
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
-				num16bit_i=replace();
+				rc=replace();
 				goto SQL_FN;
 			case "SMTP":
 				if(NOT_SKIP_NORMAL!=sw_if_i) goto NEXT;
@@ -2126,7 +2125,7 @@ SQL_RUN:
 		z_n.sql_limit=z_n.program_n.sql_limit_org;
 		z_n.program_n.sql_limit_org=0;
 		z_n.program_n.sql_cnt_ix[sql_cnt_i]=0;
-		num16bit_i=z_n.sql_n.sql_usr(sql_a,opt1_s,usr_s);
+		rc=z_n.sql_n.sql_usr(sql_a,opt1_s,usr_s);
 		z_n.program_n.sql_record_cnt_ix[sql_cnt_i]=z_n.db_record_cnt;
 		z_n.program_n.sql_column_cnt_ix[sql_cnt_i]=z_n.db_column_cnt;
 		goto STOP_3;
@@ -2162,10 +2161,10 @@ MENU_FILE:
 			z_n.err_s="FILE JOB COMMAND \""+cmd_s+"\" is not right";
 		goto MATCH;
 SQL_FN:
-		if(0!=num16bit_i) z_n.trace_v(0,"db_error="+z_n.db_error_s);
+		if(0!=rc) z_n.trace_v(0,"db_error="+z_n.db_error_s);
 STOP_3:
-		if(0==num16bit_i) goto DONE;
-		if(9==num16bit_i) goto ABORT;
+		if(0==rc) goto DONE;
+		if(9==rc) goto ABORT;
 		goto OPTION;
 MATCH1:
 		z_n.err_s=" OPERAND1 IS NULL"; goto OPTION;
@@ -2176,7 +2175,7 @@ MATCH3:
 MATCH4:
 		z_n.err_s=" OPERAND4 IS NULL";
 OPTION:
-		num16bit_i=0;
+		rc=0;
 		for(i=z_n.prog;z_n.prog_s.Length>i;i++) {
 			if(';'==z_n.prog_s[i]) break;
 			if('{'==z_n.prog_s[i]) goto NEXT;
@@ -2202,15 +2201,15 @@ MATCH_J:
 		z_n.err2_s="["+data_ni.name_s+"]";
 		if(""==z_n.db_error_s && 0==z_n.sw_cgi) z_n.err3_s=z_n.prog_s.Substring(prog_cmd);
 RETURN1:
-		num16bit_i=1;
+		rc=1;
 		goto END;
 PROGRAM_END:
-		num16bit_i=0; z_n.err_s=""; z_n.db_error_s=""; z_n.db_i_error_s="";
+		rc=0; z_n.err_s=""; z_n.db_error_s=""; z_n.db_i_error_s="";
 END:
 		z_n.program_n.job_permission_s=z_n.program_n.job_permission_default_s;
 		z_n.real_test_s=z_n.test_s;
 		if("?"==kind_si) z_n.receive_sw_s="";
-		return num16bit_i;
+		return rc;
 	}
 	int compute(int compute_cut_ii) {	// 0:= 1:=CUT
 		string s_s="", a_s="";
@@ -2275,14 +2274,14 @@ END:
 			}
 		}
 	}
-	int read(read_l read_n) {
+	int read(read_l read_ni) {
 		string s_s="",a_s="";
 		int i, k=0;
 		ArrayList l_a=new ArrayList();
-		if(0!=(i=read_n.read())) {
+		if(0!=(i=read_ni.read())) {
 			if(1==i) return 1; return 5;
 		}
-		z_n.csv_in_v(l_a,read_n.data_s,read_n.file_s);
+		z_n.csv_in_v(l_a,read_ni.data_s,read_ni.file_s);
 		while(true) {
 			if(!edit_word_b(ref s_s,",}")) return 9;
 			if(""!=s_s) {
@@ -2298,7 +2297,7 @@ END:
 		string[] key_sx, value_sx;
 		string sql_s="", add_key_s="", add_value_s="", from_s="";
 		string con1_s="", con2_s="";
-		int num16bit_i=0;
+		int rc=0;
 		if(""==opt1_s) {
 			z_n.err_s="OUTPUT TABLE NAME IS NULL"; return 1;
 		}
@@ -2328,7 +2327,7 @@ END:
 				" AND I.Z_CANCEL<>' '"; else if("REPLACE_ALL"==cmd2_s) sql_s+=
 				" AND I.Z_CANCEL=' '";
 			sql_s=sql_s+con2_s+")AND "+z_n.program_n.o_o_s+"Z_CANCEL=' '"+con1_s;
-			if(0!=(num16bit_i=z_n.sql_n.sql_usr(sql_s,usr_s))) goto SQL_END;
+			if(0!=(rc=z_n.sql_n.sql_usr(sql_s,usr_s))) goto SQL_END;
 			if("REPLACE_PART_CANCEL"==cmd2_s) goto SQL_END;
 		}
 		add_key_s=""; add_value_s="";
@@ -2393,7 +2392,7 @@ END:
 		}
 		sql_s=sql_s+add_key_s;
 		if("L"==z_n.db_s) sql_s=sql_s+")";
-		if(0!=(num16bit_i=z_n.sql_n.sql_usr(sql_s,usr_s))) goto SQL_END;
+		if(0!=(rc=z_n.sql_n.sql_usr(sql_s,usr_s))) goto SQL_END;
 		if(z_n.equal_b(cmd2_s,"REPLACE_PART_CHANGE","REPLACE_PART_CHANGE2",
 				"REPLACE_PART_CANCEL")) goto SQL_END;
 		sql_s="INSERT INTO "+opt1_s+"("+z_n.z_insert_name_s()+","+opt3_s+
@@ -2409,21 +2408,19 @@ END:
 		sql_s=sql_s+")";
 		if(!cmd2_s.EndsWith("2")) sql_s=sql_s+"AND I.Z_CANCEL=' '";
 		sql_s=sql_s+con2_s;
-		num16bit_i=z_n.sql_n.sql_usr(sql_s,usr_s);
+		rc=z_n.sql_n.sql_usr(sql_s,usr_s);
 SQL_END:
-		return num16bit_i;
+		return rc;
 	}
 	int w_data_set_b(string s_si) {
-		int num16bit_i=0;
-		num16bit_i=w_data_n.set_i(s_si,z_n);
+		int rc=w_data_n.set_i(s_si,z_n);
 		z_n.trace_v(0,w_data_n.name_s+"=\""+w_data_n.data_s.Replace("\"","\"\"")+"\"");
-		return num16bit_i;
+		return rc;
 	}
-	int output_clear_v() {
+	void output_clear_v() {
 		z_n.program_n.output_record_cnt=0;
 		z_n.program_n.output_column_cnt=0;
 		z_n.program_n.sql0_a.Clear();
-		return 0;
 	}
 	int output() {
 		string s_s="", out_s="";

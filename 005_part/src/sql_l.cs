@@ -114,7 +114,7 @@ public class sql_l {
     {
         return sql(a_ai ,"SQL" ,real_test_si,usr_si,"",sql_si,"","","");
     }
-    public int sql(System.Collections.ArrayList a_ai,string option_si,string real_si,string usr_si,string permission_si,string sql_si,string file_si,string add_si,string encording_si)
+    public int sql(System.Collections.ArrayList a_ai,string option_si,string real_si,string usr_si,string permission_si,string sql_si,string file_si,string add_si,string encoding_si)
     {
         string			option_s;
         int			rc=0;
@@ -173,7 +173,7 @@ public class sql_l {
         rc=0;
         try
         {
-          rc	=sql_g(a_ai,option_si ,login_id_s ,""==real_s ? encording_si : password_l.pwddb_s(real_s=="REAL" ? z_n.password_real_s : z_n.password_test_s ,"_PASSWORD_"+real_s,z_n,"OUT") ,sql_si ,file_si ,add_si ,encording_si);
+          rc	=sql_g(a_ai,option_si ,login_id_s ,""==real_s ? encoding_si : password_l.pwddb_s(real_s=="REAL" ? z_n.password_real_s : z_n.password_test_s ,"_PASSWORD_"+real_s,z_n,"OUT") ,sql_si ,file_si ,add_si ,encoding_si);
         }
         catch(Exception)
         {
@@ -240,7 +240,7 @@ public class sql_l {
 	}
 
 
-    public int create_table(string table_si, string key_si,string data_si,string public_si,string usr_si,string cmd2_s)
+    public int create_table(string table_si, string key_si,string data_si,string public_si,string usr_si,string cmd2_si)
     {
         int			rc=0;
 
@@ -251,7 +251,7 @@ public class sql_l {
         string			sql_s="CREATE TABLE "+table_si+"(";
         string			comma_s;
 
-        if("CREATE_TABLE2"==cmd2_s)
+        if("CREATE_TABLE2"==cmd2_si)
         {
             comma_s	="";
         }
@@ -292,7 +292,7 @@ public class sql_l {
 
     private int create_table(ref string sql_sr,ref string keys_sr,string[] s_sxi,string k_si,string usr_si,ref string sep_sr)
     {
-        int			i,j,i_i;
+        int			i,j,rc;
         int			int_ii=0;
         string			type_s;
 
@@ -317,11 +317,11 @@ public class sql_l {
 
                 if("*"==type_s)
                 {
-                    i_i	=sql_dbo_zzzz(a_a,"SELECT ZZZZZZ_DEFAULT_TYPE,ZZZZZZ_DEFAULT_LENGTH1,ZZZZZZ_DEFAULT_LENGTH2"+
+                    rc	=sql_dbo_zzzz(a_a,"SELECT ZZZZZZ_DEFAULT_TYPE,ZZZZZZ_DEFAULT_LENGTH1,ZZZZZZ_DEFAULT_LENGTH2"+
                                             " FROM "+m_real_dbo_zzzzzz_s()+"_I_DICTIONARY_TABLE"+
                                     " WHERE ZZZZZZ_DATA_NAME="+z_n.db_n.n_s+"'"+s_sxi[i].Trim()+
                                     "' AND ZZZZZZ_LANG='"+z_n.lang_system_s+"' AND Z_CANCEL=' '");
-                    if(0!=i_i || 3!=a_a.Count)
+                    if(0!=rc || 3!=a_a.Count)
                     {
                         z_n.err_s	="Dictionary \""+s_sxi[i]+"\" is not found";
                         return 5;
@@ -438,14 +438,14 @@ public class sql_l {
 
     private int get_index(string usr_si)
     {
-        string 				sql_s=link_set_b("SELECT ZZZZZZ_IX,ZZZZZZ_NO,ZZZZZZ_DATA_NAME FROM",
+        string 				sql_s=link_set_s("SELECT ZZZZZZ_IX,ZZZZZZ_NO,ZZZZZZ_DATA_NAME FROM",
         							("L"==z_n.db_s ? table_top_sys_s.ToLower() : table_top_sys_s)+"ZZZZZZ_"+table_mast_work_s.Substring(0,1)+"_"+table_permission_s+"_INDEX_VIEW","XX","WHERE ZZZZZZ_NAME='"+table_name_s+"'")+
 									("" != table_user_s ? " AND ZZZZZZ_USER='"+table_user_s+"'" : "")+" ORDER BY ZZZZZZ_IX,ZZZZZZ_NO";
 
         return sql_dbo_zzzz(index_a,sql_s);
     }
 
-    public	string	link_set_b(string s2_si,string s3_si,string s4_si,string s5_si)
+    public	string	link_set_s(string s2_si,string s3_si,string s4_si,string s5_si)
     {
     	string[]	s_sx=s3_si.Split('.');
 
@@ -724,7 +724,7 @@ public class sql_l {
         type_c			=(""==(string)table_a[i+ZZZZZZ_TYPE1]         ? ' ' : ((string)table_a[i+ZZZZZZ_TYPE1]      )[0]);
         default_type_c	=(""==(string)table_a[i+ZZZZZZ_DEFAULT_TYPE] ? ' ' : ((string)table_a[i+ZZZZZZ_DEFAULT_TYPE])[0]);
 
-        type_s			=get_create_s(i,type_set_b(i));
+        type_s			=get_create_s(i,type_set_s(i));
 
         set_table_add_v(a_ai,name_si+"C" +"&"+(string)table_a[i+ZZZZZZ_DATA_NAME],(string)table_a[i+ZZZZZZ_DATA_NAME]+","+type_s.Substring(1),"");
         set_table_add_v(a_ai,name_si+"C2"+"&"+(string)table_a[i+ZZZZZZ_DATA_NAME],                                          type_s.Substring(1),"");
@@ -813,9 +813,9 @@ public class sql_l {
 			num_ii++;
 			name_s	+=(""==name_s ? "" : ",")+(string)table_a[int_ii];
 
-            type_s		=type_set_b(int_ii);
+            type_s		=type_set_s(int_ii);
             short_s		=get_type_short_s(type_s);
-            work1_s		="W"+("D"==short_s ? (string)table_a[int_ii+3] : ("I"==short_s ? "0" : ("V"==short_s ? "C" : short_s.Substring(0,1))))+"."+(string)table_a[int_ii];
+            work1_s		="W"+("D"==short_s ? (string)table_a[int_ii+ZZZZZZ_DEFAULT_LENGTH2] : ("I"==short_s ? "0" : ("V"==short_s ? "C" : short_s.Substring(0,1))))+"."+(string)table_a[int_ii];
             work_s		+=(""==work_s ? "" : ",")+work1_s;
             create_s	=get_create_s(int_ii,type_s);
 
@@ -849,7 +849,7 @@ public class sql_l {
 			set_table_add_v(a_ai,name_si+"C" +"&"+(string)table_a[int_ii],(string)table_a[int_ii]+","+create_s.Substring(1),"");
 			set_table_add_v(a_ai,name_si+"C2"+"&"+(string)table_a[int_ii],                  create_s.Substring(1),"");
 
-			set_table_add_v(a_ai,name_si+"C3"+"&"+(string)table_a[int_ii],type_s+(!('C'!=type_s[0] && 'N'!=type_s[0] && 'V'!=type_s[0] && 'D'!=type_s[0]) ? "("+(string)table_a[int_ii+2]+('D'==type_s[0] ? ","+(string)table_a[int_ii+3] : "")+")" : ""),"");
+			set_table_add_v(a_ai,name_si+"C3"+"&"+(string)table_a[int_ii],type_s+(!('C'!=type_s[0] && 'N'!=type_s[0] && 'V'!=type_s[0] && 'D'!=type_s[0]) ? "("+(string)table_a[int_ii+ZZZZZZ_DEFAULT_LENGTH1]+('D'==type_s[0] ? ","+(string)table_a[int_ii+ZZZZZZ_DEFAULT_LENGTH2] : "")+")" : ""),"");
 		}
 
         set_table_add_v(a_ai,name_si+"ALL",name_s,"");
@@ -1010,7 +1010,7 @@ public class sql_l {
                ("DECIMAL"==type_si ? ","+(string)table_a[i_ii+ZZZZZZ_DEFAULT_LENGTH2] : "");
     }
 
-    private string type_set_b(int i_ii)
+    private string type_set_s(int i_ii)
     {
         string		s_s	=(string)table_a[i_ii+ZZZZZZ_DEFAULT_TYPE];
         string		d_s	=(string)table_a[i_ii+ZZZZZZ_DICTIONARY_TYPE];

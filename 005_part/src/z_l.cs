@@ -1,11 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using Npgsql;
-using IBM.Data.DB2;
-using MySql.Data.MySqlClient;
-using System.Net.NetworkInformation;
-using System.Management;
 
 /// <summary>DB_L:DB情報/DB情報ｸﾗｽ</summary>
 public class db_l
@@ -150,8 +145,6 @@ public class db_l
             ec_s = ";";
             cursor1_s = "CURSOR";
             cursor2_s = "IS";
-            set1_s = "";
-            set2_s = ":=";
             set1_s = "";
             set2_s = ":=";
             from_dual_s = "FROM SYSIBM.SYSDUMMY1";
@@ -526,9 +519,9 @@ public void close_v()
 public class write_l
 {
     /// <summary>UNIX_RECORD_END_S:ﾚｺｰﾄﾞ改行位置Unix</summary>
-    private readonly string UNIX_RECORD_END_S = '\n'.ToString();
+    private readonly string UNIX_RECORD_END_S = "\n";
     /// <summary>WINDOWS_RECORD_END_S:ﾚｺｰﾄﾞ改行位置Windows</summary>
-    private readonly string WINDOWS_RECORD_END_S = '\r'.ToString()+'\n'.ToString();
+    private readonly string WINDOWS_RECORD_END_S = "\r\n";
     /// <summary>z_n:共通ｸﾗｽ</summary>
     private z_l z_n;
     /// <summary>sw: ﾌｧｲﾙ書き込み可視ｽｲｯﾁ </summary>
@@ -564,13 +557,13 @@ public bool write_b(string data_si)
 /// <param name="encoding_si">文字ｺｰﾄﾞ[,改行ｺｰﾄﾞ(U,UNIX:Unix)]</param>
 public bool open_b(string file_si,string append_si,string encoding_si)
 {
-    string[] aa=encoding_si.Split(',');
-    string bb="";
-    if(1<aa.Length) { encoding_si=aa[0].Trim() ; bb=aa[1].ToUpper().Trim() ; }
+    string[] encoding_sx=encoding_si.Split(',');
+    string os_s="";
+    if(1<encoding_sx.Length) { encoding_si=encoding_sx[0].Trim() ; os_s=encoding_sx[1].ToUpper().Trim() ; }
 
     if (1 == sw) { z_n.err_s = "WRITE?_OPEN{" + file_si + "} is not right (Already open)"; return false; }
 
-    if( ""==bb && "U"==z_n.OS_S || bb.StartsWith("U")) record_end_s=UNIX_RECORD_END_S;
+    if( ""==os_s && "U"==z_n.OS_S || os_s.StartsWith("U")) record_end_s=UNIX_RECORD_END_S;
     else record_end_s=WINDOWS_RECORD_END_S;
 
     file_s = file_si;
