@@ -1,6 +1,5 @@
 // Stand-in for IBM.Data.DB2 (IBM's DB2 .NET provider): no build of it is served for net48 and no DB2 server runs here.
-// It holds only what sql_i_l (005_part/src/Sql.cs) and the using of 005_part/src/z_l.cs
-// need; Open() always fails with SQL30081N (SQLCODE -30081, communication error).
+// It holds only what sql_i_l (src/sql_i_l.cs) needs; Open() always fails with SQL30081N (SQLCODE -30081, communication error).
 using System.Collections.Generic;
 using System.Data.Common;
 
